@@ -14,7 +14,6 @@ using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Utilities;
 
 namespace Welririx.Incident
 {

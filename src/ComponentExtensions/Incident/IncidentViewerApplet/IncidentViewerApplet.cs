@@ -1332,7 +1332,7 @@ namespace Welririx.Incident
 			Result result = Result.Success;
 
 			IIncidentTaskInfo oIncidentTaskInfo = (IIncidentTaskInfo)this.NewComponent("Welririx.Incident.IncidentTaskInfo");
-			GridState gs = (GridState)this.GetControlValContaining("gIncidentTasks");
+			GridState gs = (GridState)this.GetControlValueContaining("gIncidentTasks");
 			if (gs != null)
 			{
 				int iIncidentTaskKey = Converter.CastToInt(gs.DeletedKeys[0].ToString());

@@ -5,7 +5,6 @@ namespace Welririx.Incident
 	using System;
 	using System.Data;
 	using System.Collections;
-	using System.ComponentModel;
 	using System.Reflection;
 	using System.Web.UI.WebControls;
 	using System.Web.UI;
