@@ -445,7 +445,7 @@ namespace Welririx.Incident
                             oCoreCmdColl.Add(new MenuCommand(strMsg3, "OnDeleteCategory"));
 
                             string strMsg4 = "Create Incident Code";
-                            oCoreCmdColl.Add(new MenuCommand(strMsg4, "CreateActivityRule"));
+                            oCoreCmdColl.Add(new MenuCommand(strMsg4, "CreateIncidentRule"));
                             //command to prepare for the addition of context menu commands to the node
                             CmdAddTreeContextMenuCommands oCmdCategory = new CmdAddTreeContextMenuCommands(IDC_INCIDENT_TREE, ("Category." + iKey.ToString()), true, oCoreCmdColl);
                             //command to add the context menu commands to the node
@@ -503,7 +503,7 @@ namespace Welririx.Incident
                         MenuCmdColl.Add(new MenuCommand(strOpenNodeInfo, "OpenIncidentNodeRule"));
                         string sDeleteMsg = "Delete Incident Code";
                         res = this.LoadLocalString(ref sDeleteMsg, "DeleteIncidentCode");
-                        MenuCmdColl.Add(new MenuCommand(sDeleteMsg, "DeleteIncidentNodeRule"));
+                        MenuCmdColl.Add(new MenuCommand(sDeleteMsg, "OnDeleteIncidentNodeRule"));
 
                         CmdAddTreeContextMenuCommands cmdActivity = new CmdAddTreeContextMenuCommands(IDC_INCIDENT_TREE, ("Incident." + strIncidentCode), true, MenuCmdColl);
                         res = this.Page.AddCommand(cmdActivity);
@@ -764,7 +764,7 @@ namespace Welririx.Incident
                 //Setting the values for the incident and category in the wizard,remember these get over initialized on pressing next
                 objIncType.IncidentCode = "";
                 objIncType.IncidentTypeKey = 0;
-                if (strCurrentCategory.Length > 1)
+                if (strCurrentCategory.Length > 0)
                 {
                     objIncType.Category.IncidentCategoryKey = int.Parse(strCurrentCategory);
                 }
@@ -1095,7 +1095,7 @@ namespace Welririx.Incident
                 //Setting the values for the incident and category in the wizard
                 oTempIncCat.CategoryName = "";
                 oTempIncCat.IncidentCategoryKey = 0;
-                if (strCurrentCategory.Length > 1)
+                if (strCurrentCategory.Length > 0)
                 {
                     oTempIncCat.ParentCategory.IncidentCategoryKey = int.Parse(strCurrentCategory);
                 }
