@@ -334,7 +334,7 @@ namespace Welririx.Incident
             {
                 result = ValidateChildApplets();
 
-                if (result.IsSuccess && result.Severity == ResultSeverity.Warning)
+                if (result.IsSuccess && result.Severity == ResultSeverity.Success)
                 {
                     IIncidentAsset newIncidentAsset = (IIncidentAsset)NewComponent("Welririx.Incident.IncidentAsset");
 
@@ -377,7 +377,7 @@ namespace Welririx.Incident
             
             result = this.SetDefaultValues();
             
-            result = this.SetViewPage(this.PagePath + "/CreateAssetEntry.aspx");
+            result = this.SetViewPage(this.PagePath + "/CreateAssetsEntry.aspx");
             
             return result;
         }
@@ -391,7 +391,7 @@ namespace Welririx.Incident
            
            if (result.IsSuccess)
             {
-                result = this.SetViewPage(this.PagePath + "/CreateAssetEntry.aspx");
+                result = this.SetViewPage(this.PagePath + "/CreateAssetsEntry.aspx");
             }
             
             return result;
@@ -405,7 +405,7 @@ namespace Welririx.Incident
             {
                 result = ValidateChildApplets();
 
-                if (result.IsSuccess && result.Severity == ResultSeverity.Warning)
+                if (result.IsSuccess && result.Severity == ResultSeverity.Success)
                 {
                     IIncidentAsset copiedIncidentAsset = (IIncidentAsset)CompList.GetByID(bo_AssetEntry);
 

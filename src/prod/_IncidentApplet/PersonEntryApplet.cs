@@ -138,7 +138,7 @@ namespace Welririx.Incident
             Result res = Result.Success;
 
             m_InstanceId = sInstanceId;
-            res = base.InitView(oKey);
+            res = InitView(oKey);
 
             return res;
 

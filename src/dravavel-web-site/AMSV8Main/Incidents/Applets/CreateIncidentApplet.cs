@@ -518,7 +518,7 @@ namespace Welririx.Incident
             if ( ValidatePageControls() )
             {
                  hr = ValidateChildApplets();
-                if ( hr.IsSuccess && hr.Severity == ResultSeverity.Information)
+                if ( hr.IsSuccess && hr.Severity == ResultSeverity.Success)
                 {
 
                 FromChildApplets();
