@@ -1,5 +1,8 @@
+// Stand-in for the suite's business-object framework (Welririx.Core.Business): the business-object interfaces, the
+// applet's component list, a generic list and the null defaults. The component base itself is in Component.cs.
 using System;
 using System.Collections;
+using System.Collections.Specialized;
 using System.Data;
 
 namespace Welririx.Core.Business
@@ -7,23 +10,54 @@ namespace Welririx.Core.Business
     using Welririx.Core;
     using Welririx.Core.Data;
     using Welririx.Core.Security;
+    // The business objects an applet works on, by id (insertion order is kept). GetEnumerator gives an IDictionaryEnumerator.
     public class ComponentList
     {
-        public Result Add(IComponent component, string id) { throw new NotImplementedException(); }
-        public Result Add(string className, string id) { throw new NotImplementedException(); }
-        public Result Clear() { throw new NotImplementedException(); }
-        public IComponent GetByID(string id) { throw new NotImplementedException(); }
-        public IEnumerator GetEnumerator() { throw new NotImplementedException(); }
-        public Result Remove(IComponent component, string id) { throw new NotImplementedException(); }
+        readonly OrderedDictionary items = new OrderedDictionary(StringComparer.Ordinal);
+
+        // Adds the component under id, replacing what was there.
+        public Result Add(IComponent component, string id)
+        {
+            if (id == null) return Result.Error("A component needs an id.");
+            if (items.Contains(id)) items.Remove(id);
+            items.Add(id, component);
+            return Result.Success;
+        }
+        // Creates the component of this moniker and adds it under id.
+        public Result Add(string className, string id)
+        {
+            IComponent c = ServerApplication.NewComponent(className, null, null);
+            if (c == null) return Result.Error("No business object class " + className + ".");
+            return Add(c, id);
+        }
+        public Result Clear() { items.Clear(); return Result.Success; }
+        public IComponent GetByID(string id)
+        {
+            if (id == null || !items.Contains(id)) return null;
+            return (IComponent)items[id];
+        }
+        public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+        public Result Remove(IComponent component, string id)
+        {
+            if (id != null && items.Contains(id))
+            {
+                items.Remove(id);
+                return Result.Success;
+            }
+            return Result.NoDataFound;
+        }
+        public int Count { get { return items.Count; } }
     }
     public class GenericCollection<T> : System.Collections.Generic.IEnumerable<T>, IDisposable
     {
-        public void Add(T item) { throw new NotImplementedException(); }
-        public int Count { get { throw new NotImplementedException(); } }
-        public void Dispose() { throw new NotImplementedException(); }
-        IEnumerator IEnumerable.GetEnumerator() { throw new NotImplementedException(); }
-        public System.Collections.Generic.IEnumerator<T> GetEnumerator() { throw new NotImplementedException(); }
-        public bool Remove(T item) { throw new NotImplementedException(); }
+        readonly System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>();
+
+        public void Add(T item) { list.Add(item); }
+        public int Count { get { return list.Count; } }
+        public void Dispose() { list.Clear(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+        public System.Collections.Generic.IEnumerator<T> GetEnumerator() { return list.GetEnumerator(); }
+        public bool Remove(T item) { return list.Remove(item); }
     }
     public interface IComponent : IReadOnlyComponent
     {
@@ -63,9 +97,10 @@ namespace Welririx.Core.Business
         Result Clear();
         Result Load();
     }
+    // What an unset date or string reads as.
     public static class NullDefault
     {
-        public static DateTime DateTimeDefault;
-        public static string StringDefault;
+        public static DateTime DateTimeDefault = DateTime.MinValue;
+        public static string StringDefault = "";
     }
 }
