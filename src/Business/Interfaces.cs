@@ -13,6 +13,7 @@ namespace Welririx.Incident
         IIncidentEventCollection EventIncKey { get; }
         int IncidentKey { get; set; }
         IIncidentAssetCollection IncidentsIncAsset { get; }
+        DateTime IncidentDateTime { get; set; }
         IIncidentTaskInfoCollection IncidentTasks { get; }
         IIncidentType IncidentType { get; }
         DateTime LaneCloseDate { get; }
@@ -156,7 +157,9 @@ namespace Welririx.Incident
     public interface IIncidentType : IComponent
     {
         IIncidentCategory Category { get; }
+        string Comments { get; set; }
         string Description { get; }
+        DateTime ExpireDate { get; set; }
         string IncidentCode { get; set; }
         int IncidentTypeKey { get; set; }
         IIncidentDetailTypeCollection IncidentTypesDtlFK { get; }
