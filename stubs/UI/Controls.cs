@@ -1,206 +1,1023 @@
+// Stand-in of the suite's web framework (Welririx.UI.Web.Controls): the page controls. Each is a WebControl that
+// renders plain HTML and posts plain form fields (a value field named by the control's decorated name; buttons post
+// __wxcmd = "<decorated name>|<action>|…"). Bound controls show Bind="CompListId.Property.Path" of the view's applet
+// and write a changed posted value back before the rule runs. Grid is in Grid.cs, Tree in Tree.cs.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Welririx.Core;
+using Welririx.UI.Web;
 
 namespace Welririx.UI.Web.Controls
 {
-    using System.Web.UI;
-    using System.Web.UI.WebControls;
-    using Welririx.Core;
-    public class AssetControl : WebControl { }
-    public class AttachmentsCtl : WebControl { }
-    public class Button : WebControl
+    // Value helpers shared by the input controls.
+    internal static class Inputs
     {
-        public string ClickRuleId { set { throw new NotImplementedException(); } }
-        public MenuCommandCollection ContextMenu { get { throw new NotImplementedException(); } }
+        // The bound value (as text) of a control, or null when it is not bound / the component is missing.
+        public static bool BoundText(System.Web.UI.Control c, string bind, out string text, out Type type)
+        {
+            text = null; type = null;
+            string compId, path;
+            if (!Binding.Split(bind, out compId, out path)) return false;
+            object comp = Binding.Component(c, compId);
+            if (comp == null) return false;
+            object v = Binding.Read(comp, path);
+            type = Binding.PropertyType(comp, path) ?? (v == null ? null : v.GetType());
+            text = Binding.Format(v);
+            return true;
+        }
+
+        public static bool WriteBound(System.Web.UI.Control c, string bind, object value, RequestCycle cycle)
+        {
+            string compId, path;
+            if (!Binding.Split(bind, out compId, out path)) return true;
+            object comp = Binding.Component(c, compId);
+            if (comp == null) return true;
+            string error;
+            if (Binding.Write(comp, path, value, out error)) return true;
+            cycle.Validation[Names.Decorated(c)] = error;
+            return false;
+        }
+
+        public static string Caption(string caption, string forKey)
+        {
+            return string.IsNullOrEmpty(caption) ? "" : "<label for=\"" + Html.A(forKey) + "\">" + Html.E(caption) + "</label> ";
+        }
+
+        public static bool Editable(WebControl c, bool readOnly)
+        {
+            return c.Enabled && !readOnly;
+        }
+    }
+
+    public class AssetControl : WebControl, IFwControl, IValueControl
+    {
+        // The asset entry of the suite: an asset type code and an asset code. Posts <id>typecodeEB and <id>.
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public AssetControl() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
+        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+
+        object IValueControl.ReadValue(RequestCycle c, NameValueCollection form, bool isPost, List<string> changeRules)
+        {
+            string key = Names.Decorated(this);
+            if (isPost && form[key] != null) fw.Set("Code", form[key]);
+            if (isPost && form[key + "typecodeEB"] != null) fw.Set("Type", form[key + "typecodeEB"]);
+            c.Values[key + "typecodeEB"] = fw.Str("Type") ?? "";
+            return fw.Str("Code") ?? "";
+        }
+        void IValueControl.SetValue(object value) { fw.Set("Code", Converter.CastToString(value)); }
+        bool IValueControl.Validate(RequestCycle c) { return true; }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            string key = Names.Decorated(this);
+            w.Write("<span class=\"wx-asset\" id=\"" + Html.A(key) + "__field\">" + Inputs.Caption(Caption, key));
+            w.Write("type <input type=\"text\" name=\"" + Html.A(key + "typecodeEB") + "\" value=\"" + Html.A(fw.Str("Type") ?? "") + "\" /> ");
+            w.Write("asset <input type=\"text\" id=\"" + Html.A(key) + "\" name=\"" + Html.A(key) + "\" value=\"" + Html.A(fw.Str("Code") ?? "") + "\" />");
+            w.Write("</span>");
+        }
+    }
+
+    // Attachments are not kept by the stand-in: the control shows that.
+    public class AttachmentsCtl : WebControl, IFwControl
+    {
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public AttachmentsCtl() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            w.Write("<div class=\"wx-attachments\" id=\"" + Html.A(Names.Decorated(this)) + "\">No attachments.</div>");
+        }
+    }
+
+    [ParseChildren(false), PersistChildren(true)]
+    public class Button : WebControl, IFwControl, ICommandControl
+    {
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        MenuCommandCollection menu;
+        public Button() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+
+        public string Text { get { return fw.Str("Text"); } set { fw.Set("Text", value); } }
+        public string ClickRuleId { get { return fw.Str("ClickRuleId"); } set { fw.Set("ClickRuleId", value); } }
+        // The button's drop-down commands: the MenuCommands nested in the markup and those the code adds.
+        public MenuCommandCollection ContextMenu
+        {
+            get
+            {
+                if (menu == null)
+                {
+                    menu = new MenuCommandCollection();
+                    foreach (System.Web.UI.Control c in Controls) if (c is MenuCommand) menu.Add((MenuCommand)c);
+                }
+                return menu;
+            }
+        }
         public enum PredefinedButtons { Apply, Okay, Save, Select }
-        public PredefinedButtons PredefinedType { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    }
-    public class CheckBox : WebControl
-    {
-        public bool Checked { set { throw new NotImplementedException(); } }
-    }
-    public class CmdAddTreeContextMenuCommands : System.Web.UI.Control
-    {
-        public CmdAddTreeContextMenuCommands(string treeId, string nodeId, bool flag, MenuCommandCollection commands) { throw new NotImplementedException(); }
-    }
-    public class CmdAddTreeNode : System.Web.UI.Control
-    {
-        public CmdAddTreeNode(string treeId, string parentNodeId, TreeNodeWeb node) { throw new NotImplementedException(); }
-    }
-    public class CmdNoMoreTreeNodes : System.Web.UI.Control
-    {
-        public CmdNoMoreTreeNodes(string treeId, string nodeId) { throw new NotImplementedException(); }
-    }
-    public class CmdRemoveTab : System.Web.UI.Control
-    {
-        public CmdRemoveTab(string tabPaneId, string tabId) { throw new NotImplementedException(); }
-    }
-    public class CmdResetNode : System.Web.UI.Control
-    {
-        public CmdResetNode(string treeId, string nodeId) { throw new NotImplementedException(); }
-    }
-    public class CmdSetActionButtonCommandsVisibility : System.Web.UI.Control
-    {
-        public CmdSetActionButtonCommandsVisibility(string buttonId, bool flag, string commandId, bool visible) { throw new NotImplementedException(); }
-    }
-    public class CmdSetCurrentTab : System.Web.UI.Control
-    {
-        public CmdSetCurrentTab(string tabPaneId, string tabId) { throw new NotImplementedException(); }
-    }
-    public class CmdSetValidationMsg : System.Web.UI.Control
-    {
-        public CmdSetValidationMsg(string controlId, string message) { throw new NotImplementedException(); }
-    }
-    public class CmdSwapAgencyView : System.Web.UI.Control
-    {
-        public System.Web.UI.Control Content { get { throw new NotImplementedException(); } }
-    }
-    public class CmdUpdateRecordSuccess : System.Web.UI.Control { }
-    public class EditBox : WebControl
-    {
-        public bool DisabledCanEdit { set { throw new NotImplementedException(); } }
-        public string Text { set { throw new NotImplementedException(); } }
-    }
-    public class Grid : WebControl
-    {
-        public int AddAccessID { set { throw new NotImplementedException(); } }
-        public Result AddData(DataTable table) { throw new NotImplementedException(); }
-        public Result AddData(Welririx.Core.Data.Paging.DataTablePager table) { throw new NotImplementedException(); }
-        public string AddRow() { throw new NotImplementedException(); }
-        public bool CanAdd { set { throw new NotImplementedException(); } }
-        public bool CanDelete { set { throw new NotImplementedException(); } }
-        public bool CanEdit { set { throw new NotImplementedException(); } }
-        public GridColumn[] Columns { get { throw new NotImplementedException(); } }
-        public int DeleteAccessID { set { throw new NotImplementedException(); } }
-        public int EditAccessID { set { throw new NotImplementedException(); } }
-        public string KeyColumn { set { throw new NotImplementedException(); } }
-        public string OnDoubleClickRuleId { set { throw new NotImplementedException(); } }
-        public void SetCellData(string rowId, string columnId, object value) { throw new NotImplementedException(); }
-        public void SetCellValueList(string rowId, string columnId, System.Collections.Specialized.ListDictionary values, string selected) { throw new NotImplementedException(); }
-    }
-    public class GridColumn : WebControl
-    {
-        public string Bind { get { throw new NotImplementedException(); } }
-        public string DisplayName { get { throw new NotImplementedException(); } }
-        public string Zoom { set { throw new NotImplementedException(); } }
-        public string ZoomColumn { set { throw new NotImplementedException(); } }
-    }
-    public class GridMapCoordinatorControl : WebControl { }
-    public class GridState
-    {
-        public Result AddData(DataTable table) { throw new NotImplementedException(); }
-        public Result AddData(Welririx.Core.Data.Paging.DataTablePager table) { throw new NotImplementedException(); }
-        public Result AddData(DataTable table, bool flag) { throw new NotImplementedException(); }
-        public GridRowCollection AddedRows { get { throw new NotImplementedException(); } }
-        public ArrayList DeletedKeys { get { throw new NotImplementedException(); } }
-        public Hashtable GetSelectedList() { throw new NotImplementedException(); }
-        public class GridCell
+        public PredefinedButtons PredefinedType
         {
-            public GridColumn Column { get { throw new NotImplementedException(); } }
-            public object Value { get { throw new NotImplementedException(); } }
+            get { return fw.Get<PredefinedButtons>("PredefinedType", PredefinedButtons.Apply); }
+            set { fw.Set("PredefinedType", value); fw.Set("Predefined", true); }
         }
-        public class GridCellCollection : IEnumerable
+
+        internal string DisplayText
         {
-            public GridCell GetByInternalColumnID(string columnId) { throw new NotImplementedException(); }
-            public IEnumerator GetEnumerator() { throw new NotImplementedException(); }
-            public GridCell this[int index] { get { throw new NotImplementedException(); } }
-            public GridCell this[string columnId] { get { throw new NotImplementedException(); } }
+            get
+            {
+                string t = Text;
+                if (!string.IsNullOrEmpty(t)) return t;
+                if (fw.Get<bool>("Predefined", false))
+                    switch (PredefinedType)
+                    {
+                        case PredefinedButtons.Okay: return "OK";
+                        case PredefinedButtons.Save: return "Save";
+                        case PredefinedButtons.Select: return "Select";
+                        default: return "Apply";
+                    }
+                return ID ?? "Button";
+            }
         }
-        public class GridRow
+
+        Result ICommandControl.OnCommand(RequestCycle c, ChildVisualApplet applet, string[] parts, out string rule, out object[] args)
         {
-            public GridCellCollection Cells { get { throw new NotImplementedException(); } }
+            rule = null; args = null;
+            if (!Enabled) return Result.Success;
+            if (parts.Length > 2 && parts[1] == "menu")
+            {
+                int i;
+                if (int.TryParse(parts[2], out i) && i >= 0 && i < ContextMenu.Count)
+                {
+                    MenuCommand m = ContextMenu[i];
+                    if (m.Enabled && m.Visible) rule = m.ServerRule;
+                }
+                return Result.Success;
+            }
+            rule = ClickRuleId;
+            return Result.Success;
         }
-        public class GridRowCollection : IEnumerable
+
+        protected override void Render(HtmlTextWriter w)
         {
-            public int Count { get { throw new NotImplementedException(); } }
-            public IEnumerator GetEnumerator() { throw new NotImplementedException(); }
-            public GridRow this[int index] { get { throw new NotImplementedException(); } }
+            if (!Visible) return;
+            string key = Names.Decorated(this);
+            List<MenuCommand> cmds = ContextMenu.Cast<MenuCommand>().Where(m => m.Visible).ToList();
+            if (!string.IsNullOrEmpty(ClickRuleId) || cmds.Count == 0)
+            {
+                w.Write("<button type=\"submit\" " + Html.CmdName(key + "|click") + " id=\"" + Html.A(key) + "\"" +
+                        (Enabled ? "" : " disabled=\"disabled\"") + ">" + Html.E(DisplayText) + "</button>");
+            }
+            if (cmds.Count > 0)
+            {
+                w.Write("<details class=\"wx-menu\"><summary>" + Html.E(string.IsNullOrEmpty(ClickRuleId) ? DisplayText : "...") + "</summary>");
+                for (int i = 0; i < ContextMenu.Count; i++)
+                {
+                    MenuCommand m = ContextMenu[i];
+                    if (!m.Visible) continue;
+                    w.Write("<button type=\"submit\" " + Html.CmdName(key + "|menu|" + i) +
+                            (m.Enabled && Enabled ? "" : " disabled=\"disabled\"") + ">" + Html.E(m.DisplayText) + "</button> ");
+                }
+                w.Write("</details>");
+            }
         }
-        public string ID { get { throw new NotImplementedException(); } }
-        public object PrimaryColumn { get { throw new NotImplementedException(); } }
-        public Result Refresh(bool flag) { throw new NotImplementedException(); }
-        public object SelectedKey { get { throw new NotImplementedException(); } }
-        public GridRowCollection SelectedRows { get { throw new NotImplementedException(); } }
-        public GridRowCollection UpdatedRows { get { throw new NotImplementedException(); } }
     }
-    public class GroupBox : WebControl
+
+    public class CheckBox : WebControl, IFwControl, IValueControl
     {
-        public bool HasHeader { set { throw new NotImplementedException(); } }
-        public int ReadAccessID { set { throw new NotImplementedException(); } }
-        public bool StartMaximized { set { throw new NotImplementedException(); } }
-        public int WriteAccessID { set { throw new NotImplementedException(); } }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public CheckBox() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+
+        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
+        // The rules run when the box was ticked / unticked since the page was shown.
+        public string CheckedRuleId { get { return fw.Str("CheckedRuleId"); } set { fw.Set("CheckedRuleId", value); } }
+        public string UncheckedRuleId { get { return fw.Str("UncheckedRuleId"); } set { fw.Set("UncheckedRuleId", value); } }
+        public bool Checked { get { return Current(); } set { fw.Set("Override", value); } }
+
+        bool Current()
+        {
+            object o = fw.Get("Override");
+            if (o is bool) return (bool)o;
+            string text; Type type;
+            if (Inputs.BoundText(this, Bind, out text, out type)) return FwControls.Bool(text, false);
+            return fw.Get<bool>("Value", false);
+        }
+
+        object IValueControl.ReadValue(RequestCycle c, NameValueCollection form, bool isPost, List<string> changeRules)
+        {
+            string key = Names.Decorated(this);
+            if (isPost && form[key + "$shown"] != null && Enabled)
+            {
+                bool posted = form[key] != null;
+                bool before = Current();
+                fw.Set("Override", null);
+                string text; Type type;
+                if (Inputs.BoundText(this, Bind, out text, out type))
+                {
+                    if (posted != FwControls.Bool(text, false))
+                        Inputs.WriteBound(this, Bind, type == typeof(string) ? (object)(posted ? "Y" : "N") : posted, c);
+                }
+                else fw.Set("Value", posted);
+                if (posted != before)
+                {
+                    string rule = posted ? CheckedRuleId : UncheckedRuleId;
+                    if (!string.IsNullOrEmpty(rule)) changeRules.Add(rule);
+                }
+                return posted;
+            }
+            return Current();
+        }
+        void IValueControl.SetValue(object value) { fw.Set("Override", FwControls.Bool(value is bool ? ((bool)value ? "y" : "n") : Converter.CastToString(value), false)); }
+        bool IValueControl.Validate(RequestCycle c) { return true; }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            string key = Names.Decorated(this);
+            w.Write("<span class=\"wx-checkbox\" id=\"" + Html.A(key) + "__field\"><input type=\"hidden\" name=\"" + Html.A(key + "$shown") + "\" value=\"1\" />");
+            w.Write("<label><input type=\"checkbox\" id=\"" + Html.A(key) + "\" name=\"" + Html.A(key) + "\" value=\"on\"" +
+                    (Current() ? " checked=\"checked\"" : "") + (Enabled ? "" : " disabled=\"disabled\"") + " /> " + Html.E(Caption ?? "") + "</label>");
+            w.Write(Html.Validation(RequestCycle.Current, this) + "</span>");
+        }
     }
-    public class HTMLComments : WebControl
+
+    public class EditBox : WebControl, IFwControl, IValueControl, ICommandControl
     {
-        public bool DisabledCanEdit { set { throw new NotImplementedException(); } }
-        public bool ReadOnly { set { throw new NotImplementedException(); } }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public EditBox() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+
+        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
+        // The shown text (unbound boxes keep it; on a bound box it shows until the next post).
+        public string Text
+        {
+            get { return Display(); }
+            set { if (string.IsNullOrEmpty(Bind)) fw.Set("Value", value); else fw.Set("Override", value); }
+        }
+        // Text (default), Date (shows/reads yyyy-MM-dd; GetControlValue gives a DateTime, DateTime.MinValue when empty),
+        // Number, Password. A box bound to a DateTime property is a date box.
+        public string Type { get { return fw.Str("Type"); } set { fw.Set("Type", value); } }
+        public bool Required { get { return fw.Get<bool>("Required", false); } set { fw.Set("Required", value); } }
+        public bool ReadOnly { get { return fw.Get<bool>("ReadOnly", false); } set { fw.Set("ReadOnly", value); } }
+        public bool DisabledCanEdit { get { return fw.Get<bool>("DisabledCanEdit", false); } set { fw.Set("DisabledCanEdit", value); } }
+        // A "..." button beside the box posts this rule (lookups).
+        public string PopupRuleId { get { return fw.Str("PopupRuleId"); } set { fw.Set("PopupRuleId", value); } }
+        public string PopupText { get { return fw.Str("PopupText"); } set { fw.Set("PopupText", value); } }
+        public string LabelText { get { return Caption; } set { Caption = value; } }
+
+        bool IsDate
+        {
+            get
+            {
+                if (string.Equals(Type, "Date", StringComparison.OrdinalIgnoreCase)) return true;
+                string text; System.Type t;
+                return Inputs.BoundText(this, Bind, out text, out t) && (t == typeof(DateTime) || t == typeof(DateTime?));
+            }
+        }
+
+        string Display()
+        {
+            string o = fw.Str("Override");
+            if (o != null) return o;
+            string text; System.Type t;
+            if (Inputs.BoundText(this, Bind, out text, out t)) return text;
+            return fw.Str("Value") ?? "";
+        }
+
+        object Typed(string s)
+        {
+            if (IsDate) return Binding.ParseDate(s, false);
+            return s ?? "";
+        }
+
+        object IValueControl.ReadValue(RequestCycle c, NameValueCollection form, bool isPost, List<string> changeRules)
+        {
+            string key = Names.Decorated(this);
+            string posted = isPost ? form[key] : null;
+            if (posted != null && Inputs.Editable(this, ReadOnly))
+            {
+                fw.Set("Override", null);
+                string text; System.Type t;
+                if (Inputs.BoundText(this, Bind, out text, out t))
+                {
+                    string rendered = fw.Str("Rendered");
+                    if (posted != (rendered ?? text))
+                    {
+                        DateTime d;
+                        if (IsDate && !Binding.TryParseDate(posted, out d)) c.Validation[key] = "Not a date (yyyy-mm-dd).";
+                        else Inputs.WriteBound(this, Bind, posted, c);
+                    }
+                }
+                else fw.Set("Value", posted);
+                return Typed(posted);
+            }
+            return Typed(Display());
+        }
+        void IValueControl.SetValue(object value)
+        {
+            string s = value is DateTime ? Binding.FormatDate((DateTime)value) : Converter.CastToString(value);
+            Text = s;
+        }
+        bool IValueControl.Validate(RequestCycle c)
+        {
+            string key = Names.Decorated(this);
+            string s = Display();
+            if (Required && string.IsNullOrEmpty(s == null ? null : s.Trim()))
+            {
+                c.Validation[key] = "A value is required.";
+                return false;
+            }
+            DateTime d;
+            if (IsDate && !Binding.TryParseDate(s, out d))
+            {
+                c.Validation[key] = "Not a date (yyyy-mm-dd).";
+                return false;
+            }
+            return !c.Validation.ContainsKey(key);
+        }
+
+        Result ICommandControl.OnCommand(RequestCycle c, ChildVisualApplet applet, string[] parts, out string rule, out object[] args)
+        {
+            rule = parts.Length > 1 && parts[1] == "popup" && Enabled ? PopupRuleId : null;
+            args = null;
+            return Result.Success;
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            string key = Names.Decorated(this);
+            string text; System.Type t;
+            if (Inputs.BoundText(this, Bind, out text, out t)) fw.Set("Rendered", text);
+            bool date = IsDate;
+            string type = string.Equals(Type, "Password", StringComparison.OrdinalIgnoreCase) ? "password" : "text";
+            string state = !Enabled ? (DisabledCanEdit ? " readonly=\"readonly\"" : " disabled=\"disabled\"") : (ReadOnly ? " readonly=\"readonly\"" : "");
+            w.Write("<span class=\"wx-editbox\" id=\"" + Html.A(key) + "__field\">" + Inputs.Caption(Caption, key));
+            w.Write("<input type=\"" + type + "\" id=\"" + Html.A(key) + "\" name=\"" + Html.A(key) + "\" value=\"" + Html.A(Display()) + "\"" +
+                    state + (date ? " placeholder=\"yyyy-mm-dd\"" : "") + " />");
+            if (!string.IsNullOrEmpty(PopupRuleId))
+                w.Write(" " + Html.Cmd(key + "|popup", string.IsNullOrEmpty(PopupText) ? "..." : PopupText, "wx-popup"));
+            w.Write(Html.Validation(RequestCycle.Current, this) + "</span>");
+        }
     }
-    public class InfoViewerPage : Page { }
-    public class Label : WebControl { }
-    public class MenuCommand : WebControl
+
+    // The map of the suite is not available: a plain X / Y entry whose button posts MapRuleId(x, y).
+    public class GridMapCoordinatorControl : WebControl, IFwControl, ICommandControl
     {
-        public string CommandId { get { throw new NotImplementedException(); } }
-        public string DisplayText { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-        public MenuCommand(string displayText, string serverRule) { throw new NotImplementedException(); }
-        public string ServerRule { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public GridMapCoordinatorControl() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public string MapRuleId { get { return fw.Str("MapRuleId"); } set { fw.Set("MapRuleId", value); } }
+        public string Text { get { return fw.Str("Text"); } set { fw.Set("Text", value); } }
+
+        Result ICommandControl.OnCommand(RequestCycle c, ChildVisualApplet applet, string[] parts, out string rule, out object[] args)
+        {
+            string key = Names.Decorated(this);
+            double x, y;
+            System.Web.HttpRequest req = System.Web.HttpContext.Current.Request;
+            double.TryParse(req.Form[key + "$x"], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+            double.TryParse(req.Form[key + "$y"], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+            rule = MapRuleId;
+            args = new object[] { x, y };
+            return Result.Success;
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible || string.IsNullOrEmpty(MapRuleId)) return;
+            string key = Names.Decorated(this);
+            w.Write("<span class=\"wx-map\" id=\"" + Html.A(key) + "\">X <input type=\"text\" name=\"" + Html.A(key + "$x") + "\" /> Y <input type=\"text\" name=\"" +
+                    Html.A(key + "$y") + "\" /> " + Html.Cmd(key + "|map", string.IsNullOrEmpty(Text) ? "Set location" : Text, "wx-map-set") + "</span>");
+        }
     }
+
+    [ParseChildren(false), PersistChildren(true)]
+    public class GroupBox : WebControl, IFwControl
+    {
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public GroupBox() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        public string Text { get { return fw.Str("Text"); } set { fw.Set("Text", value); } }
+        public bool HasHeader { get { return fw.Get<bool>("HasHeader", true); } set { fw.Set("HasHeader", value); } }
+        // Without this right (CurrentUser.HasAccess) the box is not shown; without WriteAccessID its controls are read-only.
+        public int ReadAccessID { get { return fw.Get<int>("ReadAccessID", 0); } set { fw.Set("ReadAccessID", value); } }
+        public bool StartMaximized { get { return fw.Get<bool>("StartMaximized", true); } set { fw.Set("StartMaximized", value); } }
+        public int WriteAccessID { get { return fw.Get<int>("WriteAccessID", 0); } set { fw.Set("WriteAccessID", value); } }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            Welririx.Core.Security.IUserInfo user = Welririx.Core.Security.UserInfo.Current;
+            if (ReadAccessID > 0 && !user.HasAccess(ReadAccessID)) return;
+            if (WriteAccessID > 0 && !user.HasAccess(WriteAccessID))
+                foreach (System.Web.UI.Control c in Names.Walk(this))
+                {
+                    WebControl wc = c as WebControl;
+                    if (wc != null && FwControls.IsFramework(wc)) wc.Enabled = false;
+                }
+            w.Write("<fieldset class=\"wx-groupbox\" id=\"" + Html.A(Names.Decorated(this)) + "\"" + (Enabled ? "" : " disabled=\"disabled\"") + ">");
+            if (HasHeader && !string.IsNullOrEmpty(Text)) w.Write("<legend>" + Html.E(Text) + "</legend>");
+            RenderChildren(w);
+            w.Write("</fieldset>");
+        }
+    }
+
+    public class HTMLComments : WebControl, IFwControl, IValueControl
+    {
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public HTMLComments() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
+        public string Text
+        {
+            get { return Display(); }
+            set { if (string.IsNullOrEmpty(Bind)) fw.Set("Value", value); else fw.Set("Override", value); }
+        }
+        public bool DisabledCanEdit { get { return fw.Get<bool>("DisabledCanEdit", false); } set { fw.Set("DisabledCanEdit", value); } }
+        public bool ReadOnly { get { return fw.Get<bool>("ReadOnly", false); } set { fw.Set("ReadOnly", value); } }
+
+        string Display()
+        {
+            string o = fw.Str("Override");
+            if (o != null) return o;
+            string text; Type t;
+            if (Inputs.BoundText(this, Bind, out text, out t)) return text;
+            return fw.Str("Value") ?? "";
+        }
+
+        object IValueControl.ReadValue(RequestCycle c, NameValueCollection form, bool isPost, List<string> changeRules)
+        {
+            string key = Names.Decorated(this);
+            string posted = isPost ? form[key] : null;
+            if (posted != null && Inputs.Editable(this, ReadOnly))
+            {
+                fw.Set("Override", null);
+                string text; Type t;
+                if (Inputs.BoundText(this, Bind, out text, out t))
+                {
+                    if (posted != (fw.Str("Rendered") ?? text)) Inputs.WriteBound(this, Bind, posted, c);
+                }
+                else fw.Set("Value", posted);
+                return posted;
+            }
+            return Display();
+        }
+        void IValueControl.SetValue(object value) { Text = Converter.CastToString(value); }
+        bool IValueControl.Validate(RequestCycle c) { return true; }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            string key = Names.Decorated(this);
+            string text; Type t;
+            if (Inputs.BoundText(this, Bind, out text, out t)) fw.Set("Rendered", text);
+            string state = !Enabled ? (DisabledCanEdit ? " readonly=\"readonly\"" : " disabled=\"disabled\"") : (ReadOnly ? " readonly=\"readonly\"" : "");
+            w.Write("<span class=\"wx-comments\" id=\"" + Html.A(key) + "__field\">" + Inputs.Caption(Caption, key));
+            w.Write("<textarea id=\"" + Html.A(key) + "\" name=\"" + Html.A(key) + "\" rows=\"4\" cols=\"60\"" + state + ">" + Html.E(Display()) + "</textarea>");
+            w.Write(Html.Validation(RequestCycle.Current, this) + "</span>");
+        }
+    }
+
+    public class Label : WebControl, IFwControl, IValueControl
+    {
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public Label() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+        public string Text { get { return Display(); } set { fw.Set("Value", value); } }
+
+        string Display()
+        {
+            string v = fw.Str("Value");
+            if (v != null && fw.Get<bool>("Set", false)) return v;
+            string text; Type t;
+            if (Inputs.BoundText(this, Bind, out text, out t)) return text;
+            return v ?? "";
+        }
+
+        object IValueControl.ReadValue(RequestCycle c, NameValueCollection form, bool isPost, List<string> changeRules) { return Display(); }
+        void IValueControl.SetValue(object value) { fw.Set("Value", Binding.Format(value)); fw.Set("Set", true); }
+        bool IValueControl.Validate(RequestCycle c) { return true; }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            w.Write("<span class=\"wx-label\" id=\"" + Html.A(Names.Decorated(this)) + "\">" + Html.E(Display()) + "</span>");
+        }
+    }
+
+    // A command of a tree node's or a button's menu, or (on its own in the markup) a button that posts ServerRule.
+    public class MenuCommand : WebControl, IFwControl, ICommandControl
+    {
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public MenuCommand() { fw = new Fw(this); }
+        public MenuCommand(string displayText, string serverRule) : this()
+        {
+            DisplayText = displayText;
+            ServerRule = serverRule;
+        }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        public string CommandId { get { return fw.Str("CommandId") ?? ID; } set { fw.Set("CommandId", value); } }
+        public string DisplayText { get { return fw.Str("DisplayText") ?? ID; } set { fw.Set("DisplayText", value); } }
+        public string ServerRule { get { return fw.Str("ServerRule"); } set { fw.Set("ServerRule", value); } }
+
+        Result ICommandControl.OnCommand(RequestCycle c, ChildVisualApplet applet, string[] parts, out string rule, out object[] args)
+        {
+            rule = Enabled && Visible ? ServerRule : null;
+            args = null;
+            return Result.Success;
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            // inside a tree or a button the owner shows the command
+            if (!Visible || Parent is Tree || Parent is Button || string.IsNullOrEmpty(ServerRule)) return;
+            string key = Names.Decorated(this);
+            w.Write("<button type=\"submit\" " + Html.CmdName(key + "|click") + " id=\"" + Html.A(key) + "\"" +
+                    (Enabled ? "" : " disabled=\"disabled\"") + ">" + Html.E(DisplayText) + "</button>");
+        }
+    }
+
     public class MenuCommandCollection : IEnumerable
     {
-        public void Add(MenuCommand command) { throw new NotImplementedException(); }
-        public IEnumerator GetEnumerator() { throw new NotImplementedException(); }
+        readonly List<MenuCommand> list = new List<MenuCommand>();
+        public void Add(MenuCommand command) { if (command != null) list.Add(command); }
+        public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
+        internal int Count { get { return list.Count; } }
+        internal MenuCommand this[int index] { get { return list[index]; } }
     }
-    public class NavigationBar : WebControl
+
+    // A row of buttons (the Button controls nested in the markup and those AddButtonAt inserts).
+    [ParseChildren(false), PersistChildren(true)]
+    public class NavigationBar : WebControl, IFwControl
     {
-        public NavigationBarItems Items { get { throw new NotImplementedException(); } }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public NavigationBar() { fw = new Fw(this); }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+
+        internal sealed class AddedButton
+        {
+            public int Index; public string Id; public string Text; public string Rule; public bool Predefined; public Button.PredefinedButtons Type;
+        }
+
+        protected override void OnInit(EventArgs e)
+        {
+            fw.Attach();
+            base.OnInit(e);
+            List<AddedButton> added = fw.Get("Added") as List<AddedButton>;
+            if (added != null)
+                foreach (AddedButton a in added) Insert(a.Index, Make(a));
+        }
+
+        static Button Make(AddedButton a)
+        {
+            Button b = new Button();
+            b.ID = a.Id;
+            if (a.Predefined) b.PredefinedType = a.Type;
+            if (a.Text != null) b.Text = a.Text;
+            b.ClickRuleId = a.Rule;
+            return b;
+        }
+
+        internal List<Button> Buttons { get { return Controls.OfType<Button>().ToList(); } }
+
+        internal void Insert(int index, Button b)
+        {
+            List<Button> buttons = Buttons;
+            if (index >= 0 && index < buttons.Count) Controls.AddAt(Controls.IndexOf(buttons[index]), b);
+            else Controls.Add(b);
+        }
+
+        internal void AddButton(int index, Button b)
+        {
+            List<AddedButton> added = fw.Get("Added") as List<AddedButton>;
+            if (added == null) { added = new List<AddedButton>(); fw.Set("Added", added); }
+            AddedButton a = new AddedButton
+            {
+                Index = index,
+                Id = b.ID ?? (ID + "_added" + added.Count.ToString(CultureInfo.InvariantCulture)),
+                Text = b.Text,
+                Rule = b.ClickRuleId,
+                Predefined = FwControls.Of(b).Get<bool>("Predefined", false),
+                Type = b.PredefinedType
+            };
+            added.Add(a);
+            Insert(index, Make(a));
+        }
+
+        public NavigationBarItems Items { get { return new NavigationBarItems(this); } }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            w.Write("<div class=\"wx-navbar\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
+            RenderChildren(w);
+            w.Write("</div>");
+        }
     }
+
     public class NavigationBarItems
     {
-        public void AddButtonAt(int index, Button button) { throw new NotImplementedException(); }
-        public Button this[int index] { get { throw new NotImplementedException(); } }
+        readonly NavigationBar bar;
+        internal NavigationBarItems(NavigationBar bar) { this.bar = bar; }
+        public void AddButtonAt(int index, Button button) { if (button != null) bar.AddButton(index, button); }
+        public Button this[int index] { get { List<Button> b = bar.Buttons; return index >= 0 && index < b.Count ? b[index] : null; } }
     }
-    public class Page : System.Web.UI.Page
+
+    // Radio buttons; Items="1=Create;2=Edit;…" (value=text pairs). Its value is the chosen value (a string).
+    public class RadioButtonArray : WebControl, IFwControl, IValueControl
     {
-        public Result AddCommand(System.Web.UI.Control command) { throw new NotImplementedException(); }
-        public System.Web.UI.Control Commands { get { throw new NotImplementedException(); } }
-        public string HeaderTitle { set { throw new NotImplementedException(); } }
-        public object ViewPage { get { throw new NotImplementedException(); } }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public RadioButtonArray() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
+        public string Items { get { return fw.Str("Items"); } set { fw.Set("Items", value); } }
+        public string Value { get { return Display(); } set { fw.Set("Value", value); } }
+
+        IEnumerable<KeyValuePair<string, string>> Pairs()
+        {
+            foreach (string part in (Items ?? "").Split(';'))
+            {
+                if (part.Trim().Length == 0) continue;
+                int eq = part.IndexOf('=');
+                yield return eq < 0 ? new KeyValuePair<string, string>(part.Trim(), part.Trim())
+                                    : new KeyValuePair<string, string>(part.Substring(0, eq).Trim(), part.Substring(eq + 1).Trim());
+            }
+        }
+
+        string Display()
+        {
+            string v = fw.Str("Value");
+            if (v != null) return v;
+            string text; Type t;
+            if (Inputs.BoundText(this, Bind, out text, out t)) return text;
+            return "";
+        }
+
+        object IValueControl.ReadValue(RequestCycle c, NameValueCollection form, bool isPost, List<string> changeRules)
+        {
+            string key = Names.Decorated(this);
+            string posted = isPost ? form[key] : null;
+            if (posted != null && Enabled)
+            {
+                string text; Type t;
+                if (Inputs.BoundText(this, Bind, out text, out t))
+                {
+                    if (posted != text) Inputs.WriteBound(this, Bind, posted, c);
+                    fw.Set("Value", null);
+                }
+                else fw.Set("Value", posted);
+                return posted;
+            }
+            return Display();
+        }
+        void IValueControl.SetValue(object value) { fw.Set("Value", Converter.CastToString(value)); }
+        bool IValueControl.Validate(RequestCycle c) { return true; }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            string key = Names.Decorated(this);
+            string cur = Display();
+            w.Write("<fieldset class=\"wx-radio\" id=\"" + Html.A(key) + "\">");
+            if (!string.IsNullOrEmpty(Caption)) w.Write("<legend>" + Html.E(Caption) + "</legend>");
+            foreach (KeyValuePair<string, string> p in Pairs())
+                w.Write("<label><input type=\"radio\" name=\"" + Html.A(key) + "\" value=\"" + Html.A(p.Key) + "\"" +
+                        (p.Key == cur ? " checked=\"checked\"" : "") + (Enabled ? "" : " disabled=\"disabled\"") + " /> " + Html.E(p.Value) + "</label> ");
+            w.Write("</fieldset>");
+        }
     }
-    public class RadioButtonArray : WebControl { }
-    public class SearchGridLayout : WebControl { }
-    public class SearchRange : WebControl { }
+
+    // The criteria part of a search page: its criteria controls (Bind = query path), a Search and a Clear button
+    // (SearchApplet.PerformSearch / clear), then whatever else it holds (the result grid).
+    [ParseChildren(false), PersistChildren(true)]
+    public class SearchGridLayout : WebControl, IFwControl, ICommandControl
+    {
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public SearchGridLayout() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public string SearchRuleId { get { return fw.Str("SearchRuleId") ?? "PerformSearch"; } set { fw.Set("SearchRuleId", value); } }
+
+        Result ICommandControl.OnCommand(RequestCycle c, ChildVisualApplet applet, string[] parts, out string rule, out object[] args)
+        {
+            rule = null; args = null;
+            if (parts.Length > 1 && parts[1] == "search") rule = SearchRuleId;
+            else if (parts.Length > 1 && parts[1] == "clear")
+                foreach (System.Web.UI.Control ctl in Names.Walk(this))
+                {
+                    if (ctl is Grid) continue;
+                    IValueControl vc = ctl as IValueControl;
+                    if (vc != null && !(ctl is Label))
+                    {
+                        vc.SetValue(ctl is CheckBox ? (object)false : "");
+                        c.Values[Names.Decorated(ctl)] = ctl is CheckBox ? (object)false : "";
+                    }
+                }
+            return Result.Success;
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            string key = Names.Decorated(this);
+            w.Write("<div class=\"wx-search\" id=\"" + Html.A(key) + "\">");
+            List<System.Web.UI.Control> grids = Controls.Cast<System.Web.UI.Control>().Where(ctl => ctl is Grid).ToList();
+            foreach (System.Web.UI.Control ctl in Controls) if (!grids.Contains(ctl)) ctl.RenderControl(w);
+            w.Write("<div class=\"wx-search-buttons\">" + Html.Cmd(key + "|search", "Search", "wx-search-go") + " " + Html.Cmd(key + "|clear", "Clear", "wx-search-clear") + "</div>");
+            foreach (System.Web.UI.Control ctl in grids) ctl.RenderControl(w);
+            w.Write("</div>");
+        }
+    }
+
+    // A from / to criterion: the two boxes nested in it; Bind is the query path.
+    [ParseChildren(false), PersistChildren(true)]
+    public class SearchRange : WebControl, IFwControl
+    {
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public SearchRange() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
+        internal List<EditBox> Boxes { get { return Names.Walk(this).OfType<EditBox>().ToList(); } }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            w.Write("<span class=\"wx-range\" id=\"" + Html.A(Names.Decorated(this)) + "\">" + (string.IsNullOrEmpty(Caption) ? "" : Html.E(Caption) + " "));
+            RenderChildren(w);
+            w.Write("</span>");
+        }
+    }
+
     public static class ServerControlUtils
     {
+        // Agency page extensions belong to a later issue.
         public static Result AddPageExtensionCollection(AgencyPageExtensionColl extensions, string pageName, GroupBox container) { throw new NotImplementedException(); }
         public static Result AddPageExtensionTabCommand(AgencyPageExtension extension, Welririx.UI.Web.VisualContext context, string tabPaneId, string tabId) { throw new NotImplementedException(); }
     }
-    public class Splitter : WebControl { }
-    public class SubProcessBox : WebControl
+
+    // Two panes side by side in the suite; here a plain block holding its content.
+    [ParseChildren(false), PersistChildren(true)]
+    public class Splitter : WebControl, IFwControl
     {
-        public string Inner { set { throw new NotImplementedException(); } }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public Splitter() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            w.Write("<div class=\"wx-splitter\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
+            RenderChildren(w);
+            w.Write("</div>");
+        }
     }
-    public class TabPage : WebControl
+
+    // A block of text set by the applet (Inner, shown as text) followed by its nested content.
+    [ParseChildren(false), PersistChildren(true)]
+    public class SubProcessBox : WebControl, IFwControl
     {
-        public string AppletId { set { throw new NotImplementedException(); } }
-        public Result LoadContent(string url) { throw new NotImplementedException(); }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public SubProcessBox() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public string Inner { get { return fw.Str("Inner"); } set { fw.Set("Inner", value); } }
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            w.Write("<div class=\"wx-subprocess\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
+            if (!string.IsNullOrEmpty(Inner)) w.Write("<div class=\"wx-subprocess-text\">" + Html.E(Inner) + "</div>");
+            RenderChildren(w);
+            w.Write("</div>");
+        }
     }
-    public class TabPane : WebControl
+
+    // One page of a TabPane: its nested content, or the user control LoadContent / FillTab put in it.
+    [ParseChildren(false), PersistChildren(true)]
+    public class TabPage : WebControl, IFwControl
     {
-        public ArrayList Pages { get { throw new NotImplementedException(); } }
-        public string ReferenceValue { set { throw new NotImplementedException(); } }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public TabPage() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e)
+        {
+            fw.Attach();
+            base.OnInit(e);
+            ContentLoader.Restore(this);
+        }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        public string Caption { get { return fw.Str("Caption") ?? ID; } set { fw.Set("Caption", value); } }
+        public string AppletId { get { return fw.Str("AppletId"); } set { fw.Set("AppletId", value); } }
+        public Result LoadContent(string url) { return ContentLoader.Load(this, url); }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            TabPane pane = Parent as TabPane;
+            bool current = pane == null || pane.CurrentTab == ID;
+            w.Write("<div class=\"wx-tabpage\" id=\"" + Html.A(Names.Decorated(this)) + "\"" + (current ? "" : " hidden=\"hidden\"") + ">");
+            RenderChildren(w);
+            w.Write("</div>");
+        }
     }
-    public class TextTemplate : WebControl { }
-    public class Tree : WebControl { }
-    public class TreeNodeWeb
+
+    // Tabs: a row of tab buttons (each posts TabRuleId with the tab's id; the pane shows that tab), then the pages.
+    [ParseChildren(false), PersistChildren(true)]
+    public class TabPane : WebControl, IFwControl, ICommandControl
     {
-        public string IconUrl { set { throw new NotImplementedException(); } }
-        public bool IsSortedByText { set { throw new NotImplementedException(); } }
-        public TreeNodeWeb(string id, string text) { throw new NotImplementedException(); }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public TabPane() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        public ArrayList Pages { get { return new ArrayList(Controls.OfType<TabPage>().ToList()); } }
+        public string ReferenceValue { get { return fw.Str("ReferenceValue"); } set { fw.Set("ReferenceValue", value); } }
+        public string TabRuleId { get { return fw.Str("TabRuleId"); } set { fw.Set("TabRuleId", value); } }
+        public string CurrentTab
+        {
+            get
+            {
+                string t = fw.Str("CurrentTab");
+                List<TabPage> pages = Controls.OfType<TabPage>().Where(p => p.Visible).ToList();
+                if (t != null && pages.Any(p => p.ID == t)) return t;
+                return pages.Count == 0 ? null : pages[0].ID;
+            }
+            set { fw.Set("CurrentTab", value); }
+        }
+
+        Result ICommandControl.OnCommand(RequestCycle c, ChildVisualApplet applet, string[] parts, out string rule, out object[] args)
+        {
+            rule = null; args = null;
+            if (parts.Length > 2 && parts[1] == "tab")
+            {
+                CurrentTab = parts[2];
+                rule = TabRuleId;
+                args = new object[] { parts[2] };
+            }
+            return Result.Success;
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            string key = Names.Decorated(this);
+            string cur = CurrentTab;
+            w.Write("<div class=\"wx-tabpane\" id=\"" + Html.A(key) + "\"><div class=\"wx-tabs\">");
+            foreach (TabPage p in Controls.OfType<TabPage>())
+            {
+                if (!p.Visible) continue;
+                w.Write(p.ID == cur ? "<b class=\"wx-tab-current\">" + Html.Cmd(key + "|tab|" + p.ID, p.Caption, "wx-tab") + "</b> "
+                                    : Html.Cmd(key + "|tab|" + p.ID, p.Caption, "wx-tab") + " ");
+            }
+            w.Write("</div>");
+            foreach (System.Web.UI.Control ctl in Controls)
+            {
+                TabPage p = ctl as TabPage;
+                if (p != null && !p.Visible) continue;
+                ctl.RenderControl(w);
+            }
+            w.Write("</div>");
+        }
     }
-    public class TreeSelectionState
+
+    [ParseChildren(false), PersistChildren(true)]
+    public class TextTemplate : WebControl, IFwControl
     {
-        public string ActionNodeId { get { throw new NotImplementedException(); } }
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public TextTemplate() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public string Text { get { return fw.Str("Text"); } set { fw.Set("Text", value); } }
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            w.Write("<div class=\"wx-text\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
+            if (!string.IsNullOrEmpty(Text)) w.Write(Html.E(Text));
+            RenderChildren(w);
+            w.Write("</div>");
+        }
     }
-    public class UserControlContainer : WebControl { }
+
+    // Holds the user control that SwapView puts in it (kept with the view).
+    [ParseChildren(false), PersistChildren(true)]
+    public class UserControlContainer : WebControl, IFwControl
+    {
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public UserControlContainer() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e)
+        {
+            fw.Attach();
+            base.OnInit(e);
+            ContentLoader.Restore(this);
+        }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        internal Result LoadContent(string url) { return ContentLoader.Load(this, url); }
+        internal bool HasContent { get { return fw.Str("Content") != null; } }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            w.Write("<div class=\"wx-container\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
+            RenderChildren(w);
+            w.Write("</div>");
+        }
+    }
+
     public enum WindowOptions { Fullscreen = 64, Location = 32, Menubar = 4, Resizable = 2, Scrollbars = 1, Statusbar = 8, Toolbar = 16 }
+
+    #region commands (Page.AddCommand)
+    public class CmdRemoveTab : System.Web.UI.Control, IPageCommand
+    {
+        readonly string paneId, tabId;
+        public CmdRemoveTab(string tabPaneId, string tabId) { paneId = tabPaneId; this.tabId = tabId; }
+        void IPageCommand.Apply(RequestCycle c)
+        {
+            TabPane pane = c.Page == null ? null : Names.Find(c.Page, paneId, false) as TabPane;
+            TabPage page = pane == null ? null : pane.Controls.OfType<TabPage>().FirstOrDefault(p => p.ID == tabId);
+            if (page != null) page.Visible = false;
+        }
+    }
+    public class CmdSetActionButtonCommandsVisibility : System.Web.UI.Control, IPageCommand
+    {
+        readonly string buttonId, commandId; readonly bool visible;
+        public CmdSetActionButtonCommandsVisibility(string buttonId, bool flag, string commandId, bool visible)
+        {
+            this.buttonId = buttonId; this.commandId = commandId; this.visible = visible;
+        }
+        void IPageCommand.Apply(RequestCycle c)
+        {
+            Button b = c.Page == null ? null : Names.Find(c.Page, buttonId, false) as Button;
+            if (b == null) return;
+            foreach (MenuCommand m in b.ContextMenu) if (m.CommandId == commandId) m.Visible = visible;
+        }
+    }
+    public class CmdSetCurrentTab : System.Web.UI.Control, IPageCommand
+    {
+        readonly string paneId, tabId;
+        public CmdSetCurrentTab(string tabPaneId, string tabId) { paneId = tabPaneId; this.tabId = tabId; }
+        void IPageCommand.Apply(RequestCycle c)
+        {
+            TabPane pane = c.Page == null ? null : Names.Find(c.Page, paneId, false) as TabPane;
+            if (pane != null) pane.CurrentTab = tabId;
+        }
+    }
+    public class CmdSetValidationMsg : System.Web.UI.Control, IPageCommand
+    {
+        readonly string controlId, message;
+        public CmdSetValidationMsg(string controlId, string message) { this.controlId = controlId; this.message = message; }
+        void IPageCommand.Apply(RequestCycle c) { if (controlId != null) c.Validation[controlId] = message; }
+    }
+    // Agency page extensions belong to a later issue: the command carries no content yet.
+    public class CmdSwapAgencyView : System.Web.UI.Control
+    {
+        public System.Web.UI.Control Content { get { return null; } }
+    }
+    public class CmdUpdateRecordSuccess : System.Web.UI.Control, IPageCommand
+    {
+        void IPageCommand.Apply(RequestCycle c) { c.AddMessage("The record was saved."); }
+    }
+    #endregion
 }
