@@ -32,7 +32,7 @@ public sealed class Site : IDisposable
         while (true)
         {
             try { new Browser(this).Get("Default.aspx"); break; }
-            catch (WebException) when (DateTime.Now < deadline) { System.Threading.Thread.Sleep(500); }
+            catch (Exception) when (DateTime.Now < deadline) { System.Threading.Thread.Sleep(500); }  // not up yet, or still compiling (504)
         }
     }
 

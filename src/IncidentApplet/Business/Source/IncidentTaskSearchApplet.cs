@@ -102,11 +102,11 @@ namespace Welririx.Incident
 
             if (m_ModalView)
             {
-                lRes = CloseModalView();
+                lRes = CloseModalView(GetControlValue("gIncidentTask"));
             }
             else
             {
-                lRes = CloseView();
+                lRes = CloseView(GetControlValue("gIncidentTask"));
             }
 
             return lRes;
