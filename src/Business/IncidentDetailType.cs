@@ -10,7 +10,7 @@ namespace Welririx.Incident
     {
         public int IncidentDetailTypeKey { get; set; }
         public string Description { get; set; }
-        public string ClassName { get; set; }
+        public string ClassName { get; set; } = "";
         public string AlwaysShown { get; set; }
         public DateTime EffectiveDate { get; set; }
         public DateTime ExpireDate { get; set; }

@@ -11,7 +11,7 @@ namespace Welririx.Incident
         public string EventCode { get; set; }
         public string Description { get; set; }
         public string Comments { get; set; }
-        public string ClassName { get; set; }
+        public string ClassName { get; set; } = "";
         public DateTime ExpireDate { get; set; }
         // The type under its other name, for the popup's path "IncidentEventType.Incident"; declared first, so that the
         // store takes Incident and IncidentType for the one column "IncidentType".

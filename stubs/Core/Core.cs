@@ -14,18 +14,7 @@ namespace Welririx.Core
     using Welririx.Core.Business;
     using Welririx.Core.Data;
     using Welririx.Core.Security;
-    // Page extensions ("agency pages") belong to issue 4; they stay unimplemented until then.
-    public class AgencyPageExtension
-    {
-        public string AppletMoniker { get { throw new NotImplementedException(); } }
-        public IComponent ParentComponent { set { throw new NotImplementedException(); } }
-        public string Title { get { throw new NotImplementedException(); } }
-    }
-    public class AgencyPageExtensionColl : IEnumerable
-    {
-        public IEnumerator GetEnumerator() { throw new NotImplementedException(); }
-        public ArrayList List { get { throw new NotImplementedException(); } }
-    }
+    // Page extensions (AgencyPageExtension, AgencyPageExtensionColl): UI/PageExtensions.cs; condition formulas: Events.cs.
     // Tolerant conversions: null, DBNull and unparsable text give 0 / "".
     public static class Converter
     {
@@ -140,10 +129,11 @@ namespace Welririx.Core
         static readonly SysConfigInfo sysConfig = new SysConfigInfo();
 
         public static DateTime GetDateNow() { return DateTime.Now; }
-        public static Result GetPageExtension(string className, ref AgencyPageExtension extension) { throw new NotImplementedException(); }
-        public static Result GetPageExtensionCollection(ArrayList classNames, out AgencyPageExtensionColl extensions) { throw new NotImplementedException(); }
+        public static Result GetPageExtension(string className, ref AgencyPageExtension extension) { return AgencyPageExtension.Find(className, out extension); }
+        public static Result GetPageExtensionCollection(ArrayList classNames, out AgencyPageExtensionColl extensions) { return AgencyPageExtensionColl.Find(classNames, out extensions); }
         public static SchemaLoader GetSchemaLoader(IProvider provider) { return new SchemaLoader(); }
-        public static Result InvokeSpecificEvent(int handlerKey, IUserInfo user, ref object returnValue, object[] parameters) { throw new NotImplementedException(); }
+        // Evaluates the condition formula (handler) over parameters[0] (Events.cs).
+        public static Result InvokeSpecificEvent(int handlerKey, IUserInfo user, ref object returnValue, object[] parameters) { return ConditionFormulas.Invoke(handlerKey, ref returnValue, parameters); }
         // Creates the business object named by its moniker (full class name); null when no such class is loaded.
         public static IComponent NewComponent(string className, object parent, IUserInfo user)
         {

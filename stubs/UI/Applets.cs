@@ -273,18 +273,27 @@ namespace Welririx.UI.Web
         public Result SetControlValue(string controlId, object value)
         {
             Control c = FindControl(controlId);
-            if (c == null)
-            {
-                string key = Lookup(ControlValuesOf(), controlId, false) != null ? controlId : null;
-                return key == null ? Result.NoDataFound : Result.Success;
-            }
+            if (c == null) return SetLater(controlId, value, false);
             return FwControls.SetValue(c, value);
         }
         public Result SetControlValueContaining(string partialControlId, object value)
         {
             Control c = PageIsMine ? Names.Find(Cycle.Page, partialControlId, true) : null;
-            if (c == null) return Result.NoDataFound;
+            if (c == null) return SetLater(partialControlId, value, true);
             return FwControls.SetValue(c, value);
+        }
+        // A control of the applet's top view while another page is shown (a popup's callback): the view sets it at
+        // its next request.
+        Result SetLater(string id, object value, bool containing)
+        {
+            View v = Cycle.Session.TopOf(this);
+            if (v == null || PageIsMine) return Result.NoDataFound;
+            string key = v.LastValues.Keys.Cast<object>().Select(k => k.ToString()).OrderBy(k => k == id ? 0 : k.EndsWith("_" + id, StringComparison.Ordinal) ? 1 : 2)
+                          .FirstOrDefault(k => k == id || k.EndsWith("_" + id, StringComparison.Ordinal) || (containing && k.Contains(id)));
+            if (key == null) return Result.NoDataFound;
+            v.PendingValues[key] = value;
+            v.LastValues[key] = value;
+            return Result.Success;
         }
         public Result SetValidationMessage(string controlId, string message)
         {
@@ -296,7 +305,15 @@ namespace Welririx.UI.Web
             if (!PageIsMine) return true;
             return FwControls.Validate(Cycle.Page, Cycle);
         }
-        public void UpdateGridStates() { }
+        // The grids of this page drop the rows their delete rule deleted (rows the applet gave with AddData).
+        public void UpdateGridStates()
+        {
+            foreach (object v in ControlValuesOf().Values)
+            {
+                Welririx.UI.Web.Controls.GridState gs = v as Welririx.UI.Web.Controls.GridState;
+                if (gs != null) gs.DropDeleted();
+            }
+        }
         public IUserInfo CurrentUser { get { return UserInfo.Current; } }
         #endregion
 
@@ -388,7 +405,8 @@ namespace Welririx.UI.Web
         {
             if (container == null) return;
             System.Web.UI.WebControls.WebControl wc = container as System.Web.UI.WebControls.WebControl;
-            if (wc != null && FwControls.IsFramework(wc)) wc.Enabled = false;
+            // the inputs and buttons; a group box stays enabled, so that a tab pane in it still switches tabs
+            if (wc != null && FwControls.IsFramework(wc) && !(wc is GroupBox)) wc.Enabled = false;
             foreach (Control c in container.Controls) DisableAllControls(c);
         }
         public Result FillTab(string sourceId, string tabKey, string url)
@@ -400,16 +418,85 @@ namespace Welririx.UI.Web
             if (page == null) return Result.NoDataFound;
             TabPane pane = page.Parent as TabPane;
             if (pane != null) pane.CurrentTab = page.ID;
-            return page.LoadContent(url);
+            // the tab shows this content already: it is loaded again with its controls' state (rows the applet gave)
+            return ContentLoader.Load(page, url, FwControls.Of(page).Str("Content") == url);
         }
-        // Step buttons of the info viewer: the viewer's own overrides do the work.
-        public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return Result.Success; }
-        public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return Result.Success; }
+        // The previous / next buttons of an info viewer page (ClickRuleId="InfoPreviousRule" / "InfoNextRule") step
+        // through the list the viewer was opened from and pass the neighbour's key (or code) to these.
+        public Result InfoPreviousRule() { return Step(-1); }
+        public Result InfoNextRule() { return Step(1); }
+        Result Step(int by)
+        {
+            ArrayList list = GetStateValue("__InfoViewerList") as ArrayList;
+            int i = (GetStateValue("__InfoViewerIndex") as int? ?? -1) + by;
+            if (list == null || i < 0 || i >= list.Count)
+                return OpenMessageBox(by < 0 ? "This is the first one of the list." : "This is the last one of the list.");
+            SaveStateValue("__InfoViewerIndex", i);
+            return by < 0 ? InfoPreviousButtonClicked(list[i], false) : InfoNextButtonClicked(list[i], false);
+        }
+        // Unless the viewer does it: its component (InitInfoViewer) is loaded by that key.
+        public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return ShowInfo(val); }
+        public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return ShowInfo(val); }
+        Result ShowInfo(object key)
+        {
+            IComponent comp = CompList.GetByID(GetStateValue("__InfoViewerComponent") as string ?? "");
+            if (key == null || comp == null) return Result.Success;
+            comp.PrimaryKey = key;
+            SaveStateValue("__InfoViewerKey", key);
+            return comp.LoadByKey();
+        }
+        // Keeps the key and the list on the caller's page that it was opened from: the rows of the grid that posted
+        // (their key column, or the column holding key), else of a grid holding key; or the siblings of the posting
+        // tree's action node of the same kind ("Incident.POTHOLE": the part after the first '.').
         public Result InitInfoViewer(object key, string componentId)
         {
             SaveStateValue("__InfoViewerKey", key);
             SaveStateValue("__InfoViewerComponent", componentId);
+            ArrayList list = new ArrayList();
+            int index = -1;
+            RequestCycle c = RequestCycle.Current;
+            Control src = c.Page == null || string.IsNullOrEmpty(c.SourceId) ? null : Names.Find(c.Page, c.SourceId, false);
+            Tree tree = src as Tree;
+            if (tree != null)
+            {
+                TreeNodeData n = tree.Model.Find(tree.Model.ActionNodeId);
+                int dot = n == null || n.Parent == null ? -1 : n.Id.IndexOf('.');
+                foreach (TreeNodeData s in dot < 0 ? new List<TreeNodeData>() : n.Parent.Children)
+                {
+                    if (!s.Id.StartsWith(n.Id.Substring(0, dot + 1), StringComparison.Ordinal)) continue;
+                    if (s == n) index = list.Count;
+                    list.Add(s.Id.Substring(dot + 1));
+                }
+            }
+            else if (c.Page != null)
+            {
+                List<Grid> grids = Names.Walk(c.Page).OfType<Grid>().ToList();
+                if (src is Grid) grids.Insert(0, (Grid)src);
+                foreach (Grid g in grids)
+                {
+                    GridState gs = c.Values[Names.Decorated(g)] as GridState;
+                    if (gs == null) continue;
+                    Func<GridRowData, object> value = g.KeyOf;
+                    index = gs.rows.FindIndex(r => Same(g.KeyOf(r), key));
+                    foreach (GridColumn col in g.Columns)
+                    {
+                        if (index >= 0) break;
+                        index = gs.rows.FindIndex(r => r.Cells.ContainsKey(col.ID) && Same(r.Cells[col.ID], key));
+                        if (index >= 0) value = r => r.Cells.ContainsKey(col.ID) ? r.Cells[col.ID] : null;
+                    }
+                    if (index < 0 && g == src && gs.SelectedRows.Count > 0) index = gs.rows.IndexOf(gs.SelectedRows[0].data);
+                    if (index < 0 && g != src) continue;
+                    foreach (GridRowData r in gs.rows) list.Add(value(r));
+                    break;
+                }
+            }
+            SaveStateValue("__InfoViewerList", list);
+            SaveStateValue("__InfoViewerIndex", index);
             return Result.Success;
+        }
+        static bool Same(object a, object b)
+        {
+            return a != null && b != null && Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture) == Convert.ToString(b, System.Globalization.CultureInfo.InvariantCulture);
         }
         public Result RemoveExtensionChild(AgencyPageExtension extension)
         {

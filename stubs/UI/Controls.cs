@@ -66,26 +66,59 @@ namespace Welririx.UI.Web.Controls
         protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
         public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+        // As a search criterion (Bind = the path of an asset reference): the asset's AssetID and its type's Code.
+        internal string Code { get { return fw.Str("Code") ?? ""; } }
+        internal string TypeCode { get { return fw.Str("Type") ?? ""; } }
+
+        // On an entry page (Bind = an asset reference of a business object of the applet, "IncidentAsset.Asset"): shows
+        // that asset; a changed asset code points it at the stored asset of that AssetID (an unknown one is refused),
+        // and the asset-type reference TypeBind ("IncidentAsset.AssetType") at its type.
+        public string TypeBind { get { return fw.Str("TypeBind"); } set { fw.Set("TypeBind", value); } }
+        Welririx.AssetManagement.BaseAsset BoundAsset() { return Bound(Bind) as Welririx.AssetManagement.BaseAsset; }
+        object Bound(string bind)
+        {
+            string compId, path;
+            return Binding.Split(bind, out compId, out path) ? Binding.Read(Binding.Component(this, compId), path) : null;
+        }
 
         object IValueControl.ReadValue(RequestCycle c, NameValueCollection form, bool isPost, List<string> changeRules)
         {
             string key = Names.Decorated(this);
+            Welririx.AssetManagement.BaseAsset asset = BoundAsset();
+            string posted = isPost && Enabled && form[key] != null ? form[key].Trim() : null;
+            if (asset != null)
+            {
+                if (posted != null && posted != (asset.AssetID ?? ""))
+                {
+                    var found = new Welririx.AssetManagement.BaseAsset { AssetID = posted };
+                    Result r = posted.Length == 0 ? Result.Success : found.LoadByID();
+                    Welririx.AssetManagement.AssetType type = Bound(TypeBind) as Welririx.AssetManagement.AssetType;
+                    if (r.IsSuccess && !r.IsNoDataFound) { asset.AssetKey = found.AssetKey; asset.LoadByKey(); }
+                    if (r.IsSuccess && !r.IsNoDataFound && type != null) { type.AssetTypeKey = asset.AssetType.AssetTypeKey; type.LoadByKey(); }
+                    else c.Validation[key] = "There is no asset " + posted + ".";
+                }
+                c.Values[key + "typecodeEB"] = asset.AssetType.Code ?? "";
+                return asset.AssetID ?? "";
+            }
             if (isPost && form[key] != null) fw.Set("Code", form[key]);
             if (isPost && form[key + "typecodeEB"] != null) fw.Set("Type", form[key + "typecodeEB"]);
             c.Values[key + "typecodeEB"] = fw.Str("Type") ?? "";
             return fw.Str("Code") ?? "";
         }
         void IValueControl.SetValue(object value) { fw.Set("Code", Converter.CastToString(value)); }
-        bool IValueControl.Validate(RequestCycle c) { return true; }
+        bool IValueControl.Validate(RequestCycle c) { return !c.Validation.ContainsKey(Names.Decorated(this)); }
 
         protected override void Render(HtmlTextWriter w)
         {
             if (!Visible) return;
             string key = Names.Decorated(this);
+            Welririx.AssetManagement.BaseAsset asset = BoundAsset();
             w.Write("<span class=\"wx-asset\" id=\"" + Html.A(key) + "__field\">" + Inputs.Caption(Caption, key));
-            w.Write("type <input type=\"text\" name=\"" + Html.A(key + "typecodeEB") + "\" value=\"" + Html.A(fw.Str("Type") ?? "") + "\" /> ");
-            w.Write("asset <input type=\"text\" id=\"" + Html.A(key) + "\" name=\"" + Html.A(key) + "\" value=\"" + Html.A(fw.Str("Code") ?? "") + "\" />");
-            w.Write("</span>");
+            w.Write("type <input type=\"text\" name=\"" + Html.A(key + "typecodeEB") + "\" value=\"" + Html.A(asset != null ? asset.AssetType.Code : fw.Str("Type")) + "\"" +
+                    (asset != null || !Enabled ? " readonly=\"readonly\"" : "") + " /> ");
+            w.Write("asset <input type=\"text\" id=\"" + Html.A(key) + "\" name=\"" + Html.A(key) + "\" value=\"" + Html.A(asset != null ? asset.AssetID : fw.Str("Code")) + "\"" +
+                    (Enabled ? "" : " disabled=\"disabled\"") + " />");
+            w.Write(Html.Validation(RequestCycle.Current, this) + "</span>");
         }
     }
 
@@ -286,6 +319,8 @@ namespace Welririx.UI.Web.Controls
         // A "..." button beside the box posts this rule (lookups).
         public string PopupRuleId { get { return fw.Str("PopupRuleId"); } set { fw.Set("PopupRuleId", value); } }
         public string PopupText { get { return fw.Str("PopupText"); } set { fw.Set("PopupText", value); } }
+        // A rule run (before the posted command) when the box was posted changed: the user left it with new text.
+        public string ChangeRuleId { get { return fw.Str("ChangeRuleId"); } set { fw.Set("ChangeRuleId", value); } }
         public string LabelText { get { return Caption; } set { Caption = value; } }
 
         bool IsDate
@@ -329,9 +364,14 @@ namespace Welririx.UI.Web.Controls
                         DateTime d;
                         if (IsDate && !Binding.TryParseDate(posted, out d)) c.Validation[key] = "Not a date (yyyy-mm-dd).";
                         else Inputs.WriteBound(this, Bind, posted, c);
+                        if (!string.IsNullOrEmpty(ChangeRuleId)) changeRules.Add(ChangeRuleId);
                     }
                 }
-                else fw.Set("Value", posted);
+                else
+                {
+                    if (posted != (fw.Str("Value") ?? "") && !string.IsNullOrEmpty(ChangeRuleId)) changeRules.Add(ChangeRuleId);
+                    fw.Set("Value", posted);
+                }
                 return Typed(posted);
             }
             return Typed(Display());
@@ -393,14 +433,19 @@ namespace Welririx.UI.Web.Controls
         protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public string MapRuleId { get { return fw.Str("MapRuleId"); } set { fw.Set("MapRuleId", value); } }
         public string Text { get { return fw.Str("Text"); } set { fw.Set("Text", value); } }
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
 
+        // Posts MapRuleId(x, y) when both are numbers and the control is enabled.
         Result ICommandControl.OnCommand(RequestCycle c, ChildVisualApplet applet, string[] parts, out string rule, out object[] args)
         {
             string key = Names.Decorated(this);
             double x, y;
             System.Web.HttpRequest req = System.Web.HttpContext.Current.Request;
-            double.TryParse(req.Form[key + "$x"], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
-            double.TryParse(req.Form[key + "$y"], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+            rule = null; args = null;
+            if (!Enabled) return Result.Success;
+            if (!double.TryParse(req.Form[key + "$x"], NumberStyles.Float, CultureInfo.InvariantCulture, out x) ||
+                !double.TryParse(req.Form[key + "$y"], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+                return new Result(-1, ResultSeverity.Error, "Enter X and Y as numbers.");
             rule = MapRuleId;
             args = new object[] { x, y };
             return Result.Success;
@@ -410,8 +455,9 @@ namespace Welririx.UI.Web.Controls
         {
             if (!Visible || string.IsNullOrEmpty(MapRuleId)) return;
             string key = Names.Decorated(this);
-            w.Write("<span class=\"wx-map\" id=\"" + Html.A(key) + "\">X <input type=\"text\" name=\"" + Html.A(key + "$x") + "\" /> Y <input type=\"text\" name=\"" +
-                    Html.A(key + "$y") + "\" /> " + Html.Cmd(key + "|map", string.IsNullOrEmpty(Text) ? "Set location" : Text, "wx-map-set") + "</span>");
+            string off = Enabled ? "" : " disabled=\"disabled\"";
+            w.Write("<span class=\"wx-map\" id=\"" + Html.A(key) + "\">X <input type=\"text\" name=\"" + Html.A(key + "$x") + "\"" + off + " /> Y <input type=\"text\" name=\"" +
+                    Html.A(key + "$y") + "\"" + off + " /> " + (Enabled ? Html.Cmd(key + "|map", string.IsNullOrEmpty(Text) ? "Set location" : Text, "wx-map-set") : "") + "</span>");
         }
     }
 
@@ -421,7 +467,7 @@ namespace Welririx.UI.Web.Controls
         readonly Fw fw;
         Fw IFwControl.Fw { get { return fw; } }
         public GroupBox() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); PageExtensionView.Restore(this); }
         public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
         public string Text { get { return fw.Str("Text"); } set { fw.Set("Text", value); } }
@@ -792,13 +838,6 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public static class ServerControlUtils
-    {
-        // Agency page extensions belong to a later issue.
-        public static Result AddPageExtensionCollection(AgencyPageExtensionColl extensions, string pageName, GroupBox container) { throw new NotImplementedException(); }
-        public static Result AddPageExtensionTabCommand(AgencyPageExtension extension, Welririx.UI.Web.VisualContext context, string tabPaneId, string tabId) { throw new NotImplementedException(); }
-    }
-
     // Two panes side by side in the suite; here a plain block holding its content.
     [ParseChildren(false), PersistChildren(true)]
     public class Splitter : WebControl, IFwControl
@@ -851,6 +890,8 @@ namespace Welririx.UI.Web.Controls
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
         public string Caption { get { return fw.Str("Caption") ?? ID; } set { fw.Set("Caption", value); } }
         public string AppletId { get { return fw.Str("AppletId"); } set { fw.Set("AppletId", value); } }
+        // The tab's own rule (the Related tab's SwapTab_Associations), posted in place of the pane's TabRuleId.
+        public string TabRuleId { get { return fw.Str("TabRuleId"); } set { fw.Set("TabRuleId", value); } }
         public Result LoadContent(string url) { return ContentLoader.Load(this, url); }
 
         protected override void Render(HtmlTextWriter w)
@@ -870,7 +911,25 @@ namespace Welririx.UI.Web.Controls
         readonly Fw fw;
         Fw IFwControl.Fw { get { return fw; } }
         public TabPane() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        protected override void OnInit(EventArgs e)
+        {
+            fw.Attach();
+            base.OnInit(e);
+            foreach (TabPage p in Controls.OfType<TabPage>().ToList()) if (fw.Get<bool>("Removed|" + p.ID, false)) Controls.Remove(p);
+            PageExtensionView.Restore(this);
+        }
+        // A page the applet removes (Controls.Remove) stays removed for the view.
+        protected override ControlCollection CreateControlCollection() { return new PageCollection(this); }
+        sealed class PageCollection : ControlCollection
+        {
+            readonly TabPane pane;
+            public PageCollection(TabPane owner) : base(owner) { pane = owner; }
+            public override void Remove(System.Web.UI.Control c)
+            {
+                if (c is TabPage && c.ID != null) pane.fw.Set("Removed|" + c.ID, true);
+                base.Remove(c);
+            }
+        }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
         public ArrayList Pages { get { return new ArrayList(Controls.OfType<TabPage>().ToList()); } }
         public string ReferenceValue { get { return fw.Str("ReferenceValue"); } set { fw.Set("ReferenceValue", value); } }
@@ -893,7 +952,8 @@ namespace Welririx.UI.Web.Controls
             if (parts.Length > 2 && parts[1] == "tab")
             {
                 CurrentTab = parts[2];
-                rule = TabRuleId;
+                TabPage page = Controls.OfType<TabPage>().FirstOrDefault(p => p.ID == parts[2]);
+                rule = page != null && !string.IsNullOrEmpty(page.TabRuleId) ? page.TabRuleId : TabRuleId;
                 args = new object[] { parts[2] };
             }
             return Result.Success;
@@ -1009,11 +1069,6 @@ namespace Welririx.UI.Web.Controls
         readonly string controlId, message;
         public CmdSetValidationMsg(string controlId, string message) { this.controlId = controlId; this.message = message; }
         void IPageCommand.Apply(RequestCycle c) { if (controlId != null) c.Validation[controlId] = message; }
-    }
-    // Agency page extensions belong to a later issue: the command carries no content yet.
-    public class CmdSwapAgencyView : System.Web.UI.Control
-    {
-        public System.Web.UI.Control Content { get { return null; } }
     }
     public class CmdUpdateRecordSuccess : System.Web.UI.Control, IPageCommand
     {

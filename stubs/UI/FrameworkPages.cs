@@ -34,12 +34,23 @@ namespace Welririx.UI.Web.Framework
                 }
                 AppletRuntime.Reset();
                 Result res;
-                // optional arguments of InitView: &arg=…&arg=… (whole numbers are passed as int)
+                // optional arguments of InitView: &arg=…&arg=… (whole numbers are passed as int, numbers with a point as
+                // double; "<business object moniker>:<key>" is that stored object, as another module would pass it)
                 List<object> args = new List<object>();
                 foreach (string a in Request.QueryString.GetValues("arg") ?? new string[0])
                 {
                     int i;
+                    double d;
+                    int colon = a.LastIndexOf(':');
+                    IComponent comp = colon > 0 ? ServerApplication.NewComponent(a.Substring(0, colon), null, null) : null;
                     if (int.TryParse(a, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out i)) args.Add(i);
+                    else if (a.Contains(".") && double.TryParse(a, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d)) args.Add(d);
+                    else if (comp != null)
+                    {
+                        comp.PrimaryKey = a.Substring(colon + 1);
+                        comp.LoadByKey();
+                        args.Add(comp);
+                    }
                     else args.Add(a);
                 }
                 AppletRuntime.Start(moniker, null, null, "InitView", args.ToArray(), out res);
@@ -100,7 +111,8 @@ namespace Welririx.UI.Web.Framework
             layout.Controls.Add(g);
             g.SelectRuleId = "DefaultSelectRule";
             g.OnDoubleClickRuleId = "DefaultSelectRule";
-            string keyProp = cls + "Key";
+            Component probe = Activator.CreateInstance(t) as Component;
+            string keyProp = probe != null ? probe.KeyPropertyName : cls + "Key";
             foreach (PropertyInfo p in t.GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (!p.CanRead || !p.CanWrite || p.GetIndexParameters().Length > 0) continue;

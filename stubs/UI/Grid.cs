@@ -70,9 +70,12 @@ namespace Welririx.UI.Web.Controls
         #region data
         public Result AddData(DataTable table) { return GridData.Add(fw.Store, Columns, table); }
         public Result AddData(Welririx.Core.Data.Paging.DataTablePager table) { return AddData(table == null ? null : table.Table); }
+        // The first AddRow of a request starts the rows afresh: the applet fills the grid anew (LoadConstraints).
         public string AddRow()
         {
             List<GridRowData> rows = GridData.DataRows(fw.Store, true);
+            List<Hashtable> filled = RequestCycle.Current.GridsFilled;
+            if (!filled.Contains(fw.Store)) { filled.Add(fw.Store); rows.Clear(); }
             GridRowData r = new GridRowData { RowId = "r" + rows.Count.ToString(CultureInfo.InvariantCulture) };
             rows.Add(r);
             return r.RowId;
@@ -219,10 +222,12 @@ namespace Welririx.UI.Web.Controls
                     if (!AddAllowed) break;
                     if (!string.IsNullOrEmpty(AddRuleId)) rule = AddRuleId;
                     else if (viewer != null && gs.AddedRows.Count > 0) return viewer.FwAddGridRows(gs);
+                    else if (viewer == null && GridData.DataRows(fw.Store, false) == null) return GridRules.EditInMemory(this, gs);
                     break;
                 case "save":
                     if (!string.IsNullOrEmpty(UpdateRuleId)) rule = UpdateRuleId;
                     else if (viewer != null && gs.UpdatedRows.Count > 0) return viewer.FwUpdateGridRows(gs);
+                    else if (viewer == null && GridData.DataRows(fw.Store, false) == null) return GridRules.EditInMemory(this, gs);
                     break;
                 case "edit":
                     if (row == null || !EditAllowed) break;
@@ -240,6 +245,7 @@ namespace Welririx.UI.Web.Controls
                     if (row == null) break;
                     gs.Select(row);
                     rule = OnDoubleClickRuleId;
+                    args = new object[] { KeyOf(row) };
                     break;
                 case "select":
                     rule = SelectRuleId;
@@ -505,6 +511,11 @@ namespace Welririx.UI.Web.Controls
             selected.Clear();
             return Result.Success;
         }
+        internal void DropDeleted()
+        {
+            List<GridRowData> data = GridData.DataRows(store, false);
+            if (data != null) data.RemoveAll(r => deleted.Cast<object>().Any(k => Binding.Format(k) == Binding.Format(grid.KeyOf(r))));
+        }
         public object SelectedKey { get { return selected.Count == 0 ? null : selected[0].Key; } }
         public GridRowCollection SelectedRows { get { return selected; } }
         public GridRowCollection UpdatedRows { get { return updated; } }
@@ -531,9 +542,18 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
+        // The grid's collection: a CompList collection, or one of a component's (Bind="Incident.VehiclesIncKey").
+        static IComponentCollection Collection(ChildVisualApplet applet, string bind)
+        {
+            string compId, path;
+            if (!Binding.Split(bind, out compId, out path)) return null;
+            object comp = applet.CompList.GetByID(compId);
+            return (string.IsNullOrEmpty(path) ? comp : Binding.Read(comp, path)) as IComponentCollection;
+        }
+
         public static Result AddRows(ChildVisualApplet applet, GridState gs)
         {
-            IComponentCollection coll = applet.CompList.GetByID(gs.CollectionId ?? "") as IComponentCollection;
+            IComponentCollection coll = Collection(applet, gs.CollectionId);
             Type t = coll == null ? null : ItemType(coll);
             if (t == null) return Result.NoDataFound;
             Result res = Result.Success;
@@ -542,15 +562,42 @@ namespace Welririx.UI.Web.Controls
                 IComponent item = ServerApplication.NewComponent(t.FullName, null, applet.CurrentUser);
                 Fill(item, row, ref res);
                 if (res.HasFailed) return res;
+                ComponentCollection child = coll as ComponentCollection;
+                if (child != null && child.Owner != null) ((Component)item).SetParent(child.ParentColumn, child.Owner);
                 res += item.Add();
                 if (res.IsSuccess) coll.Add(item);
             }
             return res;
         }
 
+        // Other applets save the business object the grid's collection belongs to (Bind="Incident.VehiclesIncKey"):
+        // inline edits change the items in memory (by row), added rows join the collection unsaved.
+        public static Result EditInMemory(Grid grid, GridState gs)
+        {
+            string compId, path;
+            Binding.Split(grid.Bind, out compId, out path);
+            IComponentCollection coll = Binding.Read(Binding.Component(grid, compId), path) as IComponentCollection;
+            Type t = coll == null ? null : ItemType(coll);
+            if (t == null) return Result.NoDataFound;
+            Result res = Result.Success;
+            List<object> items = coll.Cast<object>().ToList();
+            foreach (GridState.GridRow row in gs.UpdatedRows)
+            {
+                int i = Converter.CastToInt(row.data.RowId.Substring(1));
+                if (i < items.Count) Fill((IComponent)items[i], row, ref res);
+            }
+            foreach (GridState.GridRow row in gs.AddedRows)
+            {
+                IComponent item = ServerApplication.NewComponent(t.FullName, null, null);
+                Fill(item, row, ref res);
+                if (res.IsSuccess) res += coll.Add(item);
+            }
+            return res;
+        }
+
         public static Result UpdateRows(ChildVisualApplet applet, GridState gs)
         {
-            IComponentCollection coll = applet.CompList.GetByID(gs.CollectionId ?? "") as IComponentCollection;
+            IComponentCollection coll = Collection(applet, gs.CollectionId);
             if (coll == null) return Result.NoDataFound;
             Result res = Result.Success;
             foreach (GridState.GridRow row in gs.UpdatedRows)

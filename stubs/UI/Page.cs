@@ -118,6 +118,12 @@ namespace Welririx.UI.Web.Controls
             ChildVisualApplet applet = v.Applet;
             foreach (DictionaryEntry d in v.PendingValidation) c.Validation[d.Key] = d.Value;
             v.PendingValidation.Clear();
+            foreach (DictionaryEntry d in v.PendingValues)
+            {
+                System.Web.UI.Control ctl = Names.Find(this, d.Key.ToString(), false);
+                if (ctl != null) FwControls.SetValue(ctl, d.Value);
+            }
+            v.PendingValues.Clear();
             try
             {
                 c.Touch(applet, true);
@@ -138,7 +144,8 @@ namespace Welririx.UI.Web.Controls
                 }
                 if (c.IsPostBack)
                 {
-                    foreach (string rule in changeRules) Report(AppletRuntime.RunRule(applet, rule, new object[0]));
+                    // a change rule may take one (unused) argument: RuleEventCodeChanged(object)
+                    foreach (string rule in changeRules) Report(AppletRuntime.RunRule(applet, rule, new object[] { null }));
                     string cmd = Request.Form["__wxcmd"];
                     if (string.IsNullOrEmpty(cmd))
                         foreach (string k in Request.Form.AllKeys)
@@ -649,7 +656,7 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        public static Result Load(System.Web.UI.Control container, string url)
+        public static Result Load(System.Web.UI.Control container, string url, bool keepState = false)
         {
             if (container.Page == null || string.IsNullOrEmpty(url)) return Result.NoDataFound;
             Page p = container.Page as Page;
@@ -659,7 +666,7 @@ namespace Welririx.UI.Web.Controls
             View v = p == null || p.Cycle == null ? null : p.Cycle.View;
             if (s is int) slot = (int)s;
             else slot = v == null ? 0 : v.NextSlot++;
-            if (v != null) v.ForgetPrefix("_ctl" + slot.ToString(CultureInfo.InvariantCulture) + "_");
+            if (v != null && !keepState) v.ForgetPrefix("_ctl" + slot.ToString(CultureInfo.InvariantCulture) + "_");
             container.Controls.Clear();
             fw.Set("Content", url);
             fw.Set("Slot", slot);

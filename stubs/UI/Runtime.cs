@@ -36,6 +36,7 @@ namespace Welririx.UI.Web
         public IDictionary LastValues = new OrderedDictionary();     // the control values of its last request
         public readonly ArrayList PendingMessages = new ArrayList(); // messages to show at its next render
         public readonly Hashtable PendingValidation = new Hashtable();
+        public readonly Hashtable PendingValues = new Hashtable();    // control values set while another view was shown
 
         public bool IsUserControl { get { return Url != null && Url.Split('?')[0].EndsWith(".ascx", StringComparison.OrdinalIgnoreCase); } }
 
@@ -152,6 +153,7 @@ namespace Welririx.UI.Web
         public readonly ArrayList Messages = new ArrayList();
         public readonly Hashtable Validation = new Hashtable(StringComparer.Ordinal);
         public readonly List<Control> NewlyLoaded = new List<Control>();   // containers filled by this request
+        public readonly List<Hashtable> GridsFilled = new List<Hashtable>(); // grids whose rows AddRow gives anew in this request
         // Commands for a control that is not on this page: they go to the view shown next, when that is another
         // view (a modal closed: the tree of its opener changes); else they are dropped.
         public readonly List<IPageCommand> Deferred = new List<IPageCommand>();
@@ -313,8 +315,9 @@ namespace Welririx.UI.Web
                 while (n > 0 && args[n - 1] == null) n--;
                 if (n == args.Length || !Select(target.GetType(), name, args.Take(n).ToArray(), out best, out callArgs))
                 {
-                    // a rule posted with arguments it does not take
-                    if (!isRule || !Select(target.GetType(), name, new object[0], out best, out callArgs)) return false;
+                    // a rule posted with arguments it does not take, or without the one it takes (a button: null)
+                    if (!isRule || (!Select(target.GetType(), name, new object[0], out best, out callArgs)
+                                    && (args.Length > 0 || !Select(target.GetType(), name, new object[] { null }, out best, out callArgs)))) return false;
                 }
             }
             try

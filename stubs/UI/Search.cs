@@ -1,5 +1,6 @@
 // Stand-in of the suite's web framework (Welririx.Search): the search applet. Its page holds criteria controls
-// (EditBox / CheckBox / RadioButtonArray / SearchRange whose Bind is a query path such as "IncidentType.IncidentCode")
+// (EditBox / CheckBox / RadioButtonArray / SearchRange whose Bind is a query path such as "IncidentType.IncidentCode";
+// an AssetControl's Bind is the path of an asset reference: its asset code and type code are matched)
 // and a result Grid whose columns' Bind are the paths to show (the first path's first segment is the class searched).
 // PerformSearch turns the filled criteria into path operatives (EqualsWithWildcard: * and % are wildcards), runs the
 // store's path query (SqlBuilder over Welririx.Core.Data.DataStore) and puts the rows in the grid; DefaultSelectRule
@@ -88,6 +89,13 @@ namespace Welririx.Search
                 if (rb != null)
                 {
                     if (!string.IsNullOrEmpty(rb.Value)) ops.Add(new IDOperativeByCommonID(family, rb.Bind, ComparisonOperator.Equal, rb.Value));
+                    continue;
+                }
+                AssetControl ac = c as AssetControl;
+                if (ac != null)
+                {
+                    if (ac.Code.Trim().Length > 0) ops.Add(new IDOperativeByCommonID(family, ac.Bind + ".AssetID", ComparisonOperator.EqualsWithWildcard, ac.Code.Trim()));
+                    if (ac.TypeCode.Trim().Length > 0) ops.Add(new IDOperativeByCommonID(family, ac.Bind + ".AssetType.Code", ComparisonOperator.EqualsWithWildcard, ac.TypeCode.Trim()));
                     continue;
                 }
                 SearchRange sr = c as SearchRange;
@@ -192,7 +200,8 @@ namespace Welririx.Search
             {
                 if (c is Grid || c is GridColumn || inRanges.Contains(c)) continue;
                 string bind = c is EditBox ? ((EditBox)c).Bind : c is CheckBox ? ((CheckBox)c).Bind
-                            : c is RadioButtonArray ? ((RadioButtonArray)c).Bind : c is SearchRange ? ((SearchRange)c).Bind : null;
+                            : c is RadioButtonArray ? ((RadioButtonArray)c).Bind : c is SearchRange ? ((SearchRange)c).Bind
+                            : c is AssetControl ? ((AssetControl)c).Bind : null;
                 if (!string.IsNullOrEmpty(bind) && bind.Contains(".")) yield return c;
             }
         }

@@ -119,7 +119,7 @@ namespace Welririx.Incident
 			String		szMessage = "";
 			int iKey = (int)GetStateValue("DetailTypeKey");
 
-			IIncidentDetailTypeCollection details = (IIncidentDetailTypeCollection)NewComponent("Welririx.WorkManagement.IncidentDetailTypeCollection");
+			IIncidentDetailTypeCollection details = (IIncidentDetailTypeCollection)NewComponent("Welririx.Incident.IncidentDetailTypeCollection");
 			
 			result = details.Load();
 
