@@ -26,6 +26,21 @@ namespace Welririx.Incident
         // Whether a type has this code already (the console's "already taken" check): NoDataFound when it is free.
         public override Result Inquire() { return new IncidentType { IncidentCode = IncidentCode }.LoadByID(); }
 
+        // What the viewer's UpdateRule shows on the code box: no code or one with '.' / '_' (the tree's node ids
+        // split on '.'), and a code another type has.
+        public const int BadCode = 9412998, CodeTaken = 9412999;
+        protected override Result Validate()
+        {
+            string code = (IncidentCode ?? "").Trim();
+            if (code.Length == 0 || code.IndexOfAny(new[] { '.', '_' }) >= 0)
+                return new Result(BadCode, ResultSeverity.Error, "Enter an incident code without '.' or '_'.");
+            IncidentType other = new IncidentType { IncidentCode = IncidentCode };
+            Result found = other.LoadByID();
+            if (found.IsSuccess && !found.IsNoDataFound && other.IncidentTypeKey != IncidentTypeKey)
+                return new Result(CodeTaken, ResultSeverity.Error, IncidentCode + " is already taken.");
+            return Result.Success;
+        }
+
         // A type that incidents use stays; otherwise its tasks, event types, detail types and constraints go with it.
         public override Result Delete()
         {

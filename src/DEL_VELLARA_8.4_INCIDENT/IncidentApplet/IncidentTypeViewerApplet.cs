@@ -327,12 +327,12 @@ namespace Welririx.Incident
 
     public Result TaskCloseRule()
     {
-      return CloseView(null);
+      return CloseModalView();
     }
 
     public Result EventCloseRule()
     {
-      return CloseView(null);
+      return CloseModalView();
     }
 
     public Result SwapTabPaneRule(params object[] keys)
