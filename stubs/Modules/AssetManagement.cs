@@ -10,7 +10,7 @@ namespace Welririx.AssetManagement
     public static class BaseClassUtil
     {
         // The applet that shows an inspection of this asset type; the stand-in has one inspection applet for every type
-        // (the applet itself comes with the web runtime's stand-ins).
+        // (AssetInspectionApplet, in ModuleApplets.cs).
         public static string GetAssetInspectionAppletMoniker(int assetType, string mode) { return "Welririx.AssetManagement.AssetInspectionApplet"; }
     }
     public interface IAssetInspection : Welririx.Core.Business.IComponent

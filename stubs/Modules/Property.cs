@@ -1,20 +1,75 @@
 // Stand-in for the suite's Property module (Welririx.Property): addresses, parcels and properties as business
-// objects on the stand-in base with seed rows, and its address control (web control, not made real here).
+// objects on the stand-in base with seed rows, and its address control (the address its Bind holds, and the module's
+// lookups of addresses, parcels and properties).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using System.Web.UI;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
 
 namespace Welririx.Property
 {
     public class AddressControl : AddressControlBase { }
-    public class AddressControlBase : System.Web.UI.WebControls.WebControl
+    // Shows the address of Bind ("Incident.Address"); its Find buttons open the generic popup search over the module's
+    // addresses, parcels or properties and hand the one chosen, loaded, to the applet's rule SelectRuleId
+    // (default SetLocation(IComponent)). Disabled or DisplayOnly: no lookups.
+    public class AddressControlBase : System.Web.UI.WebControls.WebControl, IFwControl, ICommandControl
     {
-        public enum ControlType { DisplayOnly }
-        public bool DisabledCanEdit { set { throw new NotImplementedException(); } }
-        public ControlType Type { set { throw new NotImplementedException(); } }
+        public enum ControlType { Full, DisplayOnly }
+        static readonly string[][] Lookups = {
+            new[] { "address", "Welririx.Property.Address", "Address.StreetName" },
+            new[] { "parcel", "Welririx.Property.Parcel", "Parcel.ParcelNumber" },
+            new[] { "property", "Welririx.Property.PropertyInformation", "PropertyInformation.PropertyNumber" } };
+        readonly Fw fw;
+        Fw IFwControl.Fw { get { return fw; } }
+        public AddressControlBase() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
+        public string SelectRuleId { get { return fw.Str("SelectRuleId") ?? "SetLocation"; } set { fw.Set("SelectRuleId", value); } }
+        public bool DisabledCanEdit { get { return fw.Get<bool>("DisabledCanEdit", false); } set { fw.Set("DisabledCanEdit", value); } }
+        public ControlType Type { get { return fw.Get<ControlType>("Type", ControlType.Full); } set { fw.Set("Type", value); } }
+        bool Picks { get { return (Enabled || DisabledCanEdit) && Type != ControlType.DisplayOnly; } }
+
+        Result ICommandControl.OnCommand(RequestCycle c, ChildVisualApplet applet, string[] parts, out string rule, out object[] args)
+        {
+            rule = null; args = null;
+            string[] l = parts.Length > 2 && Picks ? Lookups.FirstOrDefault(x => x[0] == parts[2]) : null;
+            if (l == null) return Result.Success;
+            string select = SelectRuleId;
+            return applet.SystemPopupSearch(l[1], l[2], a => Picked(applet, select, l[1], a));
+        }
+
+        static Result Picked(ChildVisualApplet applet, string rule, string moniker, object[] args)
+        {
+            GridState gs = args != null && args.Length > 0 ? args[0] as GridState : null;
+            if (gs == null || gs.SelectedKey == null) return Result.Success;
+            IComponent comp = ServerApplication.NewComponent(moniker, null, applet.CurrentUser);
+            comp.PrimaryKey = gs.SelectedKey;
+            Result r = comp.LoadByKey();
+            return r.IsSuccess && !r.IsNoDataFound ? AppletRuntime.RunRule(applet, rule, new object[] { comp }) : r;
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            string key = Names.Decorated(this), text = "";
+            string compId, path;
+            IAddress bound = Binding.Split(Bind, out compId, out path) ? Binding.Read(Binding.Component(this, compId), path) as IAddress : null;
+            Address shown = new Address { AddressKey = bound == null ? 1 : bound.AddressKey };
+            if (shown.AddressKey > 1 && shown.LoadByKey().IsSuccess) shown.AsString(ref text);
+            w.Write("<span class=\"wx-address\" id=\"" + Html.A(key) + "\">" + (string.IsNullOrEmpty(Caption) ? "" : Html.E(Caption) + " ") +
+                    "<span class=\"wx-address-text\">" + Html.E(text) + "</span>");
+            if (Picks) foreach (string[] l in Lookups) w.Write(" " + Html.Cmd(key + "|pick|" + l[0], "Find " + l[0], "wx-pick"));
+            w.Write("</span>");
+        }
     }
     public interface IAddress : Welririx.Core.Business.IComponent
     {

@@ -1,0 +1,142 @@
+using System.Collections;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Welririx.CDR;
+using Welririx.CRM;
+using Welririx.Incident;
+using Welririx.Incident.Tests;
+using Xunit;
+
+// Issue 9: the incident viewer's Related tab links and unlinks incidents (the link popup, then the incident lookup's
+// popup form); the CRM / CDR modules start the link popup with a record number and the incidents chosen are linked to
+// that record. The seed's incidents 71 and 72 and service request 2 are the rows used (other classes link 71 and 72 to
+// request 3, and new incidents to request 2).
+[Collection("site")]
+public class RelatedJobTests
+{
+    readonly Site site;
+    public RelatedJobTests(Site site) { this.site = site; }
+
+    // Posts the button showing text (the first one whose name contains part).
+    static void Click(Browser b, string text, string part = "", params string[] nameValues)
+    {
+        var m = Regex.Matches(b.Html, "<button[^>]*name=\"([^\"]*)\"[^>]*>" + Regex.Escape(text) + "</button>").Cast<Match>()
+            .First(x => x.Groups[1].Value.Contains(part));
+        b.Post(m.Groups[1].Value, nameValues);
+    }
+
+    static string Field(Browser b, string suffix)
+    {
+        return Regex.Match(b.Html, "name=\"([^\"]*" + Regex.Escape(suffix) + ")\"").Groups[1].Value;
+    }
+
+    // In the incident lookup's popup form: finds the incident by its key, ticks it and presses OK.
+    static void PickIncident(Browser b, string key)
+    {
+        Click(b, "...", "ebLinkTo");
+        Click(b, "Search", "", Field(b, "_ebIncidentKey"), key);
+        Click(b, "OK", "", Field(b, "_gdSearch$sel$r0"), "1");
+    }
+
+    // The stored rows of a table (none before the site's first use of the store).
+    System.Collections.Generic.IEnumerable<XElement> Rows(string table)
+    {
+        string data = site.Data();
+        return data == "" ? new XElement[0] : XDocument.Parse(data).Root.Elements(table);
+    }
+
+    string LinkOf(string incident)
+    {
+        return Rows("Incident").Single(e => (string)e.Element("IncidentKey") == incident).Element("IncidentLink").Value;
+    }
+
+    [Fact]
+    public void TheRelatedTabLinksAnotherIncidentAndUnlinksIt()
+    {
+        var b = new Browser(site);
+        b.Get("Start.aspx?applet=Welririx.Incident.IncidentViewerApplet&arg=71");
+        Click(b, "Related");
+        Click(b, "Add", "gdLinkedIncidents");
+        Assert.Contains("Link Incidents", b.Html);
+        PickIncident(b, "72");
+        Assert.Contains("name=\"ebLinkTo\" value=\"72\"", b.Html);
+        Click(b, "Link");
+        Assert.Contains("class=\"INCKEY\">72<", b.Html);
+        Assert.Equal("71", LinkOf("72"));
+
+        string row = Regex.Match(b.Html, "gdLinkedIncidents\\$(r\\d+)\"><td>(?:(?!</tr>).)*class=\"INCKEY\">72<").Groups[1].Value;
+        Click(b, "Delete", "gdLinkedIncidents|delete|" + row);
+        Assert.DoesNotContain("class=\"INCKEY\">72<", b.Html);
+        Assert.Equal("1", LinkOf("72"));
+    }
+
+    [Fact]
+    public void ServiceRequestLinksTheIncidentsChosenInTheLookup()
+    {
+        bool Linked() => Rows("IncidentServiceRequest").Any(e => (string)e.Element("Incident") == "72" && (string)e.Element("ServiceRequest") == "2");
+        Assert.False(Linked());
+        var b = new Browser(site);
+        b.Get("Start.aspx?applet=Welririx.Incident.LinkedIncidentApplet&arg=2&arg=ServiceRequest");
+        Assert.Contains("Link selected request to", b.Html);
+        PickIncident(b, "72");
+        Assert.Contains("name=\"ebLinkTo\" value=\"72\"", b.Html);
+        Click(b, "Link");
+        Assert.True(Linked());
+    }
+}
+
+// The link rules the Related tab and the other modules rest on (LinkIncident's other refusals: IncidentRuleTests).
+public class RelatedRuleTests : IClassFixture<StoreFixture>
+{
+    public RelatedRuleTests(StoreFixture store) { }
+
+    static Incident AddIncident()
+    {
+        var incident = new Incident();
+        Assert.True(incident.Add().IsSuccess);
+        return incident;
+    }
+
+    [Fact]
+    public void LinkIncidentRefusesAnIncidentThatDoesNotExist()
+    {
+        Incident viewed = AddIncident(), other = AddIncident();
+        string message = "";
+        Assert.True(other.LinkIncident(new ArrayList { other.IncidentKey }, 999, ref message).IsSuccess);
+        Assert.Contains("999", message);
+        message = "";
+        other.LinkIncident(new ArrayList { 998 }, viewed.IncidentKey, ref message);
+        Assert.Contains("998", message);
+        Assert.True(other.LoadByKey().IsSuccess);
+        Assert.Equal(1, other.IncidentLink.IncidentKey);
+    }
+
+    [Fact]
+    public void AServiceRequestLinkExistsForItsOwnIncidentOnly()
+    {
+        Incident linked = AddIncident(), other = AddIncident();
+        var link = new IncidentServiceRequest();
+        Assert.False(link.LinkExists(linked.IncidentKey, 2));
+        link.Incident.IncidentKey = linked.IncidentKey;
+        link.ServiceRequest.ServiceRequestNumber = 2;
+        Assert.True(link.Add().IsSuccess);
+        Assert.True(new IncidentServiceRequest().LinkExists(linked.IncidentKey, 2));
+        Assert.False(new IncidentServiceRequest().LinkExists(other.IncidentKey, 2));
+        Assert.False(new IncidentServiceRequest().LinkExists(linked.IncidentKey, 3));
+    }
+
+    [Fact]
+    public void AnApplicationLinkExistsForItsOwnIncidentOnly()
+    {
+        Incident linked = AddIncident(), other = AddIncident();
+        var link = new ApplicationIncidentLink();
+        Assert.False(link.LinkExists(linked.IncidentKey, 2));
+        link.Incident.IncidentKey = linked.IncidentKey;
+        link.Application.ApplicationKey = 2;
+        Assert.True(link.Add().IsSuccess);
+        Assert.True(new ApplicationIncidentLink().LinkExists(linked.IncidentKey, 2));
+        Assert.False(new ApplicationIncidentLink().LinkExists(other.IncidentKey, 2));
+        Assert.False(new ApplicationIncidentLink().LinkExists(linked.IncidentKey, 3));
+    }
+}
