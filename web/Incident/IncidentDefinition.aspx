@@ -10,7 +10,7 @@
         <wx:EditBox ID="ebIncidentCode" runat="server" Caption="Incident code" />
         <wx:Button ID="button1" runat="server" Text="Search" ClickRuleId="SearchForIncidentTypes" />
         <wx:Button ID="button2" runat="server" Text="New">
-          <wx:MenuCommand ID="mcAddIncidentCategory" runat="server" DisplayText="Category (in the selected category)" ServerRule="OnAddCategory" />
+          <%-- a new category comes from the root's or a category's menu: SaveCategory reads the selected node as a category --%>
           <wx:MenuCommand ID="mcAddIncidentGroup" runat="server" DisplayText="Incident type (in the selected category)" ServerRule="CreateIncidentRule" />
         </wx:Button>
       </wx:NavigationBar>
@@ -23,6 +23,7 @@
           </wx:Tree>
         </wx:GroupBox>
         <wx:GroupBox ID="gbInfoPanel" runat="server" Text="Information">
+          <wx:MenuCommand ID="menuCommand1" runat="server" DisplayText="Refresh" ServerRule="OnClickNodeRefresh" />
           <wx:UserControlContainer ID="UserControlContainer1" runat="server" />
         </wx:GroupBox>
       </wx:Splitter>
