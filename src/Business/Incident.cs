@@ -67,6 +67,28 @@ namespace Welririx.Incident
         IIncidentVehiclesCollection IIncident.VehiclesIncKey { get { return VehiclesIncKey; } }
         IIncidentTaskInfoCollection IIncident.IncidentTasks { get { return IncidentTasks; } }
 
+        // Load brings the code tables with the row (type, problem, status), also when AutoLoad is off.
+        public override Result Load()
+        {
+            Result res = base.Load();
+            if (res.IsSuccess && !res.IsNoDataFound) { IncidentType.LoadByKey(); Problem.LoadByKey(); Status.LoadByKey(); }
+            return res;
+        }
+
+        // A type, problem or status given by its code (the create pages' boxes) is the stored one of that code.
+        protected override Result Validate()
+        {
+            return ByCode(IncidentType, IncidentType.IncidentCode, "incident type") + ByCode(Problem, Problem.Code, "problem")
+                + ByCode(Status, Status.Code, "status");
+        }
+
+        static Result ByCode(IncidentComponent row, string code, string what)
+        {
+            if (string.IsNullOrEmpty(code)) return Result.Success;
+            Result res = row.Load();
+            return res.IsNoDataFound ? new Result(-1, ResultSeverity.Error, "There is no " + what + " " + code + ".") : res;
+        }
+
         public override Result Add()
         {
             CreatedBy = CurrentEmployeeId();

@@ -112,7 +112,7 @@ namespace Welririx.Incident
                     bo.IncidentPersonsKey = tmpBO.IncidentPersonsKey;
                     res = bo.LoadByKey();
 
-                    if (res.IsSuccess && res.IsNoDataFound)
+                    if (res.IsSuccess && (res.IsNoDataFound || tmpBO.Incident.IncidentKey < 2))
                     {
                         bo = tmpBO;
                     }
