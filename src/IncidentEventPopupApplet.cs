@@ -70,7 +70,7 @@ namespace Welririx.Incident
 			m_Result += incidentEvent.Incident.LoadByKey();
 			m_IncidentType = incidentEvent.Incident.IncidentType.IncidentTypeKey;
 
-			m_Result += incidentEvent.LoadByKey();
+			if (incidentEventKey > 1) m_Result += incidentEvent.LoadByKey();
 
 			string pageTitle = "";
 			pageTitle = base.LoadLocalString("PageTitle");

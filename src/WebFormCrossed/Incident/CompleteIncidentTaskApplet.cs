@@ -188,7 +188,7 @@ namespace Welririx.Incident {
                 if (result.IsSuccess)
                 {
                     //Close Applet if the incident info is completed succesfully.
-                    result = OnClose();
+                    result = CloseModalView(true);
                 }
             }
 

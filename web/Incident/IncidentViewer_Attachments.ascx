@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Welririx.Incident.IncidentViewer_Attachments" %>
+<wx:AttachmentsCtl ID="acAttachment" runat="server" />
