@@ -165,6 +165,7 @@ public class CreateIncidentJobTests
         b.Post("__wxcmd|btnRestartSameType|click");
         Assert.Equal("DEBRIS", b.Fields()["ebIncidentType"]);
         b.Post(Next);
+        Assert.DoesNotContain("id=\"gAssetsGrid\"", b.Html);
         b.Post(Save);
         Assert.Contains("Incident type: DEBRIS.", b.Html);
         string key = Regex.Match(b.Html, "id=\"lbIncidentNo\">(\\d+)<").Groups[1].Value;

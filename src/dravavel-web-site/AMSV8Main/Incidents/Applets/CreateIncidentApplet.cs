@@ -741,6 +741,7 @@ namespace Welririx.Incident
 				CompList.Add(theInc, bo_Inc);
   
                 theInc.IncidentType.IncidentCode = sIncTypeCd;
+                hr += theInc.IncidentType.Load();
 
 				
 				theInc.ProcessCollectionsRecursively = true;
