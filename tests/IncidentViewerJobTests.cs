@@ -115,6 +115,22 @@ public class IncidentViewerJobTests
     }
 
     [Fact]
+    public void AnotherIncidentShownByNextTakesTheOldTypesDetailPageAway()
+    {
+        var b = new Browser(site);
+        b.Get("Start.aspx?applet=Welririx.Incident.LookupIncidentApplet");
+        b.Post("__wxcmd|_ctl0_SearchGridLayout1|search", "_ctl0_ebIncidentKey", "8*");
+        b.Post("__wxcmd|_ctl0_gdSearch|zoom|" + Regex.Match(b.Html, "zoom\\|(r\\d+)\\|gcIncidentKey\" value=\"1\" class=\"wx-zoom\">81<").Groups[1].Value + "|gcIncidentKey");
+        Assert.Contains("Signal timing", b.Html);   // SIGNALOUT's detail page
+        b.Post("__wxcmd|nextButton|click");
+        Assert.Equal("82", Val(b, "ebIncidentNo"));
+        Assert.DoesNotContain("Signal timing", b.Html);
+        b.Post("__wxcmd|prevButton|click");
+        b.Post("__wxcmd|nextButton|click");
+        Assert.DoesNotContain("Signal timing", b.Html);
+    }
+
+    [Fact]
     public void LocationTakesAnAddressParcelPropertyAndMapXY()
     {
         string key;

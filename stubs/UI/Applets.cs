@@ -503,6 +503,7 @@ namespace Welririx.UI.Web
             if (extension == null) return Result.NoDataFound;
             VisualDelegate d = FindChild(extension.AppletMoniker);
             if (d != null) AppletRuntime.End(d.Applet, null, false);
+            PageExtensionView.Remove(Page, extension.AppletMoniker);
             return Result.Success;
         }
     }

@@ -218,6 +218,27 @@ namespace Welririx.UI.Web.Controls
             return view;
         }
 
+        // Takes the page off the containers of the shown page it was added to (RemoveExtensionChild).
+        internal static void Remove(System.Web.UI.Control root, string className)
+        {
+            if (root == null) return;
+            foreach (PageExtensionView v in Descendants(root).OfType<PageExtensionView>().Where(v => v.className == className).ToList())
+            {
+                List<string> shown = FwControls.Of(v.Parent).Get("Extensions") as List<string>;
+                if (shown != null) shown.Remove(className);
+                v.Parent.Controls.Remove(v);
+            }
+        }
+
+        static IEnumerable<System.Web.UI.Control> Descendants(System.Web.UI.Control c)
+        {
+            foreach (System.Web.UI.Control child in c.Controls)
+            {
+                yield return child;
+                foreach (System.Web.UI.Control d in Descendants(child)) yield return d;
+            }
+        }
+
         // Each request of the view shows again what was added to the container (GroupBox / TabPane OnInit).
         internal static void Restore(System.Web.UI.Control c)
         {

@@ -1022,7 +1022,7 @@ namespace Welririx.Incident
 							{
 								tabText = agencyPageExt.AppletMoniker;
 							}
-							result += Page.AddCommand( new CmdRemoveTab("tpnIncidentInfo", tabText.Replace(".", "_")) );
+							result += Page.AddCommand( new CmdRemoveTab("tpnIncidentInfo", agencyPageExt.AppletMoniker.Replace(".", "_")) );
 						}
 					}
 				}
