@@ -1,7 +1,6 @@
 // Stand-in: namespaces of the suite that src/ imports (using directives) but from which it uses no type.
 // A namespace exists in an assembly only through a type, hence one empty marker class in each.
 namespace Welririx.Core.AccessControl { internal static class NamespaceMarker { } }
-namespace Welririx.Core.AgencyUtils { internal static class NamespaceMarker { } }
 namespace Welririx.Core.Base { internal static class NamespaceMarker { } }
 namespace Welririx.Core.Implementation { internal static class NamespaceMarker { } }
 namespace Welririx.Core.Localization { internal static class NamespaceMarker { } }

@@ -46,7 +46,6 @@ namespace Welririx.Core.Business
             }
             return Result.NoDataFound;
         }
-        public int Count { get { return items.Count; } }
     }
     public class GenericCollection<T> : System.Collections.Generic.IEnumerable<T>, IDisposable
     {

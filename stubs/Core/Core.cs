@@ -79,11 +79,9 @@ namespace Welririx.Core
         int code;
         ResultSeverity severity;
         string description;
-        Exception exception;
 
         public int Code { get { return code; } }
         public string Description { get { return description; } }
-        public Exception Exception { get { return exception; } }
         public bool HasFailed { get { return !IsSuccess; } }
         public bool IsNoDataFound { get { return code == NoDataFoundCode; } }
         public bool IsSuccess { get { return severity == ResultSeverity.Success || severity == ResultSeverity.Information || severity == ResultSeverity.Warning; } }
@@ -102,7 +100,6 @@ namespace Welririx.Core
             this.code = code;
             this.severity = severity;
             this.description = message ?? (ex == null ? "" : ex.Message);
-            this.exception = ex;
         }
         public ResultSeverity Severity { get { return severity; } }
         public static Result Success = new Result(0, ResultSeverity.Success, "");

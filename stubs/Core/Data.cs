@@ -203,11 +203,6 @@ namespace Welririx.Core.Data
                 data = null;
             }
         }
-        // Drop the in-memory data; the data file is read again on next use.
-        public static void Reload()
-        {
-            using (Lock()) { EndRequest(); data = null; }
-        }
 
         public static string DataFile
         {
@@ -232,8 +227,6 @@ namespace Welririx.Core.Data
         }
 
         // ---- transactions ----
-        public static bool InTransaction { get { using (Lock()) { return depth > 0; } } }
-
         internal static Result BeginTransaction(string name)
         {
             if (!Monitor.TryEnter(SyncRoot, LockTimeout))
@@ -294,16 +287,6 @@ namespace Welririx.Core.Data
             {
                 if (data == null) data = LoadData();
                 return data;
-            }
-        }
-
-        // A copy of a table (empty when it does not exist yet).
-        public static DataTable GetTable(string table)
-        {
-            using (Lock())
-            {
-                DataTable t = Data.Tables[table];
-                return t == null ? new DataTable(table) : t.Copy();
             }
         }
 

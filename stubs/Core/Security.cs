@@ -50,18 +50,6 @@ namespace Welririx.Core.Security
             return null;
         }
 
-        public string UserID
-        {
-            get
-            {
-                using (DataStore.Lock())
-                {
-                    DataRow r = Row();
-                    return r == null ? userId : DataStore.Value(r, "UserID");
-                }
-            }
-        }
-
         int UserKey()
         {
             DataRow r = Row();

@@ -45,8 +45,6 @@ namespace Welririx.AssetManagement
         protected override string[] IDProperties { get { return new[] { "Code" }; } }
     }
 
-    public class AssetTypeCollection : ComponentCollection<AssetType> { }
-
     public class BaseAsset : Component, IBaseAsset
     {
         protected override string KeyProperty { get { return "AssetKey"; } }
@@ -57,11 +55,6 @@ namespace Welririx.AssetManagement
         public AssetType AssetType { get { return Ref<AssetType>("AssetType"); } }
         IAssetType IBaseAsset.AssetType { get { return AssetType; } }
         protected override string[] IDProperties { get { return new[] { "AssetID" }; } }
-    }
-
-    public class BaseAssetCollection : ComponentCollection<BaseAsset>
-    {
-        public int AssetType { set { SetFilter("AssetType", value); } }
     }
 
     public class AssetInspection : Component, IAssetInspection

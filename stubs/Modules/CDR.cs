@@ -32,8 +32,6 @@ namespace Welririx.CDR
         protected override string[] IDProperties { get { return new[] { "ApplicationNumber" }; } }
     }
 
-    public class ApplicationCollection : ComponentCollection<Application> { }
-
     // An application linked to an incident; one link per pair.
     public class ApplicationIncidentLink : Component, IApplicationIncidentLink
     {

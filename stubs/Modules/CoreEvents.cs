@@ -26,8 +26,6 @@ namespace Welririx.Core
         public override Result Load() { return WelririxEventKey > 1 ? LoadByKey() : LoadByID(); }
     }
 
-    public class WelririxEventCollection : ComponentCollection<WelririxEvent> { }
-
     // A handler: a condition formula with a display name and an expression over the business object.
     public class EventHandler : Component, IEventHandler
     {

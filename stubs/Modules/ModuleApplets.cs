@@ -1,5 +1,5 @@
 // Stand-in for the applets of the suite's other modules that the incident module starts with CallChildApplet
-// (Customer Service, Work Management, Asset Management / Resources, Code Enforcement, Property). Each shows the one
+// (Customer Service, Work Management, Asset Management / Resources, Code Enforcement). Each shows the one
 // generic page ~/ModuleStandIn.aspx (ModuleStandInPage): a lookup lists the stored rows of its business object and
 // closes with the grid's state, as its caller reads it (the lookups started with an incident key link the chosen rows
 // to that incident first); a "create" shows a form of a new record and stores it linked to the incident; a viewer shows
@@ -332,26 +332,6 @@ namespace Welririx.CDR.CodeEnforcement
                 return r;
             });
             return res.HasFailed ? res : CloseModalView(c);
-        }
-    }
-}
-
-namespace Welririx.Property
-{
-    // The full address of a location, shown; its owner shows another address with the rule OnAddrPopupClose(key).
-    public class AddressFullApplet : ModuleStandInApplet
-    {
-        public Result InitView(int addressKey)
-        {
-            CompList.Add(new Address(), ItemId);
-            Result res = OnAddrPopupClose(addressKey);
-            return res.HasFailed ? res : ShowForm("Address", Item, null, "HouseNumber", "StreetName", "Unit", "City", "State", "Zip");
-        }
-        public Result OnAddrPopupClose(int addressKey)
-        {
-            Address address = (Address)Item;
-            address.AddressKey = addressKey;
-            return address.LoadByKey();
         }
     }
 }

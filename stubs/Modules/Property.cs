@@ -18,21 +18,13 @@ namespace Welririx.Property
     // Shows the address of Bind ("Incident.Address"); its Find buttons open the generic popup search over the module's
     // addresses, parcels or properties and hand the one chosen, loaded, to the applet's rule SelectRuleId
     // (default SetLocation(IComponent)). Disabled or DisplayOnly: no lookups.
-    public class AddressControlBase : System.Web.UI.WebControls.WebControl, IFwControl, ICommandControl
+    public class AddressControlBase : FwBoundControl, ICommandControl
     {
         public enum ControlType { Full, DisplayOnly }
         static readonly string[][] Lookups = {
             new[] { "address", "Welririx.Property.Address", "Address.StreetName" },
             new[] { "parcel", "Welririx.Property.Parcel", "Parcel.ParcelNumber" },
             new[] { "property", "Welririx.Property.PropertyInformation", "PropertyInformation.PropertyNumber" } };
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public AddressControlBase() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
-        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
-        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
-        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
-        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
         public string SelectRuleId { get { return fw.Str("SelectRuleId") ?? "SetLocation"; } set { fw.Set("SelectRuleId", value); } }
         public bool DisabledCanEdit { get { return fw.Get<bool>("DisabledCanEdit", false); } set { fw.Set("DisabledCanEdit", value); } }
         public ControlType Type { get { return fw.Get<ControlType>("Type", ControlType.Full); } set { fw.Set("Type", value); } }
@@ -116,8 +108,6 @@ namespace Welririx.Property
             return string.Join(separator, set.ToArray());
         }
     }
-
-    public class AddressCollection : ComponentCollection<Address> { }
 
     public class Parcel : Component, IParcel
     {

@@ -21,9 +21,4 @@ namespace Welririx.Resources
         public string Title { get; set; }
         protected override string[] IDProperties { get { return new[] { "EmployeeID" }; } }
     }
-
-    public class EmployeeCollection : ComponentCollection<Employee>
-    {
-        public string EmployeeID { set { SetFilter("EmployeeID", value); } }
-    }
 }

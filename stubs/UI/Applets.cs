@@ -27,7 +27,6 @@ namespace Welririx.UI.Web
         internal void FwCleanUpStateSettings() { CleanUpStateSettings(); }
         internal Result FwInitialLoad() { return InitialLoad(); }
         internal Result FwInitialLoad(string id) { return InitialLoad(id); }
-        internal string FwPageUrl { get { return PageUrl; } }
         #endregion
 
         RequestCycle Cycle { get { return RequestCycle.Current; } }

@@ -57,13 +57,9 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class AssetControl : WebControl, IFwControl, IValueControl
+    public class AssetControl : FwControl, IValueControl
     {
         // The asset entry of the suite: an asset type code and an asset code. Posts <id>typecodeEB and <id>.
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public AssetControl() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
         public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
         // As a search criterion (Bind = the path of an asset reference): the asset's AssetID and its type's Code.
@@ -123,12 +119,8 @@ namespace Welririx.UI.Web.Controls
     }
 
     // Attachments are not kept by the stand-in: the control shows that.
-    public class AttachmentsCtl : WebControl, IFwControl
+    public class AttachmentsCtl : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public AttachmentsCtl() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         protected override void Render(HtmlTextWriter w)
         {
             if (!Visible) return;
@@ -137,13 +129,9 @@ namespace Welririx.UI.Web.Controls
     }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class Button : WebControl, IFwControl, ICommandControl
+    public class Button : FwControl, ICommandControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
         MenuCommandCollection menu;
-        public Button() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
 
@@ -230,17 +218,8 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class CheckBox : WebControl, IFwControl, IValueControl
+    public class CheckBox : FwBoundControl, IValueControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public CheckBox() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
-        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
-        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
-
-        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
-        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
         // The rules run when the box was ticked / unticked since the page was shown.
         public string CheckedRuleId { get { return fw.Str("CheckedRuleId"); } set { fw.Set("CheckedRuleId", value); } }
         public string UncheckedRuleId { get { return fw.Str("UncheckedRuleId"); } set { fw.Set("UncheckedRuleId", value); } }
@@ -293,17 +272,8 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class EditBox : WebControl, IFwControl, IValueControl, ICommandControl
+    public class EditBox : FwBoundControl, IValueControl, ICommandControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public EditBox() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
-        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
-        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
-
-        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
-        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
         // The shown text (unbound boxes keep it; on a bound box it shows until the next post).
         public string Text
         {
@@ -425,12 +395,8 @@ namespace Welririx.UI.Web.Controls
     }
 
     // The map of the suite is not available: a plain X / Y entry whose button posts MapRuleId(x, y).
-    public class GridMapCoordinatorControl : WebControl, IFwControl, ICommandControl
+    public class GridMapCoordinatorControl : FwControl, ICommandControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public GridMapCoordinatorControl() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public string MapRuleId { get { return fw.Str("MapRuleId"); } set { fw.Set("MapRuleId", value); } }
         public string Text { get { return fw.Str("Text"); } set { fw.Set("Text", value); } }
         public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
@@ -462,12 +428,9 @@ namespace Welririx.UI.Web.Controls
     }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class GroupBox : WebControl, IFwControl
+    public class GroupBox : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public GroupBox() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); PageExtensionView.Restore(this); }
+        protected override void OnInit(EventArgs e) { base.OnInit(e); PageExtensionView.Restore(this); }
         public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
         public string Text { get { return fw.Str("Text"); } set { fw.Set("Text", value); } }
@@ -495,16 +458,8 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class HTMLComments : WebControl, IFwControl, IValueControl
+    public class HTMLComments : FwBoundControl, IValueControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public HTMLComments() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
-        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
-        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
-        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
-        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
         public string Text
         {
             get { return Display(); }
@@ -555,12 +510,8 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class Label : WebControl, IFwControl, IValueControl
+    public class Label : FwControl, IValueControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public Label() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
         public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
         public string Text { get { return Display(); } set { fw.Set("Value", value); } }
@@ -586,17 +537,14 @@ namespace Welririx.UI.Web.Controls
     }
 
     // A command of a tree node's or a button's menu, or (on its own in the markup) a button that posts ServerRule.
-    public class MenuCommand : WebControl, IFwControl, ICommandControl
+    public class MenuCommand : FwControl, ICommandControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public MenuCommand() { fw = new Fw(this); }
-        public MenuCommand(string displayText, string serverRule) : this()
+        public MenuCommand() { }
+        public MenuCommand(string displayText, string serverRule)
         {
             DisplayText = displayText;
             ServerRule = serverRule;
         }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
         public string CommandId { get { return fw.Str("CommandId") ?? ID; } set { fw.Set("CommandId", value); } }
@@ -631,11 +579,8 @@ namespace Welririx.UI.Web.Controls
 
     // A row of buttons (the Button controls nested in the markup and those AddButtonAt inserts).
     [ParseChildren(false), PersistChildren(true)]
-    public class NavigationBar : WebControl, IFwControl
+    public class NavigationBar : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public NavigationBar() { fw = new Fw(this); }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
 
         internal sealed class AddedButton
@@ -645,7 +590,6 @@ namespace Welririx.UI.Web.Controls
 
         protected override void OnInit(EventArgs e)
         {
-            fw.Attach();
             base.OnInit(e);
             List<AddedButton> added = fw.Get("Added") as List<AddedButton>;
             if (added != null)
@@ -690,13 +634,7 @@ namespace Welririx.UI.Web.Controls
 
         public NavigationBarItems Items { get { return new NavigationBarItems(this); } }
 
-        protected override void Render(HtmlTextWriter w)
-        {
-            if (!Visible) return;
-            w.Write("<div class=\"wx-navbar\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
-            RenderChildren(w);
-            w.Write("</div>");
-        }
+        protected override void Render(HtmlTextWriter w) { RenderBlock(w, "wx-navbar", null); }
     }
 
     public class NavigationBarItems
@@ -708,16 +646,8 @@ namespace Welririx.UI.Web.Controls
     }
 
     // Radio buttons; Items="1=Create;2=Edit;…" (value=text pairs). Its value is the chosen value (a string).
-    public class RadioButtonArray : WebControl, IFwControl, IValueControl
+    public class RadioButtonArray : FwBoundControl, IValueControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public RadioButtonArray() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
-        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
-        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
-        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
-        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
         public string Items { get { return fw.Str("Items"); } set { fw.Set("Items", value); } }
         public string Value { get { return Display(); } set { fw.Set("Value", value); } }
 
@@ -778,12 +708,8 @@ namespace Welririx.UI.Web.Controls
     // The criteria part of a search page: its criteria controls (Bind = query path), a Search and a Clear button
     // (SearchApplet.PerformSearch / clear), then whatever else it holds (the result grid).
     [ParseChildren(false), PersistChildren(true)]
-    public class SearchGridLayout : WebControl, IFwControl, ICommandControl
+    public class SearchGridLayout : FwControl, ICommandControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public SearchGridLayout() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public string SearchRuleId { get { return fw.Str("SearchRuleId") ?? "PerformSearch"; } set { fw.Set("SearchRuleId", value); } }
 
         Result ICommandControl.OnCommand(RequestCycle c, ChildVisualApplet applet, string[] parts, out string rule, out object[] args)
@@ -819,74 +745,35 @@ namespace Welririx.UI.Web.Controls
 
     // A from / to criterion: the two boxes nested in it; Bind is the query path.
     [ParseChildren(false), PersistChildren(true)]
-    public class SearchRange : WebControl, IFwControl
+    public class SearchRange : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public SearchRange() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
         public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
         internal List<EditBox> Boxes { get { return Names.Walk(this).OfType<EditBox>().ToList(); } }
 
-        protected override void Render(HtmlTextWriter w)
-        {
-            if (!Visible) return;
-            w.Write("<span class=\"wx-range\" id=\"" + Html.A(Names.Decorated(this)) + "\">" + (string.IsNullOrEmpty(Caption) ? "" : Html.E(Caption) + " "));
-            RenderChildren(w);
-            w.Write("</span>");
-        }
+        protected override void Render(HtmlTextWriter w) { RenderBlock(w, "wx-range", string.IsNullOrEmpty(Caption) ? "" : Html.E(Caption) + " ", "span"); }
     }
 
     // Two panes side by side in the suite; here a plain block holding its content.
     [ParseChildren(false), PersistChildren(true)]
-    public class Splitter : WebControl, IFwControl
+    public class Splitter : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public Splitter() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
-        protected override void Render(HtmlTextWriter w)
-        {
-            if (!Visible) return;
-            w.Write("<div class=\"wx-splitter\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
-            RenderChildren(w);
-            w.Write("</div>");
-        }
+        protected override void Render(HtmlTextWriter w) { RenderBlock(w, "wx-splitter", null); }
     }
 
     // A block of text set by the applet (Inner, shown as text) followed by its nested content.
     [ParseChildren(false), PersistChildren(true)]
-    public class SubProcessBox : WebControl, IFwControl
+    public class SubProcessBox : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public SubProcessBox() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public string Inner { get { return fw.Str("Inner"); } set { fw.Set("Inner", value); } }
-        protected override void Render(HtmlTextWriter w)
-        {
-            if (!Visible) return;
-            w.Write("<div class=\"wx-subprocess\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
-            if (!string.IsNullOrEmpty(Inner)) w.Write("<div class=\"wx-subprocess-text\">" + Html.E(Inner) + "</div>");
-            RenderChildren(w);
-            w.Write("</div>");
-        }
+        protected override void Render(HtmlTextWriter w) { RenderBlock(w, "wx-subprocess", string.IsNullOrEmpty(Inner) ? null : "<div class=\"wx-subprocess-text\">" + Html.E(Inner) + "</div>"); }
     }
 
     // One page of a TabPane: its nested content, or the user control LoadContent / FillTab put in it.
     [ParseChildren(false), PersistChildren(true)]
-    public class TabPage : WebControl, IFwControl
+    public class TabPage : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public TabPage() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e)
-        {
-            fw.Attach();
-            base.OnInit(e);
-            ContentLoader.Restore(this);
-        }
+        protected override void OnInit(EventArgs e) { base.OnInit(e); ContentLoader.Restore(this); }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
         public string Caption { get { return fw.Str("Caption") ?? ID; } set { fw.Set("Caption", value); } }
         public string AppletId { get { return fw.Str("AppletId"); } set { fw.Set("AppletId", value); } }
@@ -906,14 +793,10 @@ namespace Welririx.UI.Web.Controls
 
     // Tabs: a row of tab buttons (each posts TabRuleId with the tab's id; the pane shows that tab), then the pages.
     [ParseChildren(false), PersistChildren(true)]
-    public class TabPane : WebControl, IFwControl, ICommandControl
+    public class TabPane : FwControl, ICommandControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public TabPane() { fw = new Fw(this); }
         protected override void OnInit(EventArgs e)
         {
-            fw.Attach();
             base.OnInit(e);
             foreach (TabPage p in Controls.OfType<TabPage>().ToList()) if (fw.Get<bool>("Removed|" + p.ID, false)) Controls.Remove(p);
             PageExtensionView.Restore(this);
@@ -983,47 +866,22 @@ namespace Welririx.UI.Web.Controls
     }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class TextTemplate : WebControl, IFwControl
+    public class TextTemplate : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public TextTemplate() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public string Text { get { return fw.Str("Text"); } set { fw.Set("Text", value); } }
-        protected override void Render(HtmlTextWriter w)
-        {
-            if (!Visible) return;
-            w.Write("<div class=\"wx-text\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
-            if (!string.IsNullOrEmpty(Text)) w.Write(Html.E(Text));
-            RenderChildren(w);
-            w.Write("</div>");
-        }
+        protected override void Render(HtmlTextWriter w) { RenderBlock(w, "wx-text", Html.E(Text)); }
     }
 
     // Holds the user control that SwapView puts in it (kept with the view).
     [ParseChildren(false), PersistChildren(true)]
-    public class UserControlContainer : WebControl, IFwControl
+    public class UserControlContainer : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public UserControlContainer() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e)
-        {
-            fw.Attach();
-            base.OnInit(e);
-            ContentLoader.Restore(this);
-        }
+        protected override void OnInit(EventArgs e) { base.OnInit(e); ContentLoader.Restore(this); }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
         internal Result LoadContent(string url) { return ContentLoader.Load(this, url); }
         internal bool HasContent { get { return fw.Str("Content") != null; } }
 
-        protected override void Render(HtmlTextWriter w)
-        {
-            if (!Visible) return;
-            w.Write("<div class=\"wx-container\" id=\"" + Html.A(Names.Decorated(this)) + "\">");
-            RenderChildren(w);
-            w.Write("</div>");
-        }
+        protected override void Render(HtmlTextWriter w) { RenderBlock(w, "wx-container", null); }
     }
 
     public enum WindowOptions { Fullscreen = 64, Location = 32, Menubar = 4, Resizable = 2, Scrollbars = 1, Statusbar = 8, Toolbar = 16 }

@@ -34,18 +34,9 @@ namespace Welririx.UI.Web.Controls
     }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class Grid : WebControl, IFwControl, IValueControl, ICommandControl
+    public class Grid : FwBoundControl, IValueControl, ICommandControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public Grid() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
-        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
-        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
-
-        // The CompList id of the collection shown.
-        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
-        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
+        // Bind: the CompList id of the collection shown.
         // The key column: a column's ID or Bind, or a column of the data table; default the first column.
         public string KeyColumn { get { return fw.Str("KeyColumn"); } set { fw.Set("KeyColumn", value); } }
         public string AddRuleId { get { return fw.Str("AddRuleId"); } set { fw.Set("AddRuleId", value); } }
@@ -380,12 +371,8 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class GridColumn : WebControl, IFwControl
+    public class GridColumn : FwControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public GridColumn() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
         // The item's property path ("IncidentTask.TaskCode"), or the data table's column name.
         public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }

@@ -11,12 +11,8 @@ using Welririx.Core.Business;
 
 namespace Welririx.UI.Web.Controls
 {
-    public class MapDrawer : WebControl, IFwControl, ICommandControl
+    public class MapDrawer : FwControl, ICommandControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public MapDrawer() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
         public string SelectRuleId { get { return fw.Str("SelectRuleId"); } set { fw.Set("SelectRuleId", value); } }
         public string RemoveRuleId { get { return fw.Str("RemoveRuleId"); } set { fw.Set("RemoveRuleId", value); } }

@@ -307,9 +307,30 @@ namespace Welririx.UI.Web.Controls
         void Apply(RequestCycle c);
     }
 
-    internal interface IFwControl
+    // The base of the framework controls: their properties (fw) join the view's store at OnInit.
+    public abstract class FwControl : WebControl
     {
-        Fw Fw { get; }
+        internal readonly Fw fw;
+        protected FwControl() { fw = new Fw(this); }
+        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
+
+        // A visible container as a block: <tag class="cssClass" id=…>head, its nested content</tag>.
+        protected void RenderBlock(HtmlTextWriter w, string cssClass, string head, string tag = "div")
+        {
+            if (!Visible) return;
+            w.Write("<" + tag + " class=\"" + cssClass + "\" id=\"" + Html.A(Names.Decorated(this)) + "\">" + head);
+            RenderChildren(w);
+            w.Write("</" + tag + ">");
+        }
+    }
+
+    // A bound input: Enabled and Visible kept like its other properties, Bind and Caption.
+    public abstract class FwBoundControl : FwControl
+    {
+        public override bool Enabled { get { return fw.Get<bool>("Enabled", true); } set { fw.Set("Enabled", value); } }
+        public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
+        public string Bind { get { return fw.Str("Bind"); } set { fw.Set("Bind", value); } }
+        public string Caption { get { return fw.Str("Caption"); } set { fw.Set("Caption", value); } }
     }
 
     // The properties of a framework control: set in the markup (kept with the control) or by code during a request
@@ -332,7 +353,6 @@ namespace Welririx.UI.Web.Controls
             persisted = p.Cycle.View.StoreFor(Names.Decorated(owner));
         }
 
-        public bool Persists { get { return persisted != null; } }
         public Hashtable Store { get { return persisted ?? local; } }
 
         public object Get(string name)
@@ -351,18 +371,16 @@ namespace Welririx.UI.Web.Controls
             if (attached && persisted != null) persisted[name] = value;
             else local[name] = value;
         }
-        // A markup attribute: kept with the control only.
-        public void SetLocal(string name, object value) { local[name] = value; }
     }
 
     internal static class FwControls
     {
         public static Fw Of(System.Web.UI.Control c)
         {
-            IFwControl f = c as IFwControl;
-            return f == null ? new Fw(c) : f.Fw;
+            FwControl f = c as FwControl;
+            return f == null ? new Fw(c) : f.fw;
         }
-        public static bool IsFramework(System.Web.UI.Control c) { return c is IFwControl; }
+        public static bool IsFramework(System.Web.UI.Control c) { return c is FwControl; }
 
         public static Result SetValue(System.Web.UI.Control c, object value)
         {

@@ -78,12 +78,8 @@ namespace Welririx.UI.Web.Controls
     }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class Tree : WebControl, IFwControl, IValueControl, ICommandControl
+    public class Tree : FwControl, IValueControl, ICommandControl
     {
-        readonly Fw fw;
-        Fw IFwControl.Fw { get { return fw; } }
-        public Tree() { fw = new Fw(this); }
-        protected override void OnInit(EventArgs e) { fw.Attach(); base.OnInit(e); }
         public override bool Visible { get { return fw.Get<bool>("Visible", true); } set { fw.Set("Visible", value); } }
 
         public string RootNodeId { get { return fw.Str("RootNodeId") ?? "Root"; } set { fw.Set("RootNodeId", value); } }
