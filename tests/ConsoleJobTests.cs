@@ -129,14 +129,14 @@ public class ConsoleJobTests
         Do(b, "Tree1|menu|" + parent + "|OnAddCategory");
         Do(b, "button1|click", "ebCatName", "Roads");
         Assert.Contains("IncTypeCategory.aspx", b.Address);
-        Assert.Contains("choose another name", Messages(b));
+        Assert.Contains("The category name Roads is already used", Messages(b));
         Do(b, "__fw|close");
         Do(b, "Tree1|menu|Root|OnAddCategory");
         Do(b, "button1|click", "ebCatName", name);
         Assert.Contains("Add Category Failed", Messages(b));
 
         Do(b, "Tree1|menu|" + parent + "|OnDeleteCategory");
-        Assert.Contains("Cannot Delete", Messages(b));
+        Assert.Contains("cannot be deleted", Messages(b));
         Assert.Contains("<CategoryName>" + name + "</CategoryName>", site.Data());
 
         Do(b, "Tree1|menu|" + node + "|OnUpdateCategory");

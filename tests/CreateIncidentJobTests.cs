@@ -91,10 +91,13 @@ public class CreateIncidentJobTests
         b.Post("__wxcmd|gEventsGrid|add");
         b.Post("__wxcmd|btnSave|click", "ebEventType", "REPORTED", "ebDescription", "second");
         b.Post("__wxcmd|gEventsGrid|edit|" + Row(b.Html, "gEventsGrid", "first"));
+        b.Post("__wxcmd|__fw|close", "ebDescription", "closed unsaved");
+        Assert.DoesNotContain("closed unsaved", b.Html);
+        b.Post("__wxcmd|gEventsGrid|edit|" + Row(b.Html, "gEventsGrid", "first"));
         b.Post("__wxcmd|btnSave|click", "ebDescription", "first, edited");
         b.Post("__wxcmd|gEventsGrid|delete|" + Row(b.Html, "gEventsGrid", "second"));
         b.Post("__wxcmd|gAssetsGrid|add");
-        b.Post("__wxcmd|btnApply|click", "AssetControl1", "SIG-0001", "ebInvolvement", "Struck");
+        b.Post("__wxcmd|btnApply|click", "AssetControl1", "SIG-0001", "ebInvolvement", "Struck", "AssetControl2", "HYD-0107");
         b.Post("__wxcmd|gAssetsGrid|edit|" + Row(b.Html, "gAssetsGrid", "SIG-0001"));
         b.Post("__wxcmd|btnApply|click", "ebInvolvement", "Knocked down");
         b.Post("__wxcmd|gPersonsGrid|add");
@@ -110,7 +113,7 @@ public class CreateIncidentJobTests
         var ev = Stored("IncidentEvent", "Incident", key);
         Assert.Equal(new[] { "first, edited", "2" }, new[] { (string)ev.Element("Description"), (string)ev.Element("EventType") });
         var asset = Stored("IncidentAsset", "Incident", key);
-        Assert.Equal(new[] { "2", "2", "Knocked down" }, new[] { (string)asset.Element("Asset"), (string)asset.Element("AssetType"), (string)asset.Element("Involvement") });
+        Assert.Equal(new[] { "2", "2", "Knocked down", "3" }, new[] { (string)asset.Element("Asset"), (string)asset.Element("AssetType"), (string)asset.Element("Involvement"), (string)asset.Element("SentTo") });
         Assert.Equal("Driver", (string)Stored("IncidentPersons", "Incident", key).Element("SeatPosition"));
         string vin = (string)Stored("IncidentVehicles", "Incident", key).Element("VINNumber");
         Assert.Equal(name.Replace(" ", ""), (string)Stored("Vehicle", "VehicleKey", vin).Element("Code"));

@@ -127,9 +127,9 @@ public class TypeDetailJobTests
         Func<XElement[]> stored = () => Rows("IncidentConstraint", "IncidentType", TypeKey(code));
         b.Post(save, cell, "CreateAssetRequired");
         Assert.Equal("Assets", (string)stored().Single().Element("WorkFlowItem"));
-        b.Post(save, cell, "CreateAssetDisplayOnly");
-        Assert.Equal("CreateAssetDisplayOnly", (string)stored().Single().Element("CreateOption"));
-        b.Post(save, cell, "Default_Create");
+        b.Post(save, cell, "CreateAssetDisplayOnly", cell.Replace("r0", "r1"), "CreatePersonsRequired");
+        Assert.Equal(new[] { "CreateAssetDisplayOnly", "CreatePersonsRequired" }, stored().Select(e => (string)e.Element("CreateOption")));
+        b.Post(save, cell, "Default_Create", cell.Replace("r0", "r1"), "Default_Create");
         Assert.Empty(stored());
     }
 }

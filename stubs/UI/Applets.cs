@@ -427,11 +427,24 @@ namespace Welririx.UI.Web
         Result Step(int by)
         {
             ArrayList list = GetStateValue("__InfoViewerList") as ArrayList;
-            int i = (GetStateValue("__InfoViewerIndex") as int? ?? -1) + by;
+            int cur = GetStateValue("__InfoViewerIndex") as int? ?? -1, i = cur + by;
             if (list == null || i < 0 || i >= list.Count)
                 return OpenMessageBox(by < 0 ? "This is the first one of the list." : "This is the last one of the list.");
+            // a tree's list holds codes: the shown one's as stored now (the viewer may have changed it)
+            if (cur >= 0 && GetStateValue("__InfoViewerByID") as bool? == true) list[cur] = StoredID() ?? list[cur];
             SaveStateValue("__InfoViewerIndex", i);
             return by < 0 ? InfoPreviousButtonClicked(list[i], false) : InfoNextButtonClicked(list[i], false);
+        }
+        // The ID (one property) of the shown component's stored record; null when there is none.
+        object StoredID()
+        {
+            Component comp = CompList.GetByID(GetStateValue("__InfoViewerComponent") as string ?? "") as Component;
+            if (comp == null || comp.IDPropertyNames.Length != 1) return null;
+            Component stored = (Component)Activator.CreateInstance(comp.GetType());
+            stored.PrimaryKey = comp.PrimaryKey;
+            Result r = stored.LoadByKey();
+            PropertyInfo p = comp.GetType().GetProperty(comp.IDPropertyNames[0]);
+            return r.HasFailed || r.IsNoDataFound || p == null ? null : p.GetValue(stored, null);
         }
         // Unless the viewer does it: its component (InitInfoViewer) is loaded by that key.
         public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return ShowInfo(val); }
@@ -490,6 +503,7 @@ namespace Welririx.UI.Web
                 }
             }
             SaveStateValue("__InfoViewerList", list);
+            SaveStateValue("__InfoViewerByID", tree != null);
             SaveStateValue("__InfoViewerIndex", index);
             return Result.Success;
         }

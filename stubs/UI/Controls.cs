@@ -89,8 +89,11 @@ namespace Welririx.UI.Web.Controls
                     var found = new Welririx.AssetManagement.BaseAsset { AssetID = posted };
                     Result r = posted.Length == 0 ? Result.Success : found.LoadByID();
                     Welririx.AssetManagement.AssetType type = Bound(TypeBind) as Welririx.AssetManagement.AssetType;
-                    if (r.IsSuccess && !r.IsNoDataFound) { asset.AssetKey = found.AssetKey; asset.LoadByKey(); }
-                    if (r.IsSuccess && !r.IsNoDataFound && type != null) { type.AssetTypeKey = asset.AssetType.AssetTypeKey; type.LoadByKey(); }
+                    if (r.IsSuccess && !r.IsNoDataFound)
+                    {
+                        asset.AssetKey = found.AssetKey; asset.LoadByKey();
+                        if (type != null) { type.AssetTypeKey = asset.AssetType.AssetTypeKey; type.LoadByKey(); }
+                    }
                     else c.Validation[key] = "There is no asset " + posted + ".";
                 }
                 c.Values[key + "typecodeEB"] = asset.AssetType.Code ?? "";

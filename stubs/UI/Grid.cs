@@ -216,6 +216,18 @@ namespace Welririx.UI.Web.Controls
                     else if (viewer == null && GridData.DataRows(fw.Store, false) == null) return GridRules.EditInMemory(this, gs);
                     break;
                 case "save":
+                    if (!string.IsNullOrEmpty(UpdateRuleId) && gs.UpdatedRows.Count > 1)
+                    {
+                        // the suite's grid sends an edited row as it is left: the rule gets one updated row at a time
+                        Result all = Result.Success;
+                        foreach (GridState.GridRow u in gs.UpdatedRows.Cast<GridState.GridRow>().ToList())
+                        {
+                            gs.updated.Clear();
+                            gs.updated.Add(u);
+                            all += AppletRuntime.RunRule(applet, UpdateRuleId, new object[0]);
+                        }
+                        return all;
+                    }
                     if (!string.IsNullOrEmpty(UpdateRuleId)) rule = UpdateRuleId;
                     else if (viewer != null && gs.UpdatedRows.Count > 0) return viewer.FwUpdateGridRows(gs);
                     else if (viewer == null && GridData.DataRows(fw.Store, false) == null) return GridRules.EditInMemory(this, gs);

@@ -127,14 +127,16 @@ namespace Welririx.UI.Web.Controls
             try
             {
                 c.Touch(applet, true);
-                NameValueCollection form = c.IsPostBack ? Request.Form : new NameValueCollection();
+                // the framework's Close shuts the window as the browser did: the values on it are not taken
+                bool taken = c.IsPostBack && Request.Form["__wxcmd|__fw|close"] == null;
+                NameValueCollection form = taken ? Request.Form : new NameValueCollection();
                 c.Values = new OrderedDictionary();
                 List<string> changeRules = new List<string>();
                 foreach (System.Web.UI.Control ctl in Names.Walk(this).ToList())
                 {
                     IValueControl vc = ctl as IValueControl;
                     if (vc == null || ctl.ID == null) continue;
-                    c.Values[Names.Decorated(ctl)] = vc.ReadValue(c, form, c.IsPostBack, changeRules);
+                    c.Values[Names.Decorated(ctl)] = vc.ReadValue(c, form, taken, changeRules);
                 }
                 if (!v.Loaded)
                 {
