@@ -171,6 +171,8 @@ public class IncidentViewerJobTests
         Assert.Equal("V8 popup", Val(b, "ebDescription"));
         b.Post("__wxcmd|btnSave|click", "ebDescription", "V8 popup edited");
         Assert.Equal("V8 popup edited", Val(b, g + "$c$r1$gcEventDesc"));
+        b.Post("__wxcmd|" + g + "|save", g + "$c$r0$gcEventDesc", "V8 both 0", g + "$c$r1$gcEventDesc", "V8 both 1");   // two rows edited at once
+        Assert.Equal(new[] { "V8 both 0", "V8 both 1" }, new[] { Val(b, g + "$c$r0$gcEventDesc"), Val(b, g + "$c$r1$gcEventDesc") });
     }
 
     [Fact]
@@ -203,6 +205,9 @@ public class IncidentViewerJobTests
             b.Post("__wxcmd|" + g + "|add");
             b.Post("__wxcmd|_ctl0_gIncidentTask|open|" + Row(b, "_ctl0_gIncidentTask", code));
         }
+        b.Post("__wxcmd|" + g + "|add");
+        b.Post("__wxcmd|_ctl0_gIncidentTask|open|" + Row(b, "_ctl0_gIncidentTask", "PATCH"));
+        Assert.Contains("The incident already has this task.", Messages(b));
         b.Post("__wxcmd|" + g + "|edit|" + Row(b, g, "PATCH"));
         b.Post("__wxcmd|btnSave|click", "ebDescription", "V8 patch it");
         Assert.Contains("V8 patch it", Cells(b, g, Row(b, g, "PATCH")));

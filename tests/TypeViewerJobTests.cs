@@ -106,11 +106,15 @@ public class TypeViewerJobTests
         Assert.Contains("<IncidentCode>" + bb + "Z</IncidentCode>", site.Data());
         Assert.Contains("2031-02-03", site.Data());
 
-        // job 6: closing refreshes the console's tree and info panel
-        Click(b, "Save", "ebIncidentCode", bb);
+        // job 4 again: the renamed type is found on stepping back to it
+        Click(b, "Next");
+        Click(b, "Previous");
+        Assert.Equal("renamed " + p, Value(b, "ebDescription"));
+
+        // job 6: closing refreshes the console's tree and info panel, with the new code
         Click(b, "Close");
         Assert.Contains("IncidentDefinition.aspx", b.Address);
-        Assert.Contains(bb + " - renamed " + p, b.Html);
+        Assert.Contains(bb + "Z - renamed " + p, b.Html);
         Assert.Equal("renamed " + p, Value(b, "ebDescription"));
     }
 
@@ -142,6 +146,12 @@ public class TypeViewerJobTests
         b.Post(Cmd(b, "EventsGrid1|edit|r0"));
         Click(b, "Save", "ebDescription", "event edited " + p);
         Assert.Contains("event edited " + p, site.Data());
+        b.Post(Cmd(b, "EventsGrid1|edit|r0"));
+        b.Post(Cmd(b, "ebDetail|popup"));
+        Click(b, "Next", "rbDetail", "1");
+        Click(b, "Save", "ebName", p + "Page", "ebTitle", "page");
+        Click(b, "Save");
+        Assert.Contains(">Incident." + p + "Page<", b.Html);
         b.Post(Cmd(b, "EventsGrid1|edit|r0"));
         Click(b, "Close");
         Assert.Contains("IncidentTypeViewer.aspx", b.Address);

@@ -216,7 +216,7 @@ namespace Welririx.UI.Web.Controls
                     else if (viewer == null && GridData.DataRows(fw.Store, false) == null) return GridRules.EditInMemory(this, gs);
                     break;
                 case "save":
-                    if (!string.IsNullOrEmpty(UpdateRuleId) && gs.UpdatedRows.Count > 1)
+                    if ((!string.IsNullOrEmpty(UpdateRuleId) || viewer != null) && gs.UpdatedRows.Count > 1)
                     {
                         // the suite's grid sends an edited row as it is left: the rule gets one updated row at a time
                         Result all = Result.Success;
@@ -224,7 +224,7 @@ namespace Welririx.UI.Web.Controls
                         {
                             gs.updated.Clear();
                             gs.updated.Add(u);
-                            all += AppletRuntime.RunRule(applet, UpdateRuleId, new object[0]);
+                            all += string.IsNullOrEmpty(UpdateRuleId) ? viewer.FwUpdateGridRows(gs) : AppletRuntime.RunRule(applet, UpdateRuleId, new object[0]);
                         }
                         return all;
                     }

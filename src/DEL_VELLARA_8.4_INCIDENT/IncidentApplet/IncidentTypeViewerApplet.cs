@@ -1293,7 +1293,7 @@ namespace Welririx.Incident
       return result;
     }
 
-    public void OnPageRule()
+    public void OnDetailPagePopup()
     {
       IIncidentEventType e = (IIncidentEventType)CompList.GetByID(bo_Event);
       CallChildApplet("Welririx.Incident.DetailPageWiz", new EventDelegate(DetailWizardClosed), e);

@@ -1398,7 +1398,7 @@ namespace Welririx.Incident
                 }
                 //call to refresh the node information page
                 string sURL = (string)this.GetStateValue("CurrentPage");
-                RefreshInfoPanel(oCurrentNodeSelection.ActionNodeId);
+                RefreshInfoPanel(bo_Inc + "." + oIncTypeData.IncidentCode);
             }
 
         }
