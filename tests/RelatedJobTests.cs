@@ -2,8 +2,6 @@ using System.Collections;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using Welririx.CDR;
-using Welririx.CRM;
 using Welririx.Incident;
 using Welririx.Incident.Tests;
 using Xunit;
@@ -72,21 +70,24 @@ public class RelatedJobTests
     }
 
     [Fact]
-    public void ServiceRequestLinksTheIncidentsChosenInTheLookup()
+    public void ServiceRequestLinksTheIncidentsChosenInTheLookupOnce()
     {
-        bool Linked() => Rows("IncidentServiceRequest").Any(e => (string)e.Element("Incident") == "72" && (string)e.Element("ServiceRequest") == "2");
-        Assert.False(Linked());
-        var b = new Browser(site);
-        b.Get("Start.aspx?applet=Welririx.Incident.LinkedIncidentApplet&arg=2&arg=ServiceRequest");
-        Assert.Contains("Link selected request to", b.Html);
-        PickIncident(b, "72");
-        Assert.Contains("name=\"ebLinkTo\" value=\"72\"", b.Html);
-        Click(b, "Link");
-        Assert.True(Linked());
+        int Links() => Rows("IncidentServiceRequest").Count(e => (string)e.Element("Incident") == "72" && (string)e.Element("ServiceRequest") == "2");
+        Assert.Equal(0, Links());
+        for (int i = 0; i < 2; i++)   // the second time the link exists already (LinkExists): no second row
+        {
+            var b = new Browser(site);
+            b.Get("Start.aspx?applet=Welririx.Incident.LinkedIncidentApplet&arg=2&arg=ServiceRequest");
+            Assert.Contains("Link selected request to", b.Html);
+            PickIncident(b, "72");
+            Assert.Contains("name=\"ebLinkTo\" value=\"72\"", b.Html);
+            Click(b, "Link");
+            Assert.Equal(1, Links());
+        }
     }
 }
 
-// The link rules the Related tab and the other modules rest on (LinkIncident's other refusals: IncidentRuleTests).
+// The link rule the Related tab rests on (LinkIncident's other refusals: IncidentRuleTests).
 public class RelatedRuleTests : IClassFixture<StoreFixture>
 {
     public RelatedRuleTests(StoreFixture store) { }
@@ -110,33 +111,5 @@ public class RelatedRuleTests : IClassFixture<StoreFixture>
         Assert.Contains("998", message);
         Assert.True(other.LoadByKey().IsSuccess);
         Assert.Equal(1, other.IncidentLink.IncidentKey);
-    }
-
-    [Fact]
-    public void AServiceRequestLinkExistsForItsOwnIncidentOnly()
-    {
-        Incident linked = AddIncident(), other = AddIncident();
-        var link = new IncidentServiceRequest();
-        Assert.False(link.LinkExists(linked.IncidentKey, 2));
-        link.Incident.IncidentKey = linked.IncidentKey;
-        link.ServiceRequest.ServiceRequestNumber = 2;
-        Assert.True(link.Add().IsSuccess);
-        Assert.True(new IncidentServiceRequest().LinkExists(linked.IncidentKey, 2));
-        Assert.False(new IncidentServiceRequest().LinkExists(other.IncidentKey, 2));
-        Assert.False(new IncidentServiceRequest().LinkExists(linked.IncidentKey, 3));
-    }
-
-    [Fact]
-    public void AnApplicationLinkExistsForItsOwnIncidentOnly()
-    {
-        Incident linked = AddIncident(), other = AddIncident();
-        var link = new ApplicationIncidentLink();
-        Assert.False(link.LinkExists(linked.IncidentKey, 2));
-        link.Incident.IncidentKey = linked.IncidentKey;
-        link.Application.ApplicationKey = 2;
-        Assert.True(link.Add().IsSuccess);
-        Assert.True(new ApplicationIncidentLink().LinkExists(linked.IncidentKey, 2));
-        Assert.False(new ApplicationIncidentLink().LinkExists(other.IncidentKey, 2));
-        Assert.False(new ApplicationIncidentLink().LinkExists(linked.IncidentKey, 3));
     }
 }

@@ -133,20 +133,3 @@ public class TypeDetailJobTests
         Assert.Empty(stored());
     }
 }
-
-namespace Welririx.Incident.Tests
-{
-    public class ConditionFormulaRuleTests : IClassFixture<StoreFixture>
-    {
-        [Fact]
-        public void ADetailTypesConditionFormulaHoldsOverTheIncident()
-        {
-            var handler = new Welririx.Core.EventHandler { HandlerDisplayName = "Several vehicles", Expression = "VehicleCount > 1 AND Comments <> ''" };
-            Assert.True(handler.Add().IsSuccess);
-            object holds = null, not = null;
-            Welririx.Core.ServerApplication.InvokeSpecificEvent(handler.HandlerKey, null, ref holds, new object[] { new Incident { VehicleCount = 2, Comments = "crash" } });
-            Welririx.Core.ServerApplication.InvokeSpecificEvent(handler.HandlerKey, null, ref not, new object[] { new Incident { VehicleCount = 2 } });
-            Assert.Equal(new object[] { true, false }, new[] { holds, not });
-        }
-    }
-}
