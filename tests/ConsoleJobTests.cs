@@ -178,14 +178,22 @@ public class ConsoleJobTests
     {
         var b = Console();
         string node = AddCategory(b, "Root", Unique("D"));
-        string first = Unique("DT"), second = Unique("DG");
+        string first = Unique("DT"), second = Unique("DG"), third = Unique("DS");
         AddType(b, node, first, "Deleted from the tree");
         AddType(b, node, second, "Deleted from the list");
+        AddType(b, node, third, "Deleted from a search's list");
         Do(b, "Tree1|menu|Incident." + first + "|OnDeleteIncidentNodeRule");
         Assert.DoesNotContain(first, site.Data());
         Do(b, "Tree1|click|" + node);
         Do(b, GridDelete(b, second));
         Assert.DoesNotContain(second, site.Data());
+        var s = Console();   // a fresh console: no node clicked before the search
+        Do(s, "button1|click", "ebIncidentCode", third.ToLowerInvariant());
+        Do(s, GridDelete(s, third));
+        Assert.Equal("", Messages(s));
+        Assert.DoesNotContain(third, site.Data());
+        Assert.DoesNotContain("Incident." + third + "\"", s.Html);
+        Assert.DoesNotContain(">" + third + "</td>", s.Html);
 
         Do(b, "Tree1|expand|" + Node(b, "Roads"));
         Do(b, "Tree1|menu|Incident.POTHOLE|OnDeleteIncidentNodeRule");

@@ -54,11 +54,10 @@ public class CreateIncidentJobTests
         b.Post("__wxcmd|_ctl0_SearchGridLayout1|search", "_ctl0_SearchEdit_ebIncCode", "POT*");
         b.Post("__wxcmd|_ctl0_gIncType|open|" + Row(b.Html, "_ctl0_gIncType", "POTHOLE"));
         Assert.Contains("Pothole in the roadway", b.Html);
-        b.Post(null, "ebIncidentType", "SIGNALOUT");
-        Assert.Contains("Traffic signal out", b.Html);
-        b.Post("__wxcmd|enIncProblem|popup");
+        b.Post("__wxcmd|enIncProblem|popup", "ebIncidentType", "SIGNALOUT");   // the type's change rule shows page 1 anew first
         b.Post("__wxcmd|gResults|open|" + Row(b.Html, "gResults", "SD"));
         Assert.Contains("Signal dark", b.Html);
+        Assert.Contains("Traffic signal out", b.Html);
         Pick(b, "address", "45");
         Assert.Contains("45 Oak Ave, Springfield, IL 62702", b.Html);
         Pick(b, "parcel", "14-22-300-001");

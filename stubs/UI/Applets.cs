@@ -234,13 +234,16 @@ namespace Welririx.UI.Web
             }
             return controlId;
         }
-        // Controls are found on the page of this request when it is a live view of this applet.
+        // Controls are found on the page of this request when it is a live view of this applet, or was replaced by one
+        // in this request (a change rule's SetViewPage: the post's later rules still read the page that was posted).
         internal bool PageIsMine
         {
             get
             {
                 RequestCycle c = Cycle;
-                return c.Page != null && c.View != null && c.View.Applet == this && c.Session.Views.Contains(c.View);
+                View live = c.View;
+                while (live != null && live.ReplacedBy != null) live = live.ReplacedBy;
+                return c.Page != null && c.View != null && c.View.Applet == this && c.Session.Views.Contains(live);
             }
         }
         public System.Web.UI.Control FindControl(string controlId)

@@ -37,6 +37,7 @@ namespace Welririx.UI.Web
         public readonly ArrayList PendingMessages = new ArrayList(); // messages to show at its next render
         public readonly Hashtable PendingValidation = new Hashtable();
         public readonly Hashtable PendingValues = new Hashtable();    // control values set while another view was shown
+        public View ReplacedBy;       // the view that SetViewPage put in its place
 
         public bool IsUserControl { get { return Url != null && Url.Split('?')[0].EndsWith(".ascx", StringComparison.OrdinalIgnoreCase); } }
 
@@ -136,6 +137,7 @@ namespace Welririx.UI.Web
             if (old == null) return Push(applet, url, null, false);
             View v = new View { Id = NextViewId++, Applet = applet, Url = url, Title = old.Title, Modal = old.Modal };
             v.PendingMessages.AddRange(old.PendingMessages);
+            old.ReplacedBy = v;
             Views[Views.IndexOf(old)] = v;
             return v;
         }

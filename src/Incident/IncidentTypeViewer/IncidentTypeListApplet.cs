@@ -257,6 +257,7 @@ namespace Welririx.Incident
                 //show result in a grid
                 if (res.IsSuccess)
                 {
+                    this.SaveStateValue("CategoryKey", 1);
                     CompList.Add(oIncTypeColl, "IncidentTypeColl");
                     res = SwapView("UserControlContainer1", PagePath + "/IncidentTypesListGrid.ascx");
                 }

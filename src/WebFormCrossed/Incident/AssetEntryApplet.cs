@@ -259,7 +259,7 @@ namespace Welririx.Incident
                 strMsg = LoadLocalString(strMsg);
                 OpenMessageBox(strMsg);
 
-                result += CloseModalView(false);
+                result += CloseModalView(true);
 
             }
             else
