@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static TestHelpers;
 
 // The incident-type console (issue 3, jobs 1-9) as its users work it: from the start page, through the tree's menus,
 // the popups and the list grid. Every test makes its own categories and types (unique names).
@@ -10,8 +11,6 @@ public class ConsoleJobTests
 {
     readonly Site site;
     public ConsoleJobTests(Site site) { this.site = site; }
-
-    static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant(); }
 
     Browser Console()
     {
@@ -56,8 +55,6 @@ public class ConsoleJobTests
     {
         return Regex.Match(site.Data(), "<IncidentType>(?:(?!</IncidentType>).)*?<IncidentCode>" + code + "</IncidentCode>(?:(?!</IncidentType>).)*", RegexOptions.Singleline).Value;
     }
-
-    static string Messages(Browser b) { return string.Join("\n", Regex.Matches(b.Html, "class=\"wx-(?:message|validation)\">([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value)); }
 
     // The list grid's delete button of the row showing this code.
     static string GridDelete(Browser b, string code)

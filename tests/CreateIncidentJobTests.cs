@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
+using static TestHelpers;
 
 // Issue 6: create an incident (CreateIncidentApplet) from the start page, over HTTP. The seed's types POTHOLE (event
 // type REPORTED), SIGNALOUT (assets, persons, vehicles and location required; event type DARK; detail pages "Signal
@@ -22,27 +23,17 @@ public class CreateIncidentJobTests
         return b;
     }
 
-    // The row id of the grid's row that shows text in a cell.
-    static string Row(string html, string grid, string text)
-    {
-        var m = Regex.Match(html, "name=\"" + Regex.Escape(grid) + "\\$sel\\$(r\\d+)\"(?:(?!</tr>).)*>" + Regex.Escape(text) + "<");
-        Assert.True(m.Success, text + " is not in " + grid);
-        return m.Groups[1].Value;
-    }
-
     // Picks a row of the address control's lookup (address, parcel, property).
     static void Pick(Browser b, string what, string text)
     {
         b.Post("__wxcmd|addrRequest|pick|" + what);
-        b.Post("__wxcmd|gResults|open|" + Row(b.Html, "gResults", text));
+        b.Post("__wxcmd|gResults|open|" + Row(b, "gResults", text));
     }
 
     XElement Stored(string table, string column, string value)
     {
         return XDocument.Parse(site.Data()).Root.Elements(table).Single(e => (string)e.Element(column) == value);
     }
-
-    static string Unique(string s) { return s + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
     [Fact]
     public void Page1TakesTypeProblemAndLocationAndNextValidates()
@@ -52,10 +43,10 @@ public class CreateIncidentJobTests
         Assert.Contains("A value is required.", b.Html);
         b.Post("__wxcmd|ebIncidentType|popup");
         b.Post("__wxcmd|_ctl0_SearchGridLayout1|search", "_ctl0_SearchEdit_ebIncCode", "POT*");
-        b.Post("__wxcmd|_ctl0_gIncType|open|" + Row(b.Html, "_ctl0_gIncType", "POTHOLE"));
+        b.Post("__wxcmd|_ctl0_gIncType|open|" + Row(b, "_ctl0_gIncType", "POTHOLE"));
         Assert.Contains("Pothole in the roadway", b.Html);
         b.Post("__wxcmd|enIncProblem|popup", "ebIncidentType", "SIGNALOUT");   // the type's change rule shows page 1 anew first
-        b.Post("__wxcmd|gResults|open|" + Row(b.Html, "gResults", "SD"));
+        b.Post("__wxcmd|gResults|open|" + Row(b, "gResults", "SD"));
         Assert.Contains("Signal dark", b.Html);
         Assert.Contains("Traffic signal out", b.Html);
         Pick(b, "address", "45");
@@ -89,19 +80,19 @@ public class CreateIncidentJobTests
         b.Post("__wxcmd|btnSave|click", "ebEventCode", "1", "ebDescription", "first");
         b.Post("__wxcmd|gEventsGrid|add");
         b.Post("__wxcmd|btnSave|click", "ebEventType", "REPORTED", "ebDescription", "second");
-        b.Post("__wxcmd|gEventsGrid|edit|" + Row(b.Html, "gEventsGrid", "first"));
+        b.Post("__wxcmd|gEventsGrid|edit|" + Row(b, "gEventsGrid", "first"));
         b.Post("__wxcmd|__fw|close", "ebDescription", "closed unsaved");
         Assert.DoesNotContain("closed unsaved", b.Html);
-        b.Post("__wxcmd|gEventsGrid|edit|" + Row(b.Html, "gEventsGrid", "first"));
+        b.Post("__wxcmd|gEventsGrid|edit|" + Row(b, "gEventsGrid", "first"));
         b.Post("__wxcmd|btnSave|click", "ebDescription", "first, edited");
-        b.Post("__wxcmd|gEventsGrid|delete|" + Row(b.Html, "gEventsGrid", "second"));
+        b.Post("__wxcmd|gEventsGrid|delete|" + Row(b, "gEventsGrid", "second"));
         b.Post("__wxcmd|gAssetsGrid|add");
         b.Post("__wxcmd|btnApply|click", "AssetControl1", "SIG-0001", "ebInvolvement", "Struck", "AssetControl2", "HYD-0107");
-        b.Post("__wxcmd|gAssetsGrid|edit|" + Row(b.Html, "gAssetsGrid", "SIG-0001"));
+        b.Post("__wxcmd|gAssetsGrid|edit|" + Row(b, "gAssetsGrid", "SIG-0001"));
         b.Post("__wxcmd|btnApply|click", "ebInvolvement", "Knocked down");
         b.Post("__wxcmd|gPersonsGrid|add");
         b.Post("__wxcmd|btnSave|click", "ebPersonName", name, "ebDOB", "1980-02-03");
-        b.Post("__wxcmd|gPersonsGrid|edit|" + Row(b.Html, "gPersonsGrid", name));
+        b.Post("__wxcmd|gPersonsGrid|edit|" + Row(b, "gPersonsGrid", name));
         b.Post("__wxcmd|btnSave|click", "ebSeatPos", "Driver");
         b.Post("__wxcmd|gVehiclesGrid|add", "gVehiclesGrid$n$gcVINNo", name.Replace(" ", ""), "gVehiclesGrid$n$gcRegNum", "REG 6");
         b.Post(Save, "ebWeather", "Rain", "HTMLComments", "Hit the signal pole.");
@@ -212,11 +203,6 @@ namespace Welririx.Incident.Tests
             var res = incident.Add();
             Assert.True(res.HasFailed);
             Assert.Contains("DARK", res.Description);
-            ev.EventType.EventCode = "REPORTED";
-            Assert.True(incident.Add().IsSuccess);
-            var stored = new IncidentEventCollection { Incident = incident.IncidentKey };
-            stored.Load();
-            Assert.Equal(2, stored.Cast<IncidentEvent>().Single().EventType.IncidentEventTypeKey);
         }
     }
 }

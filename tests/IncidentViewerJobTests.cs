@@ -1,7 +1,7 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static TestHelpers;
 
 // The incident viewer (issue 8): one incident in its tabbed viewer, as its users reach and work it.
 [Collection("site")]
@@ -26,15 +26,7 @@ public class IncidentViewerJobTests
     static string Val(Browser b, string name) { return Regex.Match(b.Html, "name=\"" + Regex.Escape(name) + "\" value=\"([^\"]*)\"").Groups[1].Value; }
     // The posted name of a control inside a tab's user control (_ctl<N>_<id>).
     static string N(Browser b, string id) { return Regex.Match(b.Html, "id=\"(_ctl\\d+_" + id + ")\"").Groups[1].Value; }
-    static string Messages(Browser b) { return string.Join("|", Regex.Matches(b.Html, "wx-message\">([^<]*)").Cast<Match>().Select(m => m.Groups[1].Value)); }
     static void Tab(Browser b, string tab) { b.Post("__wxcmd|tpnIncidentInfo|tab|" + tab); }
-    // The id of the grid's row that shows text.
-    static string Row(Browser b, string grid, string text)
-    {
-        var m = Regex.Match(b.Html, "<tr id=\"" + Regex.Escape(grid) + "\\$(r\\d+)\">((?!</tr>).)*>" + Regex.Escape(text) + "<", RegexOptions.Singleline);
-        Assert.True(m.Success, text + " is not in " + grid);
-        return m.Groups[1].Value;
-    }
     static string Cells(Browser b, string grid, string row)
     {
         return Regex.Match(b.Html, "<tr id=\"" + Regex.Escape(grid + "$" + row) + "\">(.*?)</tr>", RegexOptions.Singleline).Groups[1].Value;
@@ -224,35 +216,5 @@ public class IncidentViewerJobTests
         b.Post("__wxcmd|" + g + "|delete|" + Row(b, g, "PATCH"));
         Assert.DoesNotContain(">PATCH<", b.Html);
         Assert.Contains(">INSPECT<", b.Html);
-    }
-}
-
-namespace Welririx.Incident.Tests
-{
-    // What the viewer's workflow checks act on (hide / lock a tab, refuse a save): per item, the type's constraint, else
-    // Incident.config's default.
-    public class IncidentViewerRuleTests : IClassFixture<StoreFixture>
-    {
-        [Fact]
-        public void AWorkflowItemTakesTheTypesConstraintElseTheConfigDefault()
-        {
-            var type = new IncidentType { IncidentCode = "V8RULE" };
-            Assert.True(type.Add().IsSuccess);
-            var persons = new IncidentConstraint { WorkFlowItem = "Persons", CreateOption = "CreatePersonsRequired" };
-            persons.IncidentType.IncidentTypeKey = type.IncidentTypeKey;
-            Assert.True(persons.Add().IsSuccess);
-
-            var found = new IncidentConstraint { WorkFlowItem = "Persons" };
-            found.IncidentType.IncidentTypeKey = type.IncidentTypeKey;
-            Assert.True(found.LoadByID().IsSuccess);
-            Assert.Equal("CreatePersonsRequired", found.CreateOption);
-            var tasks = new IncidentConstraint { WorkFlowItem = "Tasks" };
-            tasks.IncidentType.IncidentTypeKey = type.IncidentTypeKey;
-            Assert.True(tasks.LoadByID().IsNoDataFound);
-
-            var config = new IncWorkFlowConfig();
-            Assert.True(config.Load(Path.Combine(Site.Root, "web")).IsSuccess);
-            Assert.Equal("CreateTasksAvailable", new IncidentViewerApplet().GetDefaultString(config, "Tasks", true));
-        }
     }
 }

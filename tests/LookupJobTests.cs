@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static TestHelpers;
 
 // Issue 7: look up incidents (LookupIncidentApplet), its popup form, the task search and the task info dialog, over
 // HTTP. The seed's incidents 71 (POTHOLE/PH/OPEN, 1200 Main St, street asset, VIN 1FTFW1ET5DFC10312, by JSMITH,
@@ -23,12 +24,6 @@ public class LookupJobTests
     static string[] Keys(string html)
     {
         return Regex.Matches(html, "<td class=\"gcIncidentKey\">(?:<button[^>]*>)?(\\d+)<").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
-    }
-
-    // The grid's row id of the row showing text in a cell.
-    static string Row(string html, string grid, string text)
-    {
-        return Regex.Match(html, "name=\"" + Regex.Escape(grid) + "\\$sel\\$(r\\d+)\"(?:(?!</tr>).)*>" + Regex.Escape(text) + "<").Groups[1].Value;
     }
 
     void Finds(bool finds71, bool finds72, params string[] criteria)
@@ -71,7 +66,7 @@ public class LookupJobTests
     {
         var b = Lookup();
         b.Post("__wxcmd|_ctl0_ebCreatedBy|popup");
-        b.Post("__wxcmd|gResults|select", "gResults$sel$" + Row(b.Html, "gResults", "MJONES"), "1");
+        b.Post("__wxcmd|gResults|select", "gResults$sel$" + Row(b, "gResults", "MJONES"), "1");
         Assert.Contains("name=\"_ctl0_ebCreatedBy\" value=\"MJONES\"", b.Html);
         b.Post(Search);
         Assert.Equal(new[] { "72" }, Keys(b.Html).Where(k => k == "71" || k == "72"));
@@ -82,7 +77,7 @@ public class LookupJobTests
     {
         var b = Lookup();
         b.Post(Search, "_ctl0_ebIncidentKey", "72");
-        b.Post("__wxcmd|_ctl0_gdSearch|zoom|" + Row(b.Html, "_ctl0_gdSearch", "72") + "|gcIncidentKey");
+        b.Post("__wxcmd|_ctl0_gdSearch|zoom|" + Row(b, "_ctl0_gdSearch", "72") + "|gcIncidentKey");
         Assert.Contains("/Incident/IncidentViewer.aspx?vid=", b.Address);
         Assert.Contains("name=\"ebIncidentNo\" value=\"72\"", b.Html);
     }
@@ -95,12 +90,12 @@ public class LookupJobTests
         string ok = Regex.Match(b.Html, "name=\"(__wxcmd\\|[^\"]*)\"[^>]*>OK<").Groups[1].Value;
         b.Post(ok);
         Assert.Contains("/Host.aspx?vid=", b.Address);   // nothing selected: the popup stays
-        b.Post(ok, "_ctl0_gdSearch$sel$" + Row(b.Html, "_ctl0_gdSearch", "71"), "1", "_ctl0_gdSearch$sel$" + Row(b.Html, "_ctl0_gdSearch", "72"), "1");
+        b.Post(ok, "_ctl0_gdSearch$sel$" + Row(b, "_ctl0_gdSearch", "71"), "1", "_ctl0_gdSearch$sel$" + Row(b, "_ctl0_gdSearch", "72"), "1");
         Assert.EndsWith("/Default.aspx", b.Address);
 
         b = Lookup("&arg=2&arg=Case");
         b.Post(Search, "_ctl0_ebIncidentKey", "72");
-        b.Post("__wxcmd|_ctl0_gdSearch|open|" + Row(b.Html, "_ctl0_gdSearch", "72"));   // double click selects
+        b.Post("__wxcmd|_ctl0_gdSearch|open|" + Row(b, "_ctl0_gdSearch", "72"));   // double click selects
         Assert.EndsWith("/Default.aspx", b.Address);
 
         string data = Regex.Replace(site.Data(), ">\\s+<", "><");
@@ -122,7 +117,7 @@ public class LookupJobTests
         b.Post("__wxcmd|ebTaskCode|popup", "ebTaskCode", "INSPECT", "ebDescription", "Inspect the site and the curb");
         Assert.Contains("Patch the pothole", b.Html);       // the task definitions of type POTHOLE
         Assert.Contains("Inspect the site", b.Html);
-        b.Post("__wxcmd|_ctl0_gIncidentTask|select", "_ctl0_gIncidentTask$sel$" + Row(b.Html, "_ctl0_gIncidentTask", "PATCH"), "1");
+        b.Post("__wxcmd|_ctl0_gIncidentTask|select", "_ctl0_gIncidentTask$sel$" + Row(b, "_ctl0_gIncidentTask", "PATCH"), "1");
         Assert.Contains("IncidentTaskInfoviewer.aspx", b.Address);
         Assert.Contains("name=\"ebTaskCode\" value=\"PATCH\"", b.Html);
         Assert.Contains("value=\"Inspect the site and the curb\"", b.Html);

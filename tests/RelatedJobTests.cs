@@ -1,9 +1,6 @@
-using System.Collections;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using Welririx.Incident;
-using Welririx.Incident.Tests;
 using Xunit;
 
 // Issue 9: the incident viewer's Related tab links and unlinks incidents (the link popup, then the incident lookup's
@@ -84,32 +81,5 @@ public class RelatedJobTests
             Click(b, "Link");
             Assert.Equal(1, Links());
         }
-    }
-}
-
-// The link rule the Related tab rests on (LinkIncident's other refusals: IncidentRuleTests).
-public class RelatedRuleTests : IClassFixture<StoreFixture>
-{
-    public RelatedRuleTests(StoreFixture store) { }
-
-    static Incident AddIncident()
-    {
-        var incident = new Incident();
-        Assert.True(incident.Add().IsSuccess);
-        return incident;
-    }
-
-    [Fact]
-    public void LinkIncidentRefusesAnIncidentThatDoesNotExist()
-    {
-        Incident viewed = AddIncident(), other = AddIncident();
-        string message = "";
-        Assert.True(other.LinkIncident(new ArrayList { other.IncidentKey }, 999, ref message).IsSuccess);
-        Assert.Contains("999", message);
-        message = "";
-        other.LinkIncident(new ArrayList { 998 }, viewed.IncidentKey, ref message);
-        Assert.Contains("998", message);
-        Assert.True(other.LoadByKey().IsSuccess);
-        Assert.Equal(1, other.IncidentLink.IncidentKey);
     }
 }

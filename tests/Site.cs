@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -154,6 +155,23 @@ public sealed class Browser
         }
         throw new InvalidOperationException("too many redirects");
     }
+}
+
+// What the job tests read off a page, and their unique names.
+public static class TestHelpers
+{
+    public static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant(); }
+
+    // The row id ("r<N>") of the grid's row that shows text in a cell (the grid's id with or without its _ctl<N>_ prefix).
+    public static string Row(Browser b, string grid, string text)
+    {
+        var m = Regex.Match(b.Html, "<tr id=\"(?:_ctl\\d+_)?" + Regex.Escape(grid) + "\\$(r\\d+)\">(?:(?!</tr>).)*>" + Regex.Escape(text) + "<", RegexOptions.Singleline);
+        Assert.True(m.Success, text + " is not in " + grid);
+        return m.Groups[1].Value;
+    }
+
+    // The page's messages and validation texts, one a line.
+    public static string Messages(Browser b) { return string.Join("\n", Regex.Matches(b.Html, "class=\"wx-(?:message|validation)\">([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value)); }
 }
 
 [CollectionDefinition("site")]

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
+using static TestHelpers;
 
 // Issue 4: a type's tasks, event types, detail types and workflow constraints, from the incident-type console.
 [Collection("site")]
@@ -23,14 +24,6 @@ public class TypeDetailJobTests
         return b;
     }
 
-    static string NewCode() { return "T4" + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpperInvariant(); }
-
-    // The id of the grid's row whose cell of column `column` shows text.
-    static string Row(Browser b, string grid, string column, string text)
-    {
-        return Regex.Match(b.Html, Regex.Escape(grid) + "\\$(r\\d+)\"((?!</tr>).)*<td class=\"" + column + "\">" + Regex.Escape(text) + "<", RegexOptions.Singleline).Groups[1].Value;
-    }
-
     XElement[] Rows(string table, string column, string value)
     {
         return XDocument.Parse(site.Data()).Root.Elements(table).Where(r => (string)r.Element(column) == value).ToArray();
@@ -41,7 +34,7 @@ public class TypeDetailJobTests
     [Fact]
     public void TasksOfATypeAreAddedEditedAndDeletedAndATakenCodeIsRefused()
     {
-        string code = NewCode();
+        string code = Unique("T4");
         var b = Console(code, "IncidentTasks");
         b.Post("__wxcmd|_ctl0_TasksGrid1|add");
         b.Post("__wxcmd|btnSave|click", "ebTaskCode", "INSPECT", "ebDescription", "Inspect", "ebExpireDate", "2030-01-31");
@@ -49,19 +42,19 @@ public class TypeDetailJobTests
         b.Post("__wxcmd|btnSave|click", "ebTaskCode", "INSPECT");
         Assert.Contains("INSPECT is already taken.", b.Html);
         b.Post("__wxcmd|__fw|close");
-        b.Post("__wxcmd|_ctl0_TasksGrid1|edit|" + Row(b, "TasksGrid1", "gcTask", "INSPECT"));
+        b.Post("__wxcmd|_ctl0_TasksGrid1|edit|" + Row(b, "TasksGrid1", "INSPECT"));
         b.Post("__wxcmd|btnSave|click", "ebDescription", "Inspect twice");
         Assert.Contains("Inspect twice", b.Html);
         var task = Rows("IncidentTask", "IncidentType", TypeKey(code)).Single();
         Assert.Equal("Inspect twice", (string)task.Element("TaskDescription"));
-        b.Post("__wxcmd|_ctl0_TasksGrid1|delete|" + Row(b, "TasksGrid1", "gcTask", "INSPECT"));
+        b.Post("__wxcmd|_ctl0_TasksGrid1|delete|" + Row(b, "TasksGrid1", "INSPECT"));
         Assert.Empty(Rows("IncidentTask", "IncidentType", TypeKey(code)));
     }
 
     [Fact]
     public void EventTypesOfATypeGetADetailPageThroughTheWizardAndATakenCodeIsRefused()
     {
-        string code = NewCode();
+        string code = Unique("T4");
         var b = Console(code, "IncidentEvents");
         b.Post("__wxcmd|_ctl0_EventsGrid1|add");
         b.Post("__wxcmd|btnSave|click", "ebEventCode", "ARRIVE", "ebDescription", "Arrival");
@@ -69,21 +62,21 @@ public class TypeDetailJobTests
         b.Post("__wxcmd|btnSave|click", "ebEventCode", "ARRIVE");
         Assert.Contains("ARRIVE is already taken.", b.Html);
         b.Post("__wxcmd|__fw|close");
-        b.Post("__wxcmd|_ctl0_EventsGrid1|edit|" + Row(b, "EventsGrid1", "gcEvent", "ARRIVE"));
+        b.Post("__wxcmd|_ctl0_EventsGrid1|edit|" + Row(b, "EventsGrid1", "ARRIVE"));
         b.Post("__wxcmd|ebDetail|popup");
         b.Post("__wxcmd|btnNext|click", "rbDetail", "1");
         b.Post("__wxcmd|btnSave|click", "ebName", "Arrival" + code, "ebTitle", "Arrival details", "hcContent", "Who came");
         b.Post("__wxcmd|btnSave|click");
         Assert.Contains("Incident.Arrival" + code, b.Html);
         Assert.Equal("Arrival details", (string)Rows("AgencyPage", "ClassName", "Incident.Arrival" + code).Single().Element("Title"));
-        b.Post("__wxcmd|_ctl0_EventsGrid1|delete|" + Row(b, "EventsGrid1", "gcEvent", "ARRIVE"));
+        b.Post("__wxcmd|_ctl0_EventsGrid1|delete|" + Row(b, "EventsGrid1", "ARRIVE"));
         Assert.Empty(Rows("IncidentEventType", "IncidentType", TypeKey(code)));
     }
 
     [Fact]
     public void DetailTypesGetAPageAndAFormulaAndAPageInUseIsNotRemoved()
     {
-        string code = NewCode(), page = "Incident.Vehicle" + code;
+        string code = Unique("T4"), page = "Incident.Vehicle" + code;
         var b = Console(code, "IncidentDetails");
         b.Post("__wxcmd|_ctl0_gridIncidentDetails|add");
         b.Post("__wxcmd|ClassName|popup", "ebDescription", "Vehicle", "ebExpireDate", "2031-12-31");
@@ -92,16 +85,16 @@ public class TypeDetailJobTests
         b.Post("__wxcmd|ebConditionFormula|popup");
         b.Post("__wxcmd|CalcGrid|add");
         b.Post("__wxcmd|btnSave|click", "ebName", "Cars " + code, "ebExpression", "VehicleCount > 1");
-        b.Post("__wxcmd|btnSelect|click", "CalcGrid$sel$" + Row(b, "CalcGrid", "dispName", "Cars " + code), "1");
+        b.Post("__wxcmd|btnSelect|click", "CalcGrid$sel$" + Row(b, "CalcGrid", "Cars " + code), "1");
         Assert.Equal("Cars " + code, b.Fields()["ebConditionFormula"]);
         b.Post("__wxcmd|btnSave|click");
 
         b.Post("__wxcmd|_ctl0_gridIncidentDetails|add");
         b.Post("__wxcmd|ClassName|popup", "ebDescription", "Second");
         b.Post("__wxcmd|btnNext|click", "rbDetail", "3");
-        b.Post("__wxcmd|btnSelect|click", "DetailTypeGrid$sel$" + Row(b, "DetailTypeGrid", "gcClassName", page), "1");
+        b.Post("__wxcmd|btnSelect|click", "DetailTypeGrid$sel$" + Row(b, "DetailTypeGrid", page), "1");
         b.Post("__wxcmd|btnSave|click", "cbAlwaysShow", "on");
-        b.Post("__wxcmd|_ctl0_gridIncidentDetails|edit|" + Row(b, "gridIncidentDetails", "gridColumn1", "Second"));
+        b.Post("__wxcmd|_ctl0_gridIncidentDetails|edit|" + Row(b, "gridIncidentDetails", "Second"));
         b.Post("__wxcmd|ClassName|popup");
         b.Post("__wxcmd|btnNext|click", "rbDetail", "4");
         Assert.Contains("Page Used by incident type " + code + ", detail type Vehicle.", b.Html);
@@ -113,14 +106,14 @@ public class TypeDetailJobTests
         Assert.Equal("Cars " + code, (string)Rows("EventHandler", "HandlerKey", (string)first.Element("AddOnConditionFormula")).Single().Element("HandlerDisplayName"));
         var second = details.Single(d => (string)d.Element("Description") == "Second page");
         Assert.Equal(new[] { page, "Y" }, new[] { (string)second.Element("ClassName"), (string)second.Element("AlwaysShown") });
-        b.Post("__wxcmd|_ctl0_gridIncidentDetails|delete|" + Row(b, "gridIncidentDetails", "gridColumn1", "Second page"));
+        b.Post("__wxcmd|_ctl0_gridIncidentDetails|delete|" + Row(b, "gridIncidentDetails", "Second page"));
         Assert.Single(Rows("IncidentDetailType", "IncidentType", TypeKey(code)));
     }
 
     [Fact]
     public void AWorkflowChoiceIsAddedUpdatedAndRemovedWhenDefaultAgain()
     {
-        string code = NewCode();
+        string code = Unique("T4");
         var b = Console(code, "IncidentConstraints");
         Assert.Contains("Attachments", b.Html);
         const string save = "__wxcmd|_ctl0_IncidentTypeConstraintGrid|save", cell = "_ctl0_IncidentTypeConstraintGrid$c$r0$gcCreateOption";

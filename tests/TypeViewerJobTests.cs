@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
+using static TestHelpers;
 
 // The incident-type viewer (IncidentTypeViewerApplet), opened from the console's tree: its tabs, save, previous /
 // next over the tree's types, the tasks / event types / detail types of its tabs, and the console's refresh on close.
@@ -60,12 +61,10 @@ public class TypeViewerJobTests
         Assert.Equal(code, Value(b, "ebIncidentCode"));
     }
 
-    static string Unique() { return "V" + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpperInvariant(); }
-
     [Fact]
     public void OpenSwitchTabsStepSaveAndCloseRefreshesTheConsole()
     {
-        string p = Unique(), a = p + "A", bb = p + "B", c = p + "C";
+        string p = Unique("V"), a = p + "A", bb = p + "B", c = p + "C";
         var b = Console("Cat " + p, a, bb, c);
 
         // job 1: the type's code, description and the Information tab
@@ -121,7 +120,7 @@ public class TypeViewerJobTests
     [Fact]
     public void TasksEventTypesAndDetailTypesAreMaintainedFromTheTabs()
     {
-        string p = Unique();
+        string p = Unique("V");
         var b = Console("Cat " + p, p);
         Open(b, p);
 
