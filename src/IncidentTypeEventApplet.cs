@@ -69,6 +69,7 @@ namespace Welririx.Incident
 			{
 				incidentType.IncidentEventTypeKey = (int)objKeys;
 				result = incidentType.LoadByKey();
+				SaveStateValue("IncidentTypeKey", incidentType.IncidentType.IncidentTypeKey);
 			}
 
 			if (result.IsSuccess)
@@ -132,11 +133,12 @@ namespace Welririx.Incident
 			incEvent.Comments = ((string)GetControlValueContaining("HTMLComments1"));
 			incEvent.ClassName = (string)GetControlValueContaining("ebDetail");
 
-			DateTime dtExpDate = DateTime.Parse(GetControlValueContaining("ebExpireDate").ToString());
+			DateTime dtExpDate;
+			DateTime.TryParse(Convert.ToString(GetControlValueContaining("ebExpireDate")), out dtExpDate);
 			if( dtExpDate != DateTime.MinValue )
 				incEvent.ExpireDate = dtExpDate;
 				
-			int incType = (int)GetStateValue("IncidentTypeKey");
+			int incType = Converter.CastToInt(GetStateValue("IncidentTypeKey"));
 
 			if (incEvent.IncidentEventTypeKey > 1 && incType == incEvent.IncidentType.IncidentTypeKey)
 			{
@@ -147,11 +149,12 @@ namespace Welririx.Incident
 
 				IIncidentType iInc = (IIncidentType)NewComponent("Welririx.Incident.IncidentType");
 				iInc.IncidentTypeKey = incType;
-				iInc.LoadByKey();
+				result = iInc.LoadByKey();
 
 				EventCodeCheck.IncidentType = iInc;
 
-				result = EventCodeCheck.Load();
+				if (result.IsSuccess)
+					result = EventCodeCheck.Load();
 				if (result.IsSuccess && !result.IsNoDataFound && EventCodeCheck.IncidentEventTypeKey != incEvent.IncidentEventTypeKey)
 				{
 					result = Page.AddCommand(new CmdSetValidationMsg("ebEventCode", incEvent.EventCode + " is already taken."));
@@ -190,9 +193,9 @@ namespace Welririx.Incident
 					{
 						IIncidentType iInc = (IIncidentType)NewComponent("Welririx.Incident.IncidentType");
 						iInc.IncidentTypeKey = incType;
-						iInc.LoadByKey();
+						result = iInc.LoadByKey();
 
-						if (result.IsSuccess)
+						if (result.IsSuccess && !result.IsNoDataFound)
 						{
 							incEvent.IncidentType = iInc;
 
@@ -202,7 +205,7 @@ namespace Welririx.Incident
 								result += incEvent.Add();
 						}
 
-						if (result.IsSuccess)
+						if (result.IsSuccess && !result.IsNoDataFound)
 						{
 							result += incEvent.GetProvider().Commit("AddEvent");
 							base.CloseModalView();
@@ -235,7 +238,7 @@ namespace Welririx.Incident
 		protected bool DoesEventCodeExist(string UnitID)
 		{
 			IIncidentEventTypeCollection eventTypeCollectionForCheck = (IIncidentEventTypeCollection)NewComponent("Welririx.Incident.IncidentEventTypeCollection");
-			int incType = (int)GetStateValue("IncidentTypeKey");
+			int incType = Converter.CastToInt(GetStateValue("IncidentTypeKey"));
 			if (eventTypeCollectionForCheck != null)
 			{
 				Result result = Result.Success;

@@ -105,6 +105,7 @@ namespace Welririx.Incident
 				task.IncidentTaskKey = (int) objKeys;
 
 				res = task.LoadByKey();
+				SaveStateValue("IncidentTypeKey", task.IncidentType.IncidentTypeKey);
 			}
 			if (res.IsSuccess)
 			{
@@ -199,13 +200,14 @@ namespace Welririx.Incident
 			task.TaskDescription = (string) GetControlValueContaining("ebDescription");
 			task.Comments = (string) GetControlValueContaining("HTMLComments1");
 			
-			DateTime d1 = DateTime.Parse(GetControlValueContaining("ebExpireDate").ToString());
+			DateTime d1;
+			DateTime.TryParse(Convert.ToString(GetControlValueContaining("ebExpireDate")), out d1);
 			if (d1 != DateTime.MinValue)
 			{
 				task.ExpireDate = d1;				
 			}
 
-			int sIncidentType = (int)GetStateValue("IncidentTypeKey");
+			int sIncidentType = Converter.CastToInt(GetStateValue("IncidentTypeKey"));
 
 			// update
 			if ((task.IncidentTaskKey > 1) && (sIncidentType == task.IncidentType.IncidentTypeKey))
@@ -217,11 +219,12 @@ namespace Welririx.Incident
 			
 				IIncidentType incidentType = (IIncidentType) NewComponent("Welririx.Incident.IncidentType");
 				incidentType.IncidentTypeKey = sIncidentType;
-				incidentType.LoadByKey();
+				res = incidentType.LoadByKey();
 			
 				taskCopy.IncidentType  = incidentType;
 			
-				res = taskCopy.Load();
+				if (res.IsSuccess)
+					res = taskCopy.Load();
 				if (res.IsSuccess && !res.IsNoDataFound 
 					&& taskCopy.IncidentTaskKey != task.IncidentTaskKey)
 				{
@@ -262,9 +265,9 @@ namespace Welririx.Incident
 					{
 						IIncidentType incident = (IIncidentType) NewComponent("Welririx.Incident.IncidentType");
 						incident.IncidentTypeKey = (int) GetStateValue("IncidentTypeKey");
-						incident.LoadByKey();
+						res = incident.LoadByKey();
 
-						if (res.IsSuccess)
+						if (res.IsSuccess && !res.IsNoDataFound)
 						{
 							task.IncidentType = incident;
 
@@ -276,7 +279,7 @@ namespace Welririx.Incident
 							}
 						}
 
-						if (res.IsSuccess)
+						if (res.IsSuccess && !res.IsNoDataFound)
 						{
 							res += task.GetProvider().Commit("AddTask");
 							CloseModalView();
@@ -303,7 +306,7 @@ namespace Welririx.Incident
 		protected bool DoesTaskCodeExist(string UnitID)
 		{
 			IIncidentTaskCollection unitnumcol = (IIncidentTaskCollection)NewComponent("Welririx.Incident.IncidentTaskCollection");
-			int iIncidentTypeKey = (int)GetStateValue("IncidentTypeKey");
+			int iIncidentTypeKey = Converter.CastToInt(GetStateValue("IncidentTypeKey"));
 
 			if (unitnumcol != null)
 			{

@@ -122,13 +122,14 @@ public class ConsoleJobTests
         Assert.Contains("<CategoryName>" + child + "</CategoryName>", site.Data());
 
         Do(b, "Tree1|menu|" + parent + "|OnAddCategory");
-        Do(b, "button1|click", "ebCatName", "Roads");
+        Do(b, "button1|click", "ebCatName", child);
         Assert.Contains("IncTypeCategory.aspx", b.Address);
-        Assert.Contains("The category name Roads is already used", Messages(b));
+        Assert.Contains("The category name " + child + " is already used", Messages(b));
         Do(b, "__fw|close");
-        Do(b, "Tree1|menu|Root|OnAddCategory");
-        Do(b, "button1|click", "ebCatName", name);
-        Assert.Contains("Add Category Failed", Messages(b));
+        string copy = AddCategory(b, "Root", child);   // the name under another parent
+        Assert.NotEqual(node, copy);
+        Do(b, "Tree1|menu|" + copy + "|OnDeleteCategory");
+        Do(b, "Tree1|expand|" + parent);
 
         Do(b, "Tree1|menu|" + parent + "|OnDeleteCategory");
         Assert.Contains("cannot be deleted", Messages(b));
@@ -136,6 +137,9 @@ public class ConsoleJobTests
 
         Do(b, "Tree1|menu|" + node + "|OnUpdateCategory");
         Assert.Contains("value=\"" + child + "\"", b.Html);
+        Do(b, "button1|click");   // saved unchanged
+        Assert.Equal("", Messages(b));
+        Do(b, "Tree1|menu|" + node + "|OnUpdateCategory");
         Do(b, "button1|click", "ebCatName", renamed);
         Assert.Equal(node, Node(b, renamed));
         Assert.DoesNotContain(">" + child + "<", b.Html);

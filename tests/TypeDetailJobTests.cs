@@ -69,8 +69,28 @@ public class TypeDetailJobTests
         b.Post("__wxcmd|btnSave|click");
         Assert.Contains("Incident.Arrival" + code, b.Html);
         Assert.Equal("Arrival details", (string)Rows("AgencyPage", "ClassName", "Incident.Arrival" + code).Single().Element("Title"));
+
+        // a second event type picks the page; removing it there is refused while ARRIVE uses it
+        b.Post("__wxcmd|_ctl0_EventsGrid1|add");
+        b.Post("__wxcmd|btnSave|click", "ebEventCode", "LEAVE", "ebDescription", "Leaving");
+        b.Post("__wxcmd|_ctl0_EventsGrid1|edit|" + Row(b, "EventsGrid1", "LEAVE"));
+        b.Post("__wxcmd|ebDetail|popup");
+        b.Post("__wxcmd|btnNext|click", "rbDetail", "3");
+        b.Post("__wxcmd|btnSelect|click", "EventDetailGrid$sel$" + Row(b, "EventDetailGrid", "Incident.Arrival" + code), "1");
+        b.Post("__wxcmd|ebDetail|popup");
+        b.Post("__wxcmd|btnNext|click", "rbDetail", "4");
+        Assert.Contains("Page Used by incident type " + code + ", detail type Arrival.", b.Html);
+        b.Post("__wxcmd|btnSave|click");
+        Func<XElement> leave = () => Rows("IncidentEventType", "EventCode", "LEAVE").Single(e => (string)e.Element("IncidentType") == TypeKey(code));
+        Assert.Equal("Incident.Arrival" + code, (string)leave().Element("ClassName"));
+        // another module opens an event type by its key
+        var other = new Browser(site);
+        other.Get("Start.aspx?applet=Welririx.Incident.IncidentTypeEventApplet&arg=" + (string)leave().Element("IncidentEventTypeKey"));
+        other.Post("__wxcmd|btnSave|click", "ebDescription", "Left");
+        Assert.Equal("Left", (string)leave().Element("Description"));
+
         b.Post("__wxcmd|_ctl0_EventsGrid1|delete|" + Row(b, "EventsGrid1", "ARRIVE"));
-        Assert.Empty(Rows("IncidentEventType", "IncidentType", TypeKey(code)));
+        Assert.Equal("LEAVE", (string)Rows("IncidentEventType", "IncidentType", TypeKey(code)).Single().Element("EventCode"));
     }
 
     [Fact]
@@ -88,6 +108,12 @@ public class TypeDetailJobTests
         b.Post("__wxcmd|btnSelect|click", "CalcGrid$sel$" + Row(b, "CalcGrid", "Cars " + code), "1");
         Assert.Equal("Cars " + code, b.Fields()["ebConditionFormula"]);
         b.Post("__wxcmd|btnSave|click");
+        b.Post("__wxcmd|_ctl0_gridIncidentDetails|edit|" + Row(b, "gridIncidentDetails", "Vehicle"));
+        b.Post("__wxcmd|btnSave|click", "ebConditionFormula", "Bikes " + code);   // no such formula: not saved
+        Assert.Contains("Bikes " + code, Messages(b));
+        b.Post("__wxcmd|__fw|close");
+        // the formula popup as other modules open it, with the owner and event only
+        Assert.Contains("Cars " + code, new Browser(site).Get("Start.aspx?applet=Welririx.Incident.ConditionFormulaPopupApplet&arg=Welririx.Incident.Incident&arg=AddIncidentTypeDetail"));
 
         b.Post("__wxcmd|_ctl0_gridIncidentDetails|add");
         b.Post("__wxcmd|ClassName|popup", "ebDescription", "Second");
@@ -108,6 +134,12 @@ public class TypeDetailJobTests
         Assert.Equal(new[] { page, "Y" }, new[] { (string)second.Element("ClassName"), (string)second.Element("AlwaysShown") });
         b.Post("__wxcmd|_ctl0_gridIncidentDetails|delete|" + Row(b, "gridIncidentDetails", "Second page"));
         Assert.Single(Rows("IncidentDetailType", "IncidentType", TypeKey(code)));
+
+        // another module opens a new detail type of an incident type
+        var other = new Browser(site);
+        other.Get("Start.aspx?applet=Welririx.Incident.IncidentDetailTypeApplet&arg=Welririx.Incident.IncidentType:" + TypeKey(code));
+        other.Post("__wxcmd|btnSave|click", "ebDescription", "Third");
+        Assert.Single(Rows("IncidentDetailType", "IncidentType", TypeKey(code)), d => (string)d.Element("Description") == "Third");
     }
 
     [Fact]

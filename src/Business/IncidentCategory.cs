@@ -3,8 +3,8 @@ using Welririx.Core.Business;
 
 namespace Welririx.Incident
 {
-    // A category of the incident-type tree (category 1 is the root). A category name is used once in the whole
-    // tree: the console refuses a name used under another parent, Add and Update refuse it under the same one.
+    // A category of the incident-type tree (category 1 is the root). A category name is used once under its parent:
+    // the console refuses it, and so do Add and Update.
     public class IncidentCategory : IncidentComponent, IIncidentCategory
     {
         public int IncidentCategoryKey { get; set; }
@@ -12,7 +12,7 @@ namespace Welririx.Incident
         public IncidentCategory ParentCategory { get { return Ref<IncidentCategory>("ParentCategory"); } }
         IIncidentCategory IIncidentCategory.ParentCategory { get { return ParentCategory; } }
 
-        protected override string[] IDProperties { get { return new[] { "CategoryName" }; } }
+        protected override string[] IDProperties { get { return new[] { "ParentCategory", "CategoryName" }; } }
 
         protected override Result Validate()
         {

@@ -45,7 +45,9 @@ namespace Welririx.Incident
         public override Result Delete()
         {
             IncidentCollection incidents = new IncidentCollection { IncidentType = IncidentTypeKey };
-            incidents.Load();
+            Result loaded = incidents.Load();
+            if (loaded.HasFailed)
+                return loaded;
             if (incidents.Count > 0)
                 return new Result(InUse, ResultSeverity.Error, "Incident type " + IncidentCode + " is used by incidents.");
             ComponentCollection[] definitions = {
@@ -57,7 +59,7 @@ namespace Welririx.Incident
             {
                 Result res = Result.Success;
                 foreach (ComponentCollection collection in definitions)
-                    if (res.IsSuccess && collection.Load().IsSuccess) res = collection.Delete();
+                    if (res.IsSuccess && (res = collection.Load()).IsSuccess) res = collection.Delete();
                 return res.IsSuccess ? base.Delete() : res;
             });
         }

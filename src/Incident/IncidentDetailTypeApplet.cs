@@ -83,7 +83,7 @@ namespace Welririx.Incident
 		public override Result InitView(object objKeys)
 		{
 			
-			Result eRetVal = null;
+			Result eRetVal = Result.Success;
 
 			// used to determin if a page was deleted
 			SaveStateValue("IsPageDeleted", false);
@@ -119,11 +119,20 @@ namespace Welririx.Incident
 			else if (objKeys is int)
 			{
 				SaveStateValue("CurrentStatusCheckMode", "Update");
+				SaveStateValue(m_IsNew, false);
 
 				oIncDetailType.IncidentDetailTypeKey = (int) objKeys;
 
 				eRetVal = oIncDetailType.LoadByKey();
 			  
+			}
+			else if (objKeys is IIncidentType)
+			{
+				// a new detail type of this incident type
+				SaveStateValue("CurrentStatusCheckMode", "Add");
+				SaveStateValue(m_CLASSNAME, "");
+				SaveStateValue(m_IsNew, true);
+				SaveStateValue("IncidentTypeKey", ((IIncidentType) objKeys).IncidentTypeKey);
 			}
 
 			
@@ -294,6 +303,10 @@ namespace Welririx.Incident
 							oIType.RollBackTransaction("AddType");
 						}
 					}
+					else
+					{
+						oIType.RollBackTransaction("AddType");
+					}
 				
 				}
 
@@ -319,11 +332,14 @@ namespace Welririx.Incident
 					else
 					{
 						eRetVal = oIType.AddOnConditionFormula.LoadByID();
+						if (eRetVal.IsNoDataFound)
+							eRetVal = new Result(this, 1, ResultSeverity.Error, "There is no condition formula " + sTitle + ".", null);
 					}
 
 					oIType.BeginTransaction("UpdateIncType");
 
-					eRetVal = oIType.Update();
+					if (eRetVal.IsSuccess)
+						eRetVal = oIType.Update();
 					if (eRetVal.IsSuccess)
 					{
 						oIType.CommitTransaction("UpdateIncType");
@@ -376,7 +392,7 @@ namespace Welririx.Incident
 		/// </summary>
 		public Result DetailConditionFormulaPopupClosed(params object[] val)
 		{
-			string sCtrlTextBoxName = "";
+			string sCtrlTextBoxName = (string)GetStateValue("PopupSession");
 			Result eRetVal = Result.Success;
 
 			IIncidentDetailType oIType = (IIncidentDetailType) CompList.GetByID(bo_IncDetailType);

@@ -782,7 +782,7 @@ namespace Welririx.Incident
           }
           else
           {
-            result = incEvent.GetProvider().Rollback("DeleteEvent");
+            result += incEvent.GetProvider().Rollback("DeleteEvent");
           }
         }
         if (result.IsSuccess)
@@ -841,7 +841,7 @@ namespace Welririx.Incident
           }
           else
           {
-            result = incTask.GetProvider().Rollback("DeleteTask");
+            result += incTask.GetProvider().Rollback("DeleteTask");
           }
         }
         if (result.IsSuccess)
@@ -883,7 +883,7 @@ namespace Welririx.Incident
           }
           else
           {
-            result = incDetType.GetProvider().Rollback("DeleteDetail");
+            result += incDetType.GetProvider().Rollback("DeleteDetail");
           }
         }
         if (result.IsSuccess)
@@ -905,7 +905,8 @@ namespace Welririx.Incident
       incTask.TaskDescription = (string)GetControlValueContaining("ebDescription");
       incTask.Comments = (string)GetControlValueContaining("HTMLComments1");
 
-      DateTime expireDate = DateTime.Parse(GetControlValueContaining("ebExpireDate").ToString());
+      DateTime expireDate;
+      DateTime.TryParse(Convert.ToString(GetControlValueContaining("ebExpireDate")), out expireDate);
       if (expireDate != DateTime.MinValue)
       {
         incTask.ExpireDate = expireDate;
@@ -925,11 +926,12 @@ namespace Welririx.Incident
 
         IIncidentType incType = (IIncidentType)NewComponent("Welririx.Incident.IncidentType");
         incType.IncidentTypeKey = keyVal;
-        incType.LoadByKey();
+        result = incType.LoadByKey();
 
         checkTask.IncidentType = incType;
 
-        result = checkTask.Load();
+        if (result.IsSuccess)
+          result = checkTask.Load();
 
         if (result.IsSuccess && !result.IsNoDataFound)
         {
@@ -974,8 +976,8 @@ namespace Welririx.Incident
             {
               IIncidentType incType = (IIncidentType)NewComponent("Welririx.Incident.IncidentType");
               incType.IncidentTypeKey = keyVal;
-              incType.LoadByKey();
-              if (result.IsSuccess)
+              result = incType.LoadByKey();
+              if (result.IsSuccess && !result.IsNoDataFound)
               {
                 incTask.IncidentType = incType;
                 result += incTask.GetProvider().BeginTransaction("AddTask");
@@ -984,7 +986,7 @@ namespace Welririx.Incident
                   result += incTask.Add();
                 }
               }
-              if (result.IsSuccess)
+              if (result.IsSuccess && !result.IsNoDataFound)
               {
                 result += incTask.GetProvider().Commit("AddTask");
                 CloseModalView("OnCloseTaskSaveRule");
@@ -1026,7 +1028,8 @@ namespace Welririx.Incident
       incEvent.Comments = (string)GetControlValueContaining("HTMLComments1");
       incEvent.ClassName = (string)GetControlValueContaining("ebDetail");
 
-      DateTime expireDate = DateTime.Parse(GetControlValueContaining("ebExpireDate").ToString());
+      DateTime expireDate;
+      DateTime.TryParse(Convert.ToString(GetControlValueContaining("ebExpireDate")), out expireDate);
       if (expireDate != DateTime.MinValue)
       {
         incEvent.ExpireDate = expireDate;
@@ -1046,11 +1049,12 @@ namespace Welririx.Incident
 
         IIncidentType incType = (IIncidentType)NewComponent("Welririx.Incident.IncidentType");
         incType.IncidentTypeKey = keyVal;
-        incType.LoadByKey();
+        result = incType.LoadByKey();
 
         checkEvent.IncidentType = incType;
 
-        result = checkEvent.Load();
+        if (result.IsSuccess)
+          result = checkEvent.Load();
 
         if (result.IsSuccess && !result.IsNoDataFound)
         {
@@ -1095,8 +1099,8 @@ namespace Welririx.Incident
             {
               IIncidentType incType = (IIncidentType)NewComponent("Welririx.Incident.IncidentType");
               incType.IncidentTypeKey = keyVal;
-              incType.LoadByKey();
-              if (result.IsSuccess)
+              result = incType.LoadByKey();
+              if (result.IsSuccess && !result.IsNoDataFound)
               {
                 incEvent.IncidentType = incType;
                 result += incEvent.GetProvider().BeginTransaction("AddEvent");
@@ -1105,7 +1109,7 @@ namespace Welririx.Incident
                   result += incEvent.Add();
                 }
               }
-              if (result.IsSuccess)
+              if (result.IsSuccess && !result.IsNoDataFound)
               {
                 result += incEvent.GetProvider().Commit("AddEvent");
                 CloseModalView("OnCloseEventSaveRule");

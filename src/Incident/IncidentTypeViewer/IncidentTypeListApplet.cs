@@ -858,7 +858,8 @@ namespace Welririx.Incident
             {
                 DBOperativeCollection colOperatives = new DBOperativeCollection();
                 colOperatives.Add(new IDOperativeByCommonID(bo_Inc, "IncidentCategory.CategoryName", ComparisonOperator.Equal, sCatName));
-                colOperatives.Add(new IDOperativeByCommonID(bo_Inc, "IncidentCategory.ParentCategory", ComparisonOperator.NotEqual, oIncCatData.ParentCategory.IncidentCategoryKey));
+                colOperatives.Add(new IDOperativeByCommonID(bo_Inc, "IncidentCategory.ParentCategory", ComparisonOperator.Equal, oIncCatData.ParentCategory.IncidentCategoryKey));
+                colOperatives.Add(new IDOperativeByCommonID(bo_Inc, "IncidentCategory.IncidentCategoryKey", ComparisonOperator.NotEqual, oIncCatData.IncidentCategoryKey));
 
                 res = oTempIncCatColl.Load(colOperatives);
 
@@ -1889,7 +1890,7 @@ namespace Welririx.Incident
                     }
                     else
                     {
-                        res = objIncTask.GetProvider().Rollback("DeleteTask");
+                        res += objIncTask.GetProvider().Rollback("DeleteTask");
                     }
                 }
 
@@ -1984,7 +1985,7 @@ namespace Welririx.Incident
                     }
                     else
                     {
-                        res = eventType.GetProvider().Rollback("DeleteEvent");
+                        res += eventType.GetProvider().Rollback("DeleteEvent");
                     }
                 }
 
@@ -2151,7 +2152,7 @@ namespace Welririx.Incident
                                         res = this.LoadLocalString(ref strValue, "Default"); 
                                         if ((strValue != null) && (strValue.Length > 0))
                                         {
-                                            strValue = string.Format(strValue, anEdit.ItemValue);
+                                            strValue = strValue + " " + anEdit.ItemValue;
                                             dicEditOpt.Add(strValue, "Default_Edit");
                                         }
                                         break;
@@ -2231,7 +2232,7 @@ namespace Welririx.Incident
 
             if (res.IsSuccess)
             {
-                if (oConfig.Items.Count < 0)
+                if (oConfig.Items.Count == 0)
                 {
                     string sErrMessage = "Check Config File";
                     res = this.LoadLocalString(ref sErrMessage,"CheckConfigFile");

@@ -112,7 +112,7 @@ namespace Welririx.Incident
 			return	result;
 		}
 
-		private bool IsPageInUse(string page)
+		private bool IsPageInUse(string page, bool bEventPage)
 		{
 			bool bInUse = false;
 			Result		result	=	Result.Success;
@@ -120,8 +120,10 @@ namespace Welririx.Incident
 			int iKey = (int)GetStateValue("DetailTypeKey");
 
 			IIncidentDetailTypeCollection details = (IIncidentDetailTypeCollection)NewComponent("Welririx.Incident.IncidentDetailTypeCollection");
+			IIncidentEventTypeCollection eventTypes = (IIncidentEventTypeCollection)NewComponent("Welririx.Incident.IncidentEventTypeCollection");
 			
-			result = details.Load();
+			// an event type's page is checked against the other event types, a detail type's against the other detail types
+			result = bEventPage ? eventTypes.Load() : details.Load();
 
 			if (result.IsSuccess && details != null)
 			{
@@ -133,6 +135,7 @@ namespace Welririx.Incident
 					result = LoadLocalString(ref strBadLoad, "StringNotFound", strPageUsedMessage);
 					OpenMessageBox(strBadLoad);
 				}
+				szMessage += strPageUsedMessage;
 
 				foreach (IIncidentDetailType detail in details)
 				{
@@ -143,7 +146,7 @@ namespace Welririx.Incident
 						if (result.IsSuccess == false || result.IsNoDataFound == true)
 						{
 							String strBadLoad = "International String Not Found (64)";
-							result = LoadLocalString(ref strBadLoad, "StringNotFound", strPageUsedMessage);
+							result = LoadLocalString(ref strBadLoad, "StringNotFound", s1);
 							OpenMessageBox(strBadLoad);
 						}
 						s1 = string.Format(s1, detail.IncidentType.IncidentCode);
@@ -153,7 +156,7 @@ namespace Welririx.Incident
 						if (result.IsSuccess == false || result.IsNoDataFound == true)
 						{
 							String strBadLoad = "International String Not Found (65)";
-							result = LoadLocalString(ref strBadLoad, "StringNotFound", strPageUsedMessage);
+							result = LoadLocalString(ref strBadLoad, "StringNotFound", s2);
 							OpenMessageBox(strBadLoad);
 						}
 						s2 = string.Format(s2, detail.Description);
@@ -161,6 +164,16 @@ namespace Welririx.Incident
 						szMessage += s1;
 						szMessage += s2;
 
+						bInUse = true;
+					}
+				}
+
+				foreach (IIncidentEventType eventType in eventTypes)
+				{
+					if (eventType.ClassName == page && eventType.IncidentEventTypeKey != iKey)
+					{
+						szMessage += string.Format(LoadLocalString("Incident Code", "IncidentCode"), eventType.IncidentType.IncidentCode);
+						szMessage += string.Format(LoadLocalString("Detail Type", "DetailType"), eventType.Description);
 						bInUse = true;
 					}
 				}
@@ -237,7 +250,7 @@ namespace Welririx.Incident
 					{
 						object[] retValue = { "" , 1 , ""};
 
-						if (!IsPageInUse(className))
+						if (!IsPageInUse(className, false))
 						{
 							retValue[1] = 4;
 							retValue[2] = className;
@@ -277,7 +290,7 @@ namespace Welririx.Incident
 				case	1:		//	create detail
 
 					title =	"Create Event Detail";
-					result = LoadLocalString(ref title, "CreateIncidentDetail");
+					result = LoadLocalString(ref title, "CreateEventDetail");
 					if (result.IsSuccess == false || result.IsNoDataFound == true)
 					{
 						String strBadLoad = "International String Not Found (66)";
@@ -319,7 +332,7 @@ namespace Welririx.Incident
 					{
 						object[] retValue = { "" , 1 , ""};
 
-						if (!IsPageInUse(className))
+						if (!IsPageInUse(className, true))
 						{
 							retValue[1] = 4;
 							retValue[2] = className;

@@ -189,9 +189,9 @@ namespace Welririx.Incident
             string owner = (string)this.GetStateValue("owner");
             string evt = (string)this.GetStateValue("event");
             int selectedIdent = (int)this.GetStateValue("selIdent");
-            int nAddAccess = (int)this.GetStateValue("AddAccess");
-            int nUpdAccess = (int)this.GetStateValue("UpdAccess");
-            int nDelAccess = (int)this.GetStateValue("DelAccess");
+            int nAddAccess = Converter.CastToInt(this.GetStateValue("AddAccess"));
+            int nUpdAccess = Converter.CastToInt(this.GetStateValue("UpdAccess"));
+            int nDelAccess = Converter.CastToInt(this.GetStateValue("DelAccess"));
 
             ConditionFormulaPopup page = this.Page as ConditionFormulaPopup;
 

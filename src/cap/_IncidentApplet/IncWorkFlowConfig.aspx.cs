@@ -112,6 +112,7 @@ namespace Welririx.Incident
     }
 
 
+    [Serializable]
     public class IncWorkFlowItem
     {
         private string _ID;
@@ -175,6 +176,7 @@ namespace Welririx.Incident
 
     }
 
+    [Serializable]
     public class IncWorkFlowCreateOption
     {
         string _ID = "";
@@ -198,6 +200,7 @@ namespace Welririx.Incident
 
     }
 
+    [Serializable]
     public class IncWorkFlowEditOption
     {
         string _ID = "";
