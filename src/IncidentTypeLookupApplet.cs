@@ -72,7 +72,7 @@ namespace Welririx.Incident
 					b.ClickRuleId = "OnSelect";
 					nb.Items.AddButtonAt(0, b);
 					object incidentvalue = GetStateValue("SV_INCIDENT");
-					if(incidentvalue != null && incidentvalue.ToString().Length > 1)
+					if(incidentvalue != null && incidentvalue.ToString().Length > 0)
 					{
 						EditBox eb = (EditBox)FindControl ("SearchEdit_ebIncCode");
 						if(eb != null)

@@ -20,7 +20,10 @@ namespace Welririx.Incident
             if (string.IsNullOrEmpty(code)) return Result.Success;
             IncidentEventType type = new IncidentEventType { EventCode = code };
             ((IIncidentEventType)type).IncidentType = Incident.IncidentType;
-            if (!type.LoadByID().IsNoDataFound)
+            Result found = type.LoadByID();
+            if (found.HasFailed)
+                return found;
+            if (!found.IsNoDataFound)
             {
                 SetRef("EventType", type);
                 return Result.Success;

@@ -255,11 +255,12 @@ namespace Welririx.Incident
             if (result.IsSuccess)
             {
                 result += incidentAssetEntry.GetProvider().Commit("UpdateAsset");
-                string strMsg = "AssetUpdatedSuccessfully";
+                string strMsg = result.IsSuccess ? "AssetUpdatedSuccessfully" : "AssetUpdateFailed";
                 strMsg = LoadLocalString(strMsg);
                 OpenMessageBox(strMsg);
 
-                result += CloseModalView(true);
+                if (result.IsSuccess)
+                    result += CloseModalView(true);
 
             }
             else
@@ -303,11 +304,12 @@ namespace Welririx.Incident
                 {
                     result += incidentAssetEntry.GetProvider().Commit("AddAsset");
 
-                    string strMsg = "AssetCreatedSuccessfully";
+                    string strMsg = result.IsSuccess ? "AssetCreatedSuccessfully" : "AssetCreationFailed";
                     strMsg = LoadLocalString(strMsg);
                     OpenMessageBox(strMsg);
 
-                    result += CloseModalView(true, "nothing");
+                    if (result.IsSuccess)
+                        result += CloseModalView(true, "nothing");
                 }
                 else
                 {
@@ -377,7 +379,8 @@ namespace Welririx.Incident
             
             result = this.SetDefaultValues();
             
-            result = this.SetViewPage(this.PagePath + "/CreateAssetsEntry.aspx");
+            if (result.IsSuccess)
+                result = this.SetViewPage(this.PagePath + "/CreateAssetsEntry.aspx");
             
             return result;
         }

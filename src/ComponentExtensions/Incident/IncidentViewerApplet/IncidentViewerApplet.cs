@@ -171,7 +171,7 @@ namespace Welririx.Incident
 				}
 			}
 
-			result = this.SetAccessActionButtonItems();
+			result += this.SetAccessActionButtonItems();
 
 			result += CheckWorkFlowItems_OnLoad();
 
@@ -191,7 +191,7 @@ namespace Welririx.Incident
 						switch (tpg.ID)
 						{
 							case "tpgInformation":	
-                                result = tpg.LoadContent(this.PagePath + "/IncidentViewer_Info.ascx");
+                                result += tpg.LoadContent(this.PagePath + "/IncidentViewer_Info.ascx");
 								SetInternalFields(myIncident.IncidentKey);	
 								break;
 						}
@@ -1546,7 +1546,7 @@ namespace Welririx.Incident
 			//Add Events
 			if (grid.ID.Contains("gEvents")) 
 			{
-				this.AddIncidentEvent(grid);
+				result = this.AddIncidentEvent(grid);
 			}
 
 			//Default Methods
@@ -2688,7 +2688,7 @@ namespace Welririx.Incident
 			{
 				myIncident.XCoordinate = X;
 				myIncident.YCoordinate = Y;
-				myIncident.Update();
+				result = myIncident.Update();
 			}
 			return result;
 		}
@@ -2744,7 +2744,7 @@ namespace Welririx.Incident
 				}
 				else
 				{
-					result = this.CurrentUser.GetProvider().Rollback();
+					result += this.CurrentUser.GetProvider().Rollback();
 				}
 			}
 

@@ -30,7 +30,7 @@ namespace Welririx.Incident
         {
             Result lRes = Result.Success;
 
-            m_ModalView = true;
+            m_ModalView = bModal;
             m_IncidentTypeKey = iIncidentTypeKey;
             lRes = InitView();
 

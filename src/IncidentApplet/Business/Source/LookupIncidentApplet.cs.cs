@@ -102,7 +102,7 @@ namespace Welririx.Incident
             {
                 DBOC.Add(new IDOpFreeForm(" AND INCDNT.INCKEY = INCCOMP.INCKEY"));
             }
-            string strVIN = GetControlValueContaining("ebVIN").ToString();
+            string strVIN = Converter.CastToString(GetControlValueContaining("ebVIN"));
             if (strVIN != "")
             {
                 DBOC.Add(new IDOperativeByCommonID("Incident", "IncidentVehicles.VINNumber.Code", ComparisonOperator.EqualsWithWildcard, strVIN));
@@ -284,7 +284,8 @@ namespace Welririx.Incident
             // if a record is selected then close the popup window 
             if (gridState.SelectedRows.Count > 0)
             {
-                lRes = CloseModalView(gridState);
+                if (lRes.IsSuccess)
+                    lRes = CloseModalView(gridState);
             }
             else
             {

@@ -530,7 +530,7 @@ namespace Welririx.Incident
                 IIncident theInc = (IIncident)CompList.GetByID(bo_Inc);
                 if (theInc != null)
                 {
-                    if (valid)
+                    if (valid && hr.IsSuccess)
                     {
 						hr += theInc.GetProvider().BeginTransaction("CreateInc");
 						
@@ -541,6 +541,8 @@ namespace Welririx.Incident
 							if (hr.IsSuccess)
 							{
                                hr += theInc.GetProvider().Commit("CreateInc"); 
+                               if (hr.HasFailed)
+                                   hr += theInc.GetProvider().Rollback("CreateInc");
 
                                 object oSRNum = this.GetStateValue("ServiceRequestNumber");
                                 if (oSRNum != null)
@@ -946,7 +948,7 @@ namespace Welririx.Incident
 				if(gAssetsGrid != null)
 				{ 
 					gAssetsGrid.Enabled = false;
-                	gAssetsGrid.Visible = false;
+                	gAssetsGrid.Visible = (WorkFlowOption == "CreateAssetDisplayOnly");
 				}
 			}
 			return hr;
