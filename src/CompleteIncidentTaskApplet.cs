@@ -161,12 +161,11 @@ namespace Welririx.Incident {
 
             if (ValidatePageControls())
             {
-                ArrayList incidentTaskInfoKeysArr = m_alTaskInfoKeys;
                 IIncidentTaskInfo taskInfo = (IIncidentTaskInfo)CompList.GetByID(bo_IncidentTaskInfo);
 
                 //Create the new incident task info objects that is to be edited.
                 IIncidentTaskInfoCollection newIncidentTaskInfoColl = (IIncidentTaskInfoCollection)NewComponent("Welririx.Incident.IncidentTaskInfoCollection");
-                foreach (int incidentTaskInfoKey in incidentTaskInfoKeysArr)
+                foreach (int incidentTaskInfoKey in m_alTaskInfoKeys)
                 {
                     IIncidentTaskInfo newTaskInfo = (IIncidentTaskInfo)NewComponent("Welririx.Incident.IncidentTaskInfo");
                     newTaskInfo.IncidentTaskInfoKey = incidentTaskInfoKey;

@@ -86,10 +86,7 @@ namespace Welririx.Incident
         [AppletMethodAccess(AllowExecute = true)]
         public Result InitView(string owner, string evtName)
         {
-            string strOwner = owner;
-            string evName = evtName;
-
-            return InitView(false, strOwner, evName, -1, "");
+            return InitView(false, owner, evtName, -1, "");
         }
         #endregion public Result InitView(Object Keys)
 
@@ -97,10 +94,7 @@ namespace Welririx.Incident
         [AppletMethodAccess(AllowExecute = true)]
         public Result InitView(string owner, string evtName, string sPopupTitle)
         {
-            string strOwner = owner;
-            string evName = evtName;
-
-            return InitView(true, strOwner, evName, -1, sPopupTitle);
+            return InitView(true, owner, evtName, -1, sPopupTitle);
         }
 
         [AppletMethodAccess(AllowExecute = true)]
@@ -326,7 +320,7 @@ namespace Welririx.Incident
             string evt = (string)this.GetStateValue("event");
             int selectedIdent = (int)this.GetStateValue("selIdent");
 
-            GridState page = (GridState)GetControlValue("CalcGrid");
+            GridState gridState = (GridState)GetControlValue("CalcGrid");
 
             DataTable tble = new DataTable();
             tble.Columns.Add("dispName");
@@ -351,7 +345,7 @@ namespace Welririx.Incident
                     tble.Rows.Add(modrow);
                 }
             }
-            page.AddData(tble, false);
+            gridState.AddData(tble, false);
             return res;
         }
         #endregion public Result RefreshGrid(params object[] parms)

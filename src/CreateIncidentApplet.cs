@@ -354,11 +354,10 @@ namespace Welririx.Incident
 				FromChildApplets();
 
 				//the second page..
-                string strNextPage = m_csSecondPage;
 
 				this.SaveStateValue("CurrentPage", m_csSecondPage);
 
-                SetViewPage(Welririx.Core.Utilities.UrlCombine(PagePath, strNextPage));   
+                SetViewPage(Welririx.Core.Utilities.UrlCombine(PagePath, m_csSecondPage));   
 			}
 		}
 		#endregion
@@ -1286,10 +1285,10 @@ namespace Welririx.Incident
 				incPersons.IncidentPersonsKey = m_IncidentPersonKey++;
 				hr += theInc.PersonIncKey.Add(incPersons);
 			}
-			GridState gsAssets = (GridState)GetControlValueContaining("gPersonsGrid");
-			if(gsAssets != null)
+			GridState gsPersons = (GridState)GetControlValueContaining("gPersonsGrid");
+			if(gsPersons != null)
 			{
-				hr += gsAssets.Refresh(true);
+				hr += gsPersons.Refresh(true);
 			}				
 			return hr;
 		}
@@ -1302,10 +1301,10 @@ namespace Welririx.Incident
 		public Result OnUpdatePersonClosed(params object[] Val)
 		{
 			Result hr = Result.Success;
-			GridState gsAssets = (GridState)GetControlValueContaining("gPersonsGrid");
-			if(gsAssets != null)
+			GridState gsPersons = (GridState)GetControlValueContaining("gPersonsGrid");
+			if(gsPersons != null)
 			{
-				hr += gsAssets.Refresh(true);
+				hr += gsPersons.Refresh(true);
 			}
             return hr;
 		}

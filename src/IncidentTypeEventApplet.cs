@@ -37,10 +37,10 @@ namespace Welririx.Incident
 			if (rValue.IsSuccess)
 			{
 				IIncidentEventType EventType = (IIncidentEventType)NewComponent("Welririx.Incident.IncidentEventType");
-				CompList.Add(EventType as IComponent, bo_Event);
+				CompList.Add(EventType, bo_Event);
 
 				IIncidentEventTypeCollection iEventTypeColl = (IIncidentEventTypeCollection)NewComponent("Welririx.Incident.IncidentEventTypeCollection");
-				CompList.Add(iEventTypeColl as IComponent, bo_EventColl);
+				CompList.Add(iEventTypeColl, bo_EventColl);
 			}
 
 			return rValue;
@@ -54,22 +54,22 @@ namespace Welririx.Incident
 		public override Result InitView(object objKeys)
 		{
 			Result result = Result.Success;
-			IIncidentEventType incidentType = (IIncidentEventType)CompList.GetByID(bo_Event);
+			IIncidentEventType eventType = (IIncidentEventType)CompList.GetByID(bo_Event);
 
 			if ( objKeys is  IIncidentEventType)
 			{
 				IIncidentEventType iet = (IIncidentEventType)objKeys;
-				incidentType.IncidentEventTypeKey = iet.IncidentEventTypeKey;
+				eventType.IncidentEventTypeKey = iet.IncidentEventTypeKey;
 				SaveStateValue("IncidentTypeKey", iet.IncidentType.IncidentTypeKey);
 
-				result = incidentType.LoadByKey();
+				result = eventType.LoadByKey();
 			}
 				
 			else if (objKeys is Int32)
 			{
-				incidentType.IncidentEventTypeKey = (int)objKeys;
-				result = incidentType.LoadByKey();
-				SaveStateValue("IncidentTypeKey", incidentType.IncidentType.IncidentTypeKey);
+				eventType.IncidentEventTypeKey = (int)objKeys;
+				result = eventType.LoadByKey();
+				SaveStateValue("IncidentTypeKey", eventType.IncidentType.IncidentTypeKey);
 			}
 
 			if (result.IsSuccess)
@@ -235,7 +235,7 @@ namespace Welririx.Incident
 		}
 
 
-		protected bool DoesEventCodeExist(string UnitID)
+		protected bool DoesEventCodeExist(string eventCode)
 		{
 			IIncidentEventTypeCollection eventTypeCollectionForCheck = (IIncidentEventTypeCollection)NewComponent("Welririx.Incident.IncidentEventTypeCollection");
 			int incType = Converter.CastToInt(GetStateValue("IncidentTypeKey"));
@@ -247,9 +247,9 @@ namespace Welririx.Incident
 
 				if (result.IsSuccess)
 				{
-					foreach (IIncidentEventType IncidentType in eventTypeCollectionForCheck)
+					foreach (IIncidentEventType eventType in eventTypeCollectionForCheck)
 					{
-						if (IncidentType.EventCode == UnitID)
+						if (eventType.EventCode == eventCode)
 						{
 							return true;
 						}
@@ -294,11 +294,11 @@ namespace Welririx.Incident
 			Result result =  Result.Success;
 			if(val.Length > 1)
 				{
-					IIncidentEventType evtTypeColl = (IIncidentEventType)CompList.GetByID(bo_Event);
-					if (evtTypeColl != null)
+					IIncidentEventType evtType = (IIncidentEventType)CompList.GetByID(bo_Event);
+					if (evtType != null)
 					{
 						int iIncidentEventTypeKey = (int)val[1];
-						evtTypeColl.ClassName			= (string)val[0];  
+						evtType.ClassName			= (string)val[0];  
 						
 					}   
 				}

@@ -96,13 +96,11 @@ namespace Welririx.Incident
 
 		private string GetDecoratedName(string sName)
 		{
-			string fullname;
 			foreach (DictionaryEntry entry in VContext.ControlValues)
 			{
 				if (entry.Key.ToString().EndsWith(sName))
 				{
-					fullname = entry.Key.ToString();
-					return fullname;
+					return entry.Key.ToString();
 				}
 			}
 			return "";

@@ -303,22 +303,22 @@ namespace Welririx.Incident
 		/// <summary>
 		/// Checks to see if a TaskCode already exists
 		/// </summary>
-		protected bool DoesTaskCodeExist(string UnitID)
+		protected bool DoesTaskCodeExist(string taskCode)
 		{
-			IIncidentTaskCollection unitnumcol = (IIncidentTaskCollection)NewComponent("Welririx.Incident.IncidentTaskCollection");
+			IIncidentTaskCollection taskCol = (IIncidentTaskCollection)NewComponent("Welririx.Incident.IncidentTaskCollection");
 			int iIncidentTypeKey = Converter.CastToInt(GetStateValue("IncidentTypeKey"));
 
-			if (unitnumcol != null)
+			if (taskCol != null)
 			{
 				Result res = Result.Success;
-				unitnumcol.IncidentType = iIncidentTypeKey;
+				taskCol.IncidentType = iIncidentTypeKey;
 
-				res = unitnumcol.Load(true);
+				res = taskCol.Load(true);
 				if (res.IsSuccess)
 				{
-					foreach (IIncidentTask taskRetrieved in unitnumcol) 
+					foreach (IIncidentTask taskRetrieved in taskCol) 
 					{
-						if (taskRetrieved.TaskCode == UnitID)
+						if (taskRetrieved.TaskCode == taskCode)
 						{
 							return true;
 						}				

@@ -24,7 +24,7 @@ namespace Welririx.Incident
     protected const string bo_TaskCol = "IncidentTaskCollection";
     protected const string bo_Event = "IncidentEventType";
     protected const string bo_EventColl = "IncidentEventTypeCollection";
-    private const string IDS_CREATE_INCIDENT = "View Incident";
+    private const string IDS_VIEW_INCIDENT = "View Incident";
     protected const string IDC_INCIDENT_TREE = "Tree1";
     private const string m_csDefaultPage = "/IncidentTypeViewer.aspx";
     protected const string bo_IncDetailType = "IncidentDetailType";
@@ -209,7 +209,7 @@ namespace Welririx.Incident
         }
         else
         {
-          if ((result.Code == 9412999) || (result.Code == 9412998))
+          if ((result.Code == IncidentType.CodeTaken) || (result.Code == IncidentType.BadCode))
             result = SetValidationMessage("ebIncidentCode", result.Description);
 
           result += incType.GetProvider().Rollback("UpdateInc");
@@ -462,10 +462,10 @@ namespace Welririx.Incident
           incTypeCol.IncidentTypeKey = (int)GetStateValue("IncidentTypeKey");
           incTypeCol.Load();
 
-          foreach (IIncidentType mark in incTypeCol)
+          foreach (IIncidentType incType in incTypeCol)
           {
             IIncidentDetailTypeCollection incDetTypeCol2 = (IIncidentDetailTypeCollection)NewComponent("Welririx.Incident.IncidentDetailTypeCollection");
-            incDetTypeCol2.IncidentType = mark.IncidentTypeKey;
+            incDetTypeCol2.IncidentType = incType.IncidentTypeKey;
             result = incDetTypeCol2.Load();
             foreach (IIncidentDetailType det in incDetTypeCol2)
             {
@@ -512,14 +512,14 @@ namespace Welririx.Incident
                 int index = 0;
                 string constraintsGridRow = constraintsGrid.AddRow();
 
-                IncWorkFlowItem itemID = (IncWorkFlowItem)workFlowConfig.Items[i];
-                String ItemName = itemID.DisplayName;
+                IncWorkFlowItem workFlowItem = (IncWorkFlowItem)workFlowConfig.Items[i];
+                String ItemName = workFlowItem.DisplayName;
 
                 // Get our Incident Constraint related to the selected Incident Type
                 // Incident Type is 'Not Restricted' if the Constraint is Null.
                 incWorkflowConstraint.Clear();
                 incWorkflowConstraint.IncidentType = incType;
-                incWorkflowConstraint.WorkFlowItem = itemID.ID;
+                incWorkflowConstraint.WorkFlowItem = workFlowItem.ID;
                 result = incWorkflowConstraint.LoadByID();
 
                 string optionValue = incWorkflowConstraint.CreateOption;
@@ -527,10 +527,10 @@ namespace Welririx.Incident
 
                 if (optionValue == "")
                 {
-                  while (index < itemID.CreateOptions.Count)
+                  while (index < workFlowItem.CreateOptions.Count)
                   {
-                    IncWorkFlowCreateOption incCreateOption = (IncWorkFlowCreateOption)itemID.CreateOptions[index];
-                    if (incCreateOption.ID == itemID.DefaultCreate)
+                    IncWorkFlowCreateOption incCreateOption = (IncWorkFlowCreateOption)workFlowItem.CreateOptions[index];
+                    if (incCreateOption.ID == workFlowItem.DefaultCreate)
                     {
                       //make sure we do a lookup if its in the show list!
                       string strNameVar = "Default";
@@ -546,9 +546,9 @@ namespace Welririx.Incident
                 }
                 else
                 {
-                  while (index < itemID.CreateOptions.Count)
+                  while (index < workFlowItem.CreateOptions.Count)
                   {
-                    IncWorkFlowCreateOption incWorkFlowOption = (IncWorkFlowCreateOption)itemID.CreateOptions[index];
+                    IncWorkFlowCreateOption incWorkFlowOption = (IncWorkFlowCreateOption)workFlowItem.CreateOptions[index];
                     if (incWorkFlowOption.ID == optionValue)
                     {
                       optionValue = incWorkFlowOption.ItemValue;
@@ -1140,7 +1140,7 @@ namespace Welririx.Incident
       return result;
     }
 
-    protected bool DoesEventCodeExist(string UnitID)
+    protected bool DoesEventCodeExist(string eventCode)
     {
       bool nameTakenFlag = false;
 
@@ -1157,7 +1157,7 @@ namespace Welririx.Incident
         {
           foreach (IIncidentEventType Event in EventCol)
           {
-            if (Event.EventCode == UnitID)
+            if (Event.EventCode == eventCode)
             {
               nameTakenFlag = true;
               break;
@@ -1172,7 +1172,7 @@ namespace Welririx.Incident
       return nameTakenFlag;
     }
 
-    protected bool DoesTaskCodeExist(string UnitID)
+    protected bool DoesTaskCodeExist(string taskCode)
     {
       bool nameTakenFlag = false;
 
@@ -1189,7 +1189,7 @@ namespace Welririx.Incident
         {
           foreach (IIncidentTask Task in TaskCol)
           {
-            if (Task.TaskCode == UnitID)
+            if (Task.TaskCode == taskCode)
             {
               nameTakenFlag = true;
               break;

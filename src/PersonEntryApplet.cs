@@ -201,7 +201,7 @@ namespace Welririx.Incident
                 NavigationBar oNavigationBar = (NavigationBar)FindControl("NavigationBar1");
                 if (oNavigationBar != null)
                 {
-                    Welririx.UI.Web.Controls.Button btnCreateSave = (Welririx.UI.Web.Controls.Button)oNavigationBar.Items[0];
+                    Welririx.UI.Web.Controls.Button btnCreateSave = oNavigationBar.Items[0];
                     if (btnCreateSave.PredefinedType == Welririx.UI.Web.Controls.Button.PredefinedButtons.Save)
                         btnCreateSave.ClickRuleId = "PersonSaveRule2";
                 }
@@ -271,10 +271,10 @@ namespace Welririx.Incident
             if (ValidatePageControls() == true)
             {
                 // Saving a person from the parent
-                object objPropertyKey = GetStateValue("Incident");
+                object objIncidentKey = GetStateValue("Incident");
 
-                // Add the propertyKey
-                if (objPropertyKey != null)
+                // Add the incident key
+                if (objIncidentKey != null)
                     bo.Incident.IncidentKey = Converter.CastToInt(GetStateValue("Incident"));
 
                 res += bo.GetProvider().BeginTransaction("AddPerson");

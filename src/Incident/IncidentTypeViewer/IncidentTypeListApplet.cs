@@ -55,8 +55,7 @@ namespace Welririx.Incident
             get
             {
                 string sCurrentPage;
-                object actualValue = this.GetStateValue("CurrentPage");
-                sCurrentPage = (string)actualValue;
+                sCurrentPage = (string)this.GetStateValue("CurrentPage");
                 if (sCurrentPage == null)
                 {
                     sCurrentPage = "";
@@ -257,7 +256,7 @@ namespace Welririx.Incident
                 //show result in a grid
                 if (res.IsSuccess)
                 {
-                    this.SaveStateValue("CategoryKey", 1);
+                    this.SaveStateValue("CategoryKey", m_ROOT_DB_KEY);
                     CompList.Add(oIncTypeColl, "IncidentTypeColl");
                     res = SwapView("UserControlContainer1", PagePath + "/IncidentTypesListGrid.ascx");
                 }
@@ -279,7 +278,7 @@ namespace Welririx.Incident
             {
                 string strKeyForThisNode = "Category." + intCatNodeID;
                 //if the category is the not parent node (1) then push it on the stack
-                if (intCatNodeID > 1)
+                if (intCatNodeID > m_ROOT_DB_KEY)
                 {
                     oMatchingStack.Push(strKeyForThisNode);
                 }
@@ -297,7 +296,7 @@ namespace Welririx.Incident
                 if (oIncCatParent != null)
                 {
                     int iCategory = intCatNodeID;
-                    while (iCategory > 1)
+                    while (iCategory > m_ROOT_DB_KEY)
                     {
                         oIncCatParent.IncidentCategoryKey = iCategory;
                         //Load the category based on category key
@@ -362,7 +361,7 @@ namespace Welririx.Incident
                         {
                             string strNodeBeingRequested;
                             //form the unique id of the node in tree, 1 means the top node otherwise "Category.nodenbr"
-                            if (iNodeBeingRequested == 1)
+                            if (iNodeBeingRequested == m_ROOT_DB_KEY)
                             {
                                 strNodeBeingRequested = "Root";
                             }
@@ -404,7 +403,7 @@ namespace Welririx.Incident
 
             //if the node id is root then key = 1
             if (strNodeId == "Root")
-                iNodeKey = 1;
+                iNodeKey = m_ROOT_DB_KEY;
             else
             {
                 string strNodeKeyKey;
@@ -544,7 +543,7 @@ namespace Welririx.Incident
 
             if (strNodeId == "Root")
             {
-                NodeKey = 1;
+                NodeKey = m_ROOT_DB_KEY;
                 sNodeID = "Root";
             }
             else
@@ -707,7 +706,7 @@ namespace Welririx.Incident
             if (oIncCatCol != null)
             {
                 oIncCatCol.ParentCategory = iNodeKey;
-                res += ((IReadOnlyComponent)oIncCatCol).Load();
+                res += oIncCatCol.Load();
                 if (res.IsSuccess && oIncCatCol.Count > 0)
                 {
                     bHasChild = true;
@@ -722,7 +721,7 @@ namespace Welririx.Incident
                 if (oTempIncCol != null)
                 {
                     oTempIncCol.Category = iNodeKey;
-                    res += ((IReadOnlyComponent)oTempIncCol).Load();
+                    res += oTempIncCol.Load();
                     if (res.IsSuccess && oTempIncCol.Count > 0)
                     {
                         bHasChild = true;
@@ -815,13 +814,13 @@ namespace Welririx.Incident
                             res += objIncType.GetProvider().Commit("AddIncidentType");
                             //When the code is added call the OnCloseIncidentTypeAddRule Method which will close the modal dialog - TheWizard
                             //Also refresh the tree and select the node with the added incident code
-                            if (objIncType.Category.IncidentCategoryKey > 1)
+                            if (objIncType.Category.IncidentCategoryKey > m_ROOT_DB_KEY)
                             {
                                 this.CloseModalView("OnCloseIncidentTypeAddRule", objIncType.Category.IncidentCategoryKey);
                             }
                             else
                             {
-                                this.CloseModalView("OnCloseIncidentTypeAddRule", 1);
+                                this.CloseModalView("OnCloseIncidentTypeAddRule", m_ROOT_DB_KEY);
                             }
                         }
                         else
@@ -891,7 +890,7 @@ namespace Welririx.Incident
         public Result SaveCategory()
         {
             Result res = Result.Success;
-            int iParentKey = 1;     //the parent key
+            int iParentKey = m_ROOT_DB_KEY;     //the parent key
             TreeSelectionState oCurrentNodeSelection = GetControlValue(IDC_INCIDENT_TREE) as TreeSelectionState;
             if (oCurrentNodeSelection == null)
             {
@@ -902,7 +901,7 @@ namespace Welririx.Incident
             string sNodeId = oCurrentNodeSelection.ActionNodeId;    //the selected node in the tree
             if (sNodeId == "Root")
             {
-                iParentKey = 1;
+                iParentKey = m_ROOT_DB_KEY;
             }
             else
             {
@@ -960,7 +959,7 @@ namespace Welririx.Incident
                 if (res.IsSuccess)
                 {
                     res += oIncCategory.GetProvider().Commit("UpdateCat");
-                    if (oIncCategory.ParentCategory.IncidentCategoryKey > 1)
+                    if (oIncCategory.ParentCategory.IncidentCategoryKey > m_ROOT_DB_KEY)
                     {
                         res += PopulateChildNodes(oIncCategory.ParentCategory.IncidentCategoryKey.ToString());
                     }
@@ -1226,7 +1225,7 @@ namespace Welririx.Incident
                         if (res.IsSuccess)
                         {
                             string sReturn;
-                            if(iParentKey == 1)
+                            if(iParentKey == m_ROOT_DB_KEY)
                             {
                                 sReturn = "Root";
                             }
@@ -1235,7 +1234,7 @@ namespace Welririx.Incident
                                 sReturn = iParentKey.ToString();
                             }
                             res = PopulateChildNodes(sReturn);
-                            if ((res.IsSuccess) && (iParentKey != 1) && (!ContainsChildNodes(iParentKey)))
+                            if ((res.IsSuccess) && (iParentKey != m_ROOT_DB_KEY) && (!ContainsChildNodes(iParentKey)))
                             {
                                 strCurrentCategory = "Category." + iParentKey.ToString();
                                 res = this.Page.AddCommand(new CmdNoMoreTreeNodes(IDC_INCIDENT_TREE,strCurrentCategory));
@@ -1311,7 +1310,7 @@ namespace Welririx.Incident
                             PopulateChildNodes("Root");
                             RefreshInfoPanel("Root");
                         }
-                        else if (res.Code == 6012)
+                        else if (res.Code == IncidentType.InUse)
                         {
                             //Error - the incident cannnot be deleted as it has children attached
                             string sMessage = this.LoadLocalString("CannotDeleteIncidentType");
@@ -1344,16 +1343,16 @@ namespace Welririx.Incident
         public Result OnCloseIncidentTypeAddRule(params object[] Value)
         {
             Result res = Result.Success;
-            int strParentKey = (int)Value[0];
+            int iParentKey = (int)Value[0];
             TreeSelectionState oCurrentNodeSelection = GetControlValue(IDC_INCIDENT_TREE) as TreeSelectionState;            
             //if the parent is the category top node 
-            if (strParentKey == 1)
+            if (iParentKey == m_ROOT_DB_KEY)
             {
                 res = PopulateChildNodes("Root"); //refresh the node
             }
             else
             {
-                res = PopulateChildNodes(strParentKey.ToString());   //refresh it
+                res = PopulateChildNodes(iParentKey.ToString());   //refresh it
             }      
             //show the info panel with the details
             if (res.IsSuccess)
@@ -1390,7 +1389,7 @@ namespace Welririx.Incident
                 //intialize the incident with the node
                 res = oIncTypeData.LoadByKey();
                 //Reset the parent nodes
-                if (oIncTypeData.Category.IncidentCategoryKey > 1)
+                if (oIncTypeData.Category.IncidentCategoryKey > m_ROOT_DB_KEY)
                 {
                     res = PopulateChildNodes(oIncTypeData.Category.IncidentCategoryKey.ToString());
                 }
@@ -1508,7 +1507,7 @@ namespace Welririx.Incident
         public Result RefreshInfoPanel(string sNodeId)
         {
             Result res = Result.Success;
-            this.SaveStateValue("CategoryKey", 1);
+            this.SaveStateValue("CategoryKey", m_ROOT_DB_KEY);
             try
             {
                 if (sNodeId.IndexOf("Root") == 0)
@@ -1909,8 +1908,8 @@ namespace Welririx.Incident
         {
             Result res = Result.Success;
             int iNewKey = 0;
-            IIncidentEventType incCorTypeTask = (IIncidentEventType)this.CompList.GetByID(bo_Event);
-            if (incCorTypeTask != null)
+            IIncidentEventType incEvent = (IIncidentEventType)this.CompList.GetByID(bo_Event);
+            if (incEvent != null)
             {
                 //Get the key from the grid depending on the selection done
                 string controlName = GetControlName("EventsGrid1");
@@ -1930,12 +1929,12 @@ namespace Welririx.Incident
                         }
                     }
                 }
-                incCorTypeTask.IncidentEventTypeKey = iNewKey;
-                incCorTypeTask.IncidentType.IncidentTypeKey = (int)this.GetStateValue("IncidentTypeKey");
-                res += incCorTypeTask.LoadByKey();
+                incEvent.IncidentEventTypeKey = iNewKey;
+                incEvent.IncidentType.IncidentTypeKey = (int)this.GetStateValue("IncidentTypeKey");
+                res += incEvent.LoadByKey();
                 if (res.IsSuccess)
                 {
-                    res = this.CallChildApplet("Welririx.Incident.IncidentTypeEventApplet", StockUpEvents, incCorTypeTask);
+                    res = this.CallChildApplet("Welririx.Incident.IncidentTypeEventApplet", StockUpEvents, incEvent);
                 }
             }
         }
@@ -1948,12 +1947,12 @@ namespace Welririx.Incident
         public Result UpdateIncTypeEvent(params object[] Keys)
         {
             Result res = Result.Success;
-            IIncidentEventType incCorTypeTask = (IIncidentEventType)this.CompList.GetByID(bo_Event);
-            incCorTypeTask.IncidentEventTypeKey = (int)Keys[0];
-            res = incCorTypeTask.LoadByKey();
+            IIncidentEventType incEvent = (IIncidentEventType)this.CompList.GetByID(bo_Event);
+            incEvent.IncidentEventTypeKey = (int)Keys[0];
+            res = incEvent.LoadByKey();
             if (res.IsSuccess)
             {
-                res = this.CallChildApplet("Welririx.Incident.IncidentTypeEventApplet", StockUpEvents, incCorTypeTask);
+                res = this.CallChildApplet("Welririx.Incident.IncidentTypeEventApplet", StockUpEvents, incEvent);
             }
             return res;
         }

@@ -152,7 +152,7 @@ namespace Welririx.Incident
 			GridState grdState = (GridState)GetControlValue("EventDetailGrid");
 			if ( grdState.SelectedRows.Count > 0 )
 			{
-				string val = ((object)grdState.SelectedRows[0].Cells["IncidentEventType.ClassName"].Value).ToString();
+				string val = grdState.SelectedRows[0].Cells["IncidentEventType.ClassName"].Value.ToString();
 
 				if (val.Length > 0)
 				{
@@ -179,7 +179,7 @@ namespace Welririx.Incident
 			GridState grdState = (GridState)GetControlValue("EventDetailGrid");
 			if ( grdState.SelectedRows.Count > 0 )
 			{
-				string val = ((object)grdState.SelectedRows[0].Cells["IncidentEventType.ClassName"].Value).ToString();
+				string val = grdState.SelectedRows[0].Cells["IncidentEventType.ClassName"].Value.ToString();
 
 				if (val.Length > 0)
 				{

@@ -76,9 +76,9 @@ namespace Welririx.Incident
 			if (result.IsSuccess)
 			{
 				IIncident myIncident = (IIncident)this.NewComponent("Welririx.Incident.Incident");
-				this.CompList.Add( (IComponent)myIncident, bo_Incident);
+				this.CompList.Add( myIncident, bo_Incident);
 				IIncidentCollection myIncidentColl = (IIncidentCollection)this.NewComponent("Welririx.Incident.IncidentCollection");
-				this.CompList.Add( (IComponent)myIncidentColl, bo_IncidentColl);
+				this.CompList.Add( myIncidentColl, bo_IncidentColl);
 
 				this.CompList.Add( this.NewComponent("Welririx.CRM.ServiceRequestCollection",this.CurrentUser), bo_ServiceRequestCollection);
 				this.CompList.Add( this.NewComponent("Welririx.CRM.IncidentServiceRequestCollection",this.CurrentUser), bo_ServiceRequestIncidentCollection);
@@ -628,7 +628,7 @@ namespace Welririx.Incident
 			myConstraint.IncidentType.IncidentTypeKey = MyIncident.IncidentType.IncidentTypeKey;
 			myConstraint.WorkFlowItem = WorkFlowItem;
 
-			result += ((IComponent) myConstraint ).LoadByID();
+			result += myConstraint.LoadByID();
 			if (result.IsSuccess && !result.IsNoDataFound)
 			{
 				WorkFlowOption = myConstraint.CreateOption;
@@ -884,10 +884,10 @@ namespace Welririx.Incident
 
 			if (result.IsSuccess)
 			{
-				int incidentCount = Converter.CastToInt(val);
-				if (incidentCount > 1)
+				int incidentKey = Converter.CastToInt(val);
+				if (incidentKey > 1)
 				{
-					result += this.RefreshIncidentInfoviewer(incidentCount);
+					result += this.RefreshIncidentInfoviewer(incidentKey);
 				}
 			}
 
@@ -1087,10 +1087,10 @@ namespace Welririx.Incident
 
 			if (result.IsSuccess)
 			{
-				int incidentCount = Converter.CastToInt(val);
-				if (incidentCount > 1)
+				int incidentKey = Converter.CastToInt(val);
+				if (incidentKey > 1)
 				{
-					result += this.RefreshIncidentInfoviewer(incidentCount);
+					result += this.RefreshIncidentInfoviewer(incidentKey);
 				}
 			}
 
@@ -2503,15 +2503,15 @@ namespace Welririx.Incident
 
 				if (gridState != null)
 				{
-					int existincidentKey = Converter.CastToInt(gridState.DeletedKeys[0]);
+					int existServiceRequestNumber = Converter.CastToInt(gridState.DeletedKeys[0]);
 
-					if (existincidentKey > 1)
+					if (existServiceRequestNumber > 1)
 					{
 						IServiceRequest lnkService = (IServiceRequest)this.NewComponent("Welririx.CRM.ServiceRequest", this.CurrentUser);
 
 						if (lnkService != null)
 						{
-							lnkService.ServiceRequestNumber = existincidentKey;
+							lnkService.ServiceRequestNumber = existServiceRequestNumber;
 							
 							result = lnkService.LoadByKey();
 
@@ -2527,7 +2527,7 @@ namespace Welririx.Incident
 										IIncident oIncident = incidentSR.Incident;
 										if (oIncident.IncidentKey == iCurrentIncidentKey)
 										{
-											if (incidentSR.ServiceRequest.ServiceRequestNumber == existincidentKey)
+											if (incidentSR.ServiceRequest.ServiceRequestNumber == existServiceRequestNumber)
 											{
 												IIncidentServiceRequest myIncidentSR = (IIncidentServiceRequest)this.NewComponent("Welririx.CRM.IncidentServiceRequest", this.CurrentUser);
 
@@ -2580,7 +2580,7 @@ namespace Welririx.Incident
 
 												foreach (IServiceRequest srObject in colCard)
 												{
-													if (srObject.ServiceRequestNumber == existincidentKey)
+													if (srObject.ServiceRequestNumber == existServiceRequestNumber)
 													{
 														result = colCard.Remove(srObject);
 														break;
@@ -2630,7 +2630,7 @@ namespace Welririx.Incident
 			{
 				foreach (Welririx.CDR.CodeEnforcement.ICase appal in oAppalColl)
 				{
-					if (nCaseKey == (int)appal.CaseKey)
+					if (nCaseKey == appal.CaseKey)
 					{
 						blnRetVal = true;
 						break;

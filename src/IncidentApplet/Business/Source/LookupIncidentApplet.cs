@@ -152,7 +152,7 @@ namespace Welririx.Incident
             Result lRes = Result.Success;
 
             // need to find the grid control. It's control id should end in "_gdSearch" 
-            System.Collections.IDictionaryEnumerator oDicEnumCV = ((IDictionaryEnumerator)this.VContext.ControlValues.GetEnumerator());
+            System.Collections.IDictionaryEnumerator oDicEnumCV = this.VContext.ControlValues.GetEnumerator();
             string sRVControlId = "";
 
             while (oDicEnumCV.MoveNext())
