@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static TestHelpers;
 
-// The incident-type console (issue 3, jobs 1-9) as its users work it: from the start page, through the tree's menus,
+// The incident-type console as its users work it: from the start page, through the tree's menus,
 // the popups and the list grid. Every test makes its own categories and types (unique names).
 [Collection("site")]
 public class ConsoleJobTests
@@ -62,7 +62,7 @@ public class ConsoleJobTests
         return m.Groups[1].Value + "|delete|" + m.Groups[2].Value;
     }
 
-    [Fact] // jobs 1, 2, 7, 8
+    [Fact]
     public void TheTreeAndTheListShowCategoriesTypesAndSubNodes()
     {
         var b = Console();
@@ -96,7 +96,7 @@ public class ConsoleJobTests
         Assert.Contains("value=\"2031-05-06\"", b.Html);
     }
 
-    [Fact] // job 3
+    [Fact]
     public void SearchShowsOnlyTheMatchingBranchesAndAnEmptyKeywordResetsTheTree()
     {
         var b = Console();
@@ -112,7 +112,7 @@ public class ConsoleJobTests
         Assert.Contains(">Traffic Signals<", b.Html);
     }
 
-    [Fact] // jobs 4, 5, 6 and their refusals
+    [Fact]
     public void CategoriesAreCreatedRenamedAndDeletedAndRefusedWithTheirMessages()
     {
         var b = Console();
@@ -151,7 +151,7 @@ public class ConsoleJobTests
         Assert.DoesNotContain(name, site.Data());
     }
 
-    [Fact] // job 7's refusals and Close
+    [Fact]
     public void ATypeCodeThatIsEmptyHasADotOrUnderscoreOrIsTakenIsRefusedAndCloseSavesNothing()
     {
         var b = Console();
@@ -172,7 +172,7 @@ public class ConsoleJobTests
         Assert.DoesNotContain(code, site.Data());
     }
 
-    [Fact] // job 9 and the refusal of a type that incidents use (the seed's incidents are POTHOLEs)
+    [Fact] // the seed's incidents are POTHOLEs
     public void TypesAreDeletedFromTheTreeAndTheListButNotWhileIncidentsUseThem()
     {
         var b = Console();

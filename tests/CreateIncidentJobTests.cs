@@ -4,7 +4,7 @@ using System.Xml.Linq;
 using Xunit;
 using static TestHelpers;
 
-// Issue 6: create an incident (CreateIncidentApplet) from the start page, over HTTP. The seed's types POTHOLE (event
+// Create an incident (CreateIncidentApplet) from the start page, over HTTP. The seed's types POTHOLE (event
 // type REPORTED), SIGNALOUT (assets, persons, vehicles and location required; event type DARK; detail pages "Signal
 // timing", always, and "Collision report", when the incident has comments) and DEBRIS (assets and vehicles not present,
 // persons, location and comments display only) are the types used.

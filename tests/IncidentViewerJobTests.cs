@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static TestHelpers;
 
-// The incident viewer (issue 8): one incident in its tabbed viewer, as its users reach and work it.
+// The incident viewer: one incident in its tabbed viewer, as its users reach and work it.
 [Collection("site")]
 public class IncidentViewerJobTests
 {

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static TestHelpers;
 
-// Issue 7: look up incidents (LookupIncidentApplet), its popup form, the task search and the task info dialog, over
+// Look up incidents (LookupIncidentApplet), its popup form, the task search and the task info dialog, over
 // HTTP. The seed's incidents 71 (POTHOLE/PH/OPEN, 1200 Main St, street asset, VIN 1FTFW1ET5DFC10312, by JSMITH,
 // March 2024, task INSPECT) and 72 (SD/INPROG, 45 Oak Ave, signal SIG-0001, by MJONES, April 2024) are the rows to find.
 [Collection("site")]

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
 
-// Issue 9: the incident viewer's Related tab links and unlinks incidents (the link popup, then the incident lookup's
+// The incident viewer's Related tab links and unlinks incidents (the link popup, then the incident lookup's
 // popup form); the CRM / CDR modules start the link popup with a record number and the incidents chosen are linked to
 // that record. The seed's incidents 71 and 72 and service request 2 are the rows used (other classes link 71 and 72 to
 // request 3, and new incidents to request 2).

@@ -5,7 +5,7 @@ using System.Xml.Linq;
 using Xunit;
 using static TestHelpers;
 
-// Issue 4: a type's tasks, event types, detail types and workflow constraints, from the incident-type console.
+// A type's tasks, event types, detail types and workflow constraints, from the incident-type console.
 [Collection("site")]
 public class TypeDetailJobTests
 {

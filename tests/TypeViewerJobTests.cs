@@ -66,12 +66,12 @@ public class TypeViewerJobTests
         string p = Unique("V"), a = p + "A", bb = p + "B", c = p + "C";
         var b = Console("Cat " + p, a, bb, c);
 
-        // job 1: the type's code, description and the Information tab
+        // The type's code, description and the Information tab
         Open(b, bb);
         Assert.Equal(bb + " type", Value(b, "ebDescription"));
         Assert.NotNull(Value(b, "ebExpireDate"));
 
-        // job 2: each tab shows; comments and constraints are read-only
+        // Each tab shows; comments and constraints are read-only
         foreach (var tab in new[] { "tpgComments", "tpgTasks", "tpgEvents", "tpgDetails", "tpgWorkFlowItems" })
         {
             b.Post(Cmd(b, "tpnIncidentInfo|tab|" + tab));
@@ -83,7 +83,7 @@ public class TypeViewerJobTests
         Assert.DoesNotMatch("<select|<input type=\"text\"", constraints);
         Assert.Matches("<textarea[^>]*HTMLComments1[^>]*readonly", b.Html);
 
-        // job 4: previous / next through the category's types
+        // Previous / next through the category's types
         Click(b, "Next");
         Assert.Equal(c, Value(b, "ebIncidentCode"));
         Click(b, "Next");
@@ -94,7 +94,7 @@ public class TypeViewerJobTests
         Click(b, "Next");
         Assert.Equal(bb, Value(b, "ebIncidentCode"));
 
-        // job 3: a taken or a bad code is refused on the code box; code, description and expiry date are saved
+        // A taken or a bad code is refused on the code box; code, description and expiry date are saved
         Click(b, "Save", "ebIncidentCode", a);
         Assert.Matches("ebIncidentCode__field.*wx-validation\">" + a + " is already taken", b.Html);
         Click(b, "Save", "ebIncidentCode", bb + ".X");
@@ -104,12 +104,12 @@ public class TypeViewerJobTests
         Assert.Contains("<IncidentCode>" + bb + "Z</IncidentCode>", site.Data());
         Assert.Contains("2031-02-03", site.Data());
 
-        // job 4 again: the renamed type is found on stepping back to it
+        // The renamed type is found on stepping back to it
         Click(b, "Next");
         Click(b, "Previous");
         Assert.Equal("renamed " + p, Value(b, "ebDescription"));
 
-        // job 6: closing refreshes the console's tree and info panel, with the new code
+        // Closing refreshes the console's tree and info panel, with the new code
         Click(b, "Close");
         Assert.Contains("IncidentDefinition.aspx", b.Address);
         Assert.Contains(bb + "Z - renamed " + p, b.Html);
@@ -123,7 +123,7 @@ public class TypeViewerJobTests
         var b = Console("Cat " + p, p);
         Open(b, p);
 
-        // job 5: add (the child dialog), edit (the viewer's own dialog: save, close), delete
+        // Add (the child dialog), edit (the viewer's own dialog: save, close), delete
         b.Post(Cmd(b, "tpnIncidentInfo|tab|tpgTasks"));
         b.Post(Cmd(b, "TasksGrid1|add"));
         Click(b, "Save", "ebTaskCode", p + "T", "ebDescription", "task");
